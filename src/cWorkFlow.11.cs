@@ -257,7 +257,11 @@ namespace Workflow
             Approve,
             Recall,
             Close,
-            ActivateDeactivateStage
+            ActivateDeactivateStage,
+            Complete,
+            Reject,
+            RejectClose,
+            Return
         }
 
         public enum SequenceStatus
@@ -270,7 +274,8 @@ namespace Workflow
         public enum SendType
         {
             Forwarded,
-            Routed
+            Routed,
+            Complete
         }
 
         public enum DefaultWorkflowTab

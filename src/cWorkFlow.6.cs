@@ -11,7 +11,6 @@ using Shared.NucleusEnumerators;
 using Nucleus_GateWay;
 using Lassalle.Flow;
 using WMsg;
-using WBizLogics;
 using Utilities;
 
 namespace Workflow
@@ -700,7 +699,6 @@ namespace Workflow
         }
 
 
-        public delegate void WSeventHandler(object sender, WSargs e);
         /// <summary>
         /// The event is static, so a handler attached once receives raises from every cWorkFlow
         /// instance.

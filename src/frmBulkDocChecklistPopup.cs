@@ -13,19 +13,13 @@ using System.Linq.Expressions;
 using DevExpress.XtraNavBar;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList;
-using FileManagerSystem.XtraF;
 using DevExpress.XtraTabbedMdi;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraBars;
-using FileManagerSystem.BizCommonControls;
 using DevExpress.XtraTreeList.StyleFormatConditions;
-using System.Workflow.Activities;
 using System.Xml.XPath;
 using DevExpress.XtraEditors.TextEditController;
 using DevExpress.XtraEditors.Controls;
-using System.Linq.Dynamic;
-using Scanner;
-using WBizLogics;
 using CheckList;
 namespace Workflow
 {

@@ -22,18 +22,8 @@ namespace Workflow
     /// documents or tasks. Each removed user gets the set of users picked in the search dialog as
     /// replacements.
     /// </summary>
-    public class frmBulkReassignResource : Form
+    public partial class frmBulkReassignResource : Form
     {
-        private Tools oTools = null;
-        private TextBox txtComm;
-        private AddFlow afWorkFlow;
-        private GridControl gcResources;
-        private string text;
-        private DataSet oDsResource;
-        private string sOBJECTtype;
-        private DataSet oDsDeatils;
-        private DataSet oDsReplace;
-        private bool bdirect;
 
         /// <summary>
         /// Flow: checked detail rows are taken first, then the users selected in the grid, then the

@@ -7,7 +7,6 @@ using Lassalle.XMLFlow;
 using Lassalle.Flow;
 using Shared;
 using WBitsType = System.Int32;
-using RecordTypes = WBizLogics.DataObjectTypes.RecordTypes;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraEditors;

@@ -13,11 +13,8 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.Data;
 using System.Diagnostics;
-using DevExpress.XtraGrid.Repository;
 using DevExpress.XtraGrid.Views.Layout;
-using DevExpress.XtraGrid.Views.BandedGrid;
 using DevExpress.XtraTreeList.StyleFormatConditions;
-using DevExpress.XtraGrid.Helpers;
 
 namespace Workflow
 {

@@ -8,7 +8,6 @@ using WSecurity;
 using WMsg;
 using Lassalle.Flow;
 using DevExpress.XtraTreeList.Nodes;
-using WBizLogics;
 using FileManager;
 using Nucleus_GateWay;
 using DevExpress.XtraGrid.Views.Grid;

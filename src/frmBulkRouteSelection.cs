@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Shared;
 using WMsg;
 using Nucleus_GateWay;
-using WorkflowBL;
 using Utilities;
 using DevExpress.XtraGrid.Views.Grid;
 

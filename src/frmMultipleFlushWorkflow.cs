@@ -612,7 +612,6 @@ namespace Workflow
         {
             try
             {
-                WSecurity.Tools oSecurityTools = new WSecurity.Tools(ref oTools);
                 Workflow.cWorkFlow oWorkFlow = new cWorkFlow(ref oTools);
                 int iRetVal = -1;
                 int iFlushId = 0;

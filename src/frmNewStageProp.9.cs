@@ -6,14 +6,10 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 
-using WBizLogics;
 using Utilities;
 using CustomProperties;
-using CustomUtilities;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList;
-using SearchControl;
-using Workflow.Controls;
 using CheckList;
 using Shared;
 using Nucleus_GateWay;

@@ -7,7 +7,6 @@ using System.Reflection;
 using Shared;
 using DevExpress.XtraTreeList;
 using DevExpress.Utils;
-using WMsg=WMsg.MsgManager;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.ViewInfo;
 using DevExpress.XtraTreeList.Nodes;
@@ -15,6 +14,7 @@ using DevExpress.XtraTreeList.Handler;
 
 namespace Workflow
 {
+	using WMsg=WMsg.MsgManager;
 	public class frmRunAssignUsers :  System.Windows.Forms.Form
 	{
 		private System.Windows.Forms.MouseEventArgs oMEA;

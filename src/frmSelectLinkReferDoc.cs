@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Shared;
 using WMsg;
-using WBizLogics;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.Data;
 namespace Workflow

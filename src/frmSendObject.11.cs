@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using Nucleus_GateWay;
 using Shared;
 using Utilities;
-using WBizLogics;
 using WMsg;
 using WSecurity;
 

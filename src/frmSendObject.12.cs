@@ -8,7 +8,6 @@ using WSecurity;
 using Nucleus_GateWay;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraGrid.Menu;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;

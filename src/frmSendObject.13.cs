@@ -6,16 +6,12 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
-using ProjectSettings;
 using Utilities;
-using WBizLogics;
 using WSecurity;
-using WCustomizedControls;
 using WMsg;
 using Utilities.FileManager;
 using Utilities.Log.WarningTypes;
 using Utilities.Log.ErrorTypes;
-using DranoNix.Nucleus.Rendering;
 using Utilities.Log;
 using System.Linq;
 namespace Workflow

@@ -12,7 +12,6 @@ namespace Workflow
     using DevExpress.XtraEditors.Repository;
     using DevExpress.XtraGrid;
     using DevExpress.XtraGrid.Columns;
-    using DevExpress.XtraGrid.Data;
     using DevExpress.XtraGrid.Views.Grid.ViewInfo;
     using DevExpress.XtraNavBar;
     using DevExpress.XtraNavBar.ViewInfo;
@@ -23,11 +22,9 @@ namespace Workflow
     using Shared;
     using WMsg;
     using System.Collections.Generic;
-    using WBizLogics;
     using Lassalle.PrnFlow;
     using Lassalle.XMLFlow;
     using CustomizedControls;
-    using WCustomizedControls;
     #endregion
 
 

@@ -15,7 +15,6 @@ using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
-using WBizLogics;
 using WMsg;
 using System.Net.Mail;
 

@@ -11,7 +11,6 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using Lassalle.Flow;
-using LsDxExtensions;
 using WMsg;
 using Shared;
 using Shared.NucleusEnumerators;
@@ -19,8 +18,6 @@ using Nucleus_GateWay.Utilities;
 using CheckList;
 using Nucleus_GateWay;
 using DevExpress.XtraLayout;
-using RTF;
-using RichTextHTML;
 using System.Linq;
 using static System.Collections.Specialized.BitVector32;
 

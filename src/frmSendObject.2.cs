@@ -6,8 +6,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Xml.XPath;
 
-using WSSearchService;
-using WSWorkSpaceService;
 
 using Microsoft.Win32;
 using DevExpress.XtraBars;
@@ -16,8 +14,6 @@ using Nucleus_GateWay;
 using WSecurity;
 using Utilities;
 using Shared;
-using WBizLogics;
-using WShellClasses;
 
 using FileManager;
 using Search;

@@ -14,8 +14,6 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Layout;
-using DevExpress.XtraGrid.Views.BandedGrid;
-using DevExpress.XtraGrid.Views.BandedGrid.ViewInfo;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
@@ -40,9 +38,6 @@ using DevExpress.XtraEditors.ButtonPanel;
 using DevExpress.XtraLayout.Customization;
 
 using WSecurity;
-using ERFile;
-using ERWorkFlow;
-using DatabaseLayer;
 using Search;
 using Utilities;
 #endregion USING DIRECTIVES

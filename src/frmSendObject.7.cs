@@ -7,7 +7,6 @@ using System.Collections;
 
 using Shared;
 using WMsg;
-using SharedTeams;
 
 namespace Workflow
 {

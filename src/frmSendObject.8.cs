@@ -9,7 +9,6 @@ using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraEditors;
 using Shared;
 using Lassalle.Flow;
-using WBizLogics;
 using Lassalle.XMLFlow;
 using System.Net.Mail;
 using System.Net.Mime;

@@ -17,7 +17,6 @@ using Lassalle.XMLFlow;
 using Nucleus_GateWay;
 using Shared;
 using WrenchEditorControl;
-using Enumerators = Shared.Enumerators;
 using System.Data.SqlClient;
 using static System.Windows.Forms.AxHost;
 using static Workflow.frmSendObject;

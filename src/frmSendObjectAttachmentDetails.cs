@@ -11,7 +11,6 @@ using Shared;
 using Shared.Enumerators;
 using Shared.NucleusEnumerators;
 using WSecurity;
-using WBizLogics;
 
 namespace Workflow
 {

@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows.Forms;
 using System.Xml.XPath;
 using Utilities;
-using WBizLogics;
 using Lassalle.Flow;
 using Lassalle.XMLFlow;
 using System.IO;

@@ -14,9 +14,7 @@ using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors.Repository;
-using WClientAPI;
 using EPCBL;
-using BizRuleController;
 using WMsg;
 
 namespace Workflow

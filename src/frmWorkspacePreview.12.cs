@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
 using Lassalle.Flow;
-using App = WorkFlow.App;
 using Nucleus;
 using System.Resources;
 
@@ -14,8 +13,6 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraEditors;
 using System.Data;
 using CheckList;
-using AgileSquadWMS;
-using USaveToPDF;
 using System.Collections.Generic;
 #endregion
 

@@ -9,11 +9,6 @@ namespace Workflow
 {
     public partial class frmWorkspacePreview : System.Windows.Forms.Form
     {
-        /// <summary>
-        /// Static, so one value is shared by every instance of this form and persists until
-        /// something resets it.
-        /// </summary>
-        public static bool bCancel = false;
         public enum AddorAttachType
         {
             AddLink,

@@ -7,7 +7,6 @@ using System.Collections;
 
 using Shared;
 using WSecurity;
-using WBizLogics;
 using DevExpress.XtraGrid.Columns;
 using WMsg;
 using DevExpress.LookAndFeel;

@@ -12,7 +12,6 @@ using System.Text;
 using Utilities;
 using Shared;
 using CustomProperties;
-using WBizLogics;
 using Nucleus_GateWay;
 using FileManager;
 using WMsg;

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using Shared;
 using DevExpress.XtraNavBar;
 using System.Data;
-using Nucleus.Presentation;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.Utils;
