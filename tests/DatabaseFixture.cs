@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Shared;
 using Xunit;
 
@@ -19,10 +20,15 @@ namespace Workflow.Tests
         public DatabaseFixture()
         {
             string sPort = Environment.GetEnvironmentVariable("WF_TEST_DB_PORT") ?? "55433";
-            sDbDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "db"));
+            sDbDir = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(SourceFile()), "..", "db"));
             sDataDir = Path.Combine(Path.GetTempPath(), "wf-tests-" + Process.GetCurrentProcess().Id);
             Run("start.sh", sDataDir + " " + sPort);
             sConnectionString = "Host=127.0.0.1;Port=" + sPort + ";Database=workflow;Username=postgres;Pooling=false";
+        }
+
+        private static string SourceFile([CallerFilePath] string sFile = null)
+        {
+            return sFile;
         }
 
         /// <summary>A session logged in as sLoginName (the seed administrator by default).</summary>

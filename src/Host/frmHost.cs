@@ -162,6 +162,10 @@ namespace Workflow
         /// <summary>Registers every job of the menu (the partial pieces add theirs).</summary>
         private void RegisterJobs()
         {
+            RegisterDesignJobs();
+            RegisterSendJobs();
+            RegisterAssignJobs();
+            RegisterBulkJobs();
         }
 
         #endregion

@@ -1,0 +1,9 @@
+namespace Workflow
+{
+    public partial class frmHost
+    {
+        private void RegisterDesignJobs()
+        {
+        }
+    }
+}
