@@ -14,7 +14,6 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.Data;
 using System.Diagnostics;
 using DevExpress.XtraGrid.Views.Layout;
-using DevExpress.XtraTreeList.StyleFormatConditions;
 
 namespace Workflow
 {

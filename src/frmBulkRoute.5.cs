@@ -11,7 +11,6 @@ using WMsg;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTreeList;
-using DevExpress.XtraTreeList.StyleFormatConditions;
 #endregion
 namespace Workflow
 {

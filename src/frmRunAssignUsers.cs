@@ -10,7 +10,6 @@ using DevExpress.Utils;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.ViewInfo;
 using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraTreeList.Handler;
 
 namespace Workflow
 {

@@ -17,7 +17,6 @@ using Shared.NucleusEnumerators;
 using Nucleus_GateWay.Utilities;
 using CheckList;
 using Nucleus_GateWay;
-using DevExpress.XtraLayout;
 using System.Linq;
 using static System.Collections.Specialized.BitVector32;
 

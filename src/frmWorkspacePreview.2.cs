@@ -9,7 +9,6 @@ using Shared;
 using WSecurity;
 using DevExpress.XtraGrid.Columns;
 using WMsg;
-using DevExpress.LookAndFeel;
 
 
 namespace Workflow

@@ -237,15 +237,3 @@ namespace DevExpress.Utils.Drawing
         public void Dispose() { }
     }
 }
-
-namespace DevExpress.Utils.Menu
-{
-    /// <summary>Keeps the namespace present in the compiled assembly: the code imports it but uses none of its types.</summary>
-    public static class NamespaceInfo { }
-}
-
-namespace DevExpress.Utils.Diagnostics
-{
-    /// <summary>Keeps the namespace present in the compiled assembly: the code imports it but uses none of its types.</summary>
-    public static class NamespaceInfo { }
-}

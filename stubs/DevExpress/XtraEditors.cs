@@ -1098,21 +1098,3 @@ namespace DevExpress.XtraEditors
     }
     #endregion
 }
-
-namespace DevExpress.XtraEditors.ViewInfo
-{
-    /// <summary>Keeps the namespace present in the compiled assembly: the code imports it but uses none of its types.</summary>
-    public static class NamespaceInfo { }
-}
-
-namespace DevExpress.XtraEditors.TextEditController
-{
-    /// <summary>Keeps the namespace present in the compiled assembly: the code imports it but uses none of its types.</summary>
-    public static class NamespaceInfo { }
-}
-
-namespace DevExpress.XtraEditors.ButtonPanel
-{
-    /// <summary>Keeps the namespace present in the compiled assembly: the code imports it but uses none of its types.</summary>
-    public static class NamespaceInfo { }
-}

@@ -76,12 +76,3 @@ namespace DevExpress.XtraTab
         public void EndInit() { oLastPage = SelectedTab as XtraTabPage; }
     }
 }
-
-namespace DevExpress.XtraTab.ViewInfo
-{
-    /// <summary>Hit information of a tab control (unused here beyond the type).</summary>
-    public class XtraTabHitInfo
-    {
-        public XtraTabPage Page { get; set; }
-    }
-}

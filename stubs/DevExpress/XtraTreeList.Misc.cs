@@ -1,4 +1,4 @@
-// Stand-in for DevExpress XtraTreeList.ViewInfo, .Handler and .StyleFormatConditions (the few types referenced).
+// Stand-in for DevExpress XtraTreeList.ViewInfo (the few types referenced).
 using System;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
@@ -68,21 +68,5 @@ namespace DevExpress.XtraTreeList.ViewInfo
         {
             return (Node != null ? Node.GetHashCode() : 0) ^ (Column != null ? Column.GetHashCode() : 0);
         }
-    }
-}
-
-namespace DevExpress.XtraTreeList.Handler
-{
-    /// <summary>Tree list input handler (no behaviour of its own here).</summary>
-    public class TreeListHandler
-    {
-    }
-}
-
-namespace DevExpress.XtraTreeList.StyleFormatConditions
-{
-    /// <summary>Style format condition of a tree list (accepted, no effect).</summary>
-    public class StyleFormatCondition
-    {
     }
 }
