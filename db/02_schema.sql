@@ -449,7 +449,7 @@ CREATE TABLE order_area_resources (
 );
 
 CREATE TABLE order_master (
-    order_description integer,
+    order_description text,
     order_id integer,
     order_no text
 );
@@ -707,7 +707,10 @@ CREATE TABLE wf_config_sp_param_det (
     field_name text,
     param_name text,
     selection_type text,
-    sql text
+    sql text,
+    -- default value of the parameter (the mapping screen edits it in the row)
+    param_val text,
+    param_val_disp text
 );
 
 CREATE TABLE wf_defaults (
@@ -728,7 +731,10 @@ CREATE TABLE wf_link_det (
     link_id integer,
     source_stage_id integer,
     destination_stage_id integer,
-    link_type integer
+    link_type integer,
+    link_text text,
+    last_edited_by text,
+    last_edited_on timestamp
 );
 
 CREATE TABLE wf_module_manger (
@@ -901,19 +907,52 @@ CREATE TABLE wf_stage_det (
     approval_of_stage integer,
     stage_name text,
     receipt_stage integer,
-    time_allot integer,
-    sequence integer
+    time_allot numeric(18,2),
+    sequence integer,
+    -- stage settings of the design (the stage rows the designer saves)
+    is_cond integer,
+    approval_of_parallel_stages integer,
+    accepted text,
+    rejected text,
+    moreinfo text,
+    percent_comp integer,
+    def_mail_intimate integer,
+    auto_route integer,
+    alert_days_before_plan_finish integer,
+    alert_days_after_plan_finish integer,
+    recurring_alert_reqd_after_plan_finish integer,
+    single_stage_close integer,
+    can_override_plan_date integer,
+    enforce_sequence_for_stage_activation integer,
+    extend_access_to_forwarded_users integer,
+    block_progress_if_ref_doc_revised integer,
+    app_stat_code_mandatory integer,
+    calendar_id integer,
+    user_access_edit_transmittal_released integer,
+    user_access_edit_cp integer,
+    user_access_specter_mandatory integer,
+    user_access_comment_markup_mandatory integer,
+    user_access_attachment_mandatory integer,
+    user_access_squadcheck_mandatory integer,
+    user_access_link_mandatory integer,
+    user_access_refer_mandatory integer,
+    user_access_client_comments_mandatory integer,
+    user_access_refer_document_mandatory integer,
+    user_access_int_appr_status_code_mandatory integer,
+    file_upload_mandatory integer,
+    last_edited_by text,
+    last_edited_on timestamp
 );
 
 CREATE TABLE wf_stage_tmplt_mstr (
-    accepted integer,
+    accepted text,
     approval_of_parallel_stages integer,
     approval_of_stage integer,
     def_mail_intimate integer,
     is_cond integer,
     moreinfo text,
     percent_comp numeric(18,2),
-    rejected integer,
+    rejected text,
     stage_name text,
     stage_type integer,
     time_allot integer,
@@ -1028,7 +1067,7 @@ CREATE TABLE wf_team_stage_chk_lst_det (
 );
 
 CREATE TABLE wf_team_stage_det (
-    accepted integer,
+    accepted text,
     approval_of_parallel_stages integer,
     approval_of_stage integer,
     can_override_plan_date integer,
@@ -1037,7 +1076,7 @@ CREATE TABLE wf_team_stage_det (
     is_cond integer,
     moreinfo text,
     receipt_stage integer,
-    rejected integer,
+    rejected text,
     sequence integer,
     stage_id integer,
     stage_name text,

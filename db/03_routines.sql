@@ -111,25 +111,27 @@ $$;
 
 -- Stage resources of a team: users named on the stage and members of the stage's groups.
 CREATE FUNCTION get_team_resources(p_wf_team_id integer)
-RETURNS TABLE (stage_id integer, login_name text, user_name text, sequence integer, approve_type integer,
-               send_mail integer, resource_type integer, lock_sequence integer)
+RETURNS TABLE (wf_team_id integer, stage_id integer, stage_name text, login_name text, user_name text, sequence integer,
+               approve_type integer, send_mail integer, resource_type integer, lock_sequence integer, stage_type integer)
 LANGUAGE sql STABLE AS $$
-    SELECT r.stage_id, r.login_name, um.user_name, r.sequence, COALESCE(r.approve_type, 0),
-           COALESCE(r.send_mail, 0), COALESCE(r.resource_type, 2), COALESCE(r.lock_sequence, 0)
+    SELECT r.wf_team_id, r.stage_id, ts.stage_name, r.login_name, um.user_name, r.sequence, COALESCE(r.approve_type, 0),
+           COALESCE(r.send_mail, 0), COALESCE(r.resource_type, 2), COALESCE(r.lock_sequence, 0), ts.stage_type
       FROM wf_team_res_det r JOIN user_mstr um ON um.login_name = r.login_name
+      JOIN wf_team_stage_det ts ON ts.wf_team_id = r.wf_team_id AND ts.stage_id = r.stage_id
      WHERE r.wf_team_id = p_wf_team_id AND r.login_name IS NOT NULL AND r.login_name <> ''
     UNION
-    SELECT g.stage_id, u.login_name, um.user_name, NULL::integer, 0, 0, 2, 0
+    SELECT g.wf_team_id, g.stage_id, ts.stage_name, u.login_name, um.user_name, NULL::integer, 0, 0, 2, 0, ts.stage_type
       FROM wf_team_stage_res_group g
       JOIN users_in_group u ON u.group_code = g.group_code
       JOIN user_mstr um ON um.login_name = u.login_name
+      JOIN wf_team_stage_det ts ON ts.wf_team_id = g.wf_team_id AND ts.stage_id = g.stage_id
      WHERE g.wf_team_id = p_wf_team_id
 $$;
 
 -- Team resources that are also resources of the project.
 CREATE FUNCTION get_resourcepool_order(p_wf_team_id integer, p_order_id integer, p_object_id integer, p_object_type text)
-RETURNS TABLE (stage_id integer, login_name text, user_name text, sequence integer, approve_type integer,
-               send_mail integer, resource_type integer, lock_sequence integer)
+RETURNS TABLE (wf_team_id integer, stage_id integer, stage_name text, login_name text, user_name text, sequence integer,
+               approve_type integer, send_mail integer, resource_type integer, lock_sequence integer, stage_type integer)
 LANGUAGE sql STABLE AS $$
     SELECT t.* FROM get_team_resources(p_wf_team_id) t
      WHERE p_order_id <= 0
@@ -139,8 +141,8 @@ $$;
 
 -- Team resources that are in the resource pool of the document's level.
 CREATE FUNCTION get_resourcepool_geno(p_wf_team_id integer, p_geno_key integer, p_object_id integer, p_object_type text)
-RETURNS TABLE (stage_id integer, login_name text, user_name text, sequence integer, approve_type integer,
-               send_mail integer, resource_type integer, lock_sequence integer)
+RETURNS TABLE (wf_team_id integer, stage_id integer, stage_name text, login_name text, user_name text, sequence integer,
+               approve_type integer, send_mail integer, resource_type integer, lock_sequence integer, stage_type integer)
 LANGUAGE sql STABLE AS $$
     SELECT t.* FROM get_team_resources(p_wf_team_id) t
      WHERE EXISTS (SELECT 1 FROM view_dp_level_doc_resource_pool v
@@ -151,8 +153,8 @@ $$;
 -- Team resources that are resources of the project's system or area.
 CREATE FUNCTION get_resourcepool_system_area(p_wf_team_id integer, p_order_id integer, p_system_id integer, p_area_id integer,
                                              p_object_id integer, p_object_type text)
-RETURNS TABLE (stage_id integer, login_name text, user_name text, sequence integer, approve_type integer,
-               send_mail integer, resource_type integer, lock_sequence integer)
+RETURNS TABLE (wf_team_id integer, stage_id integer, stage_name text, login_name text, user_name text, sequence integer,
+               approve_type integer, send_mail integer, resource_type integer, lock_sequence integer, stage_type integer)
 LANGUAGE sql STABLE AS $$
     SELECT t.* FROM get_team_resources(p_wf_team_id) t
      WHERE EXISTS (SELECT 1 FROM get_system_area_res(p_order_id, p_system_id, p_area_id) s

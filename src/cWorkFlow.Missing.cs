@@ -558,6 +558,8 @@ namespace Workflow
             {
                 if (GetDataSet(ref roDsStages, "SELECT S.*, 'O' AS ROW_STATUS FROM WF_STAGE_DET S WHERE S.WF_ID = $1", ref rsErr, iWfId) != 1)
                     return -1;
+                if (AddStageAccess(iWfId, roDsStages.Tables[0], ref rsErr) != 1)
+                    return -1;
                 if (GetDataSet(ref roDsLinks, "SELECT L.*, 'O' AS ROW_STATUS FROM WF_LINK_DET L WHERE L.WF_ID = $1", ref rsErr, iWfId) != 1)
                     return -1;
                 return 1;
@@ -568,6 +570,37 @@ namespace Workflow
                 try { oTools.ErrorLog(ex.ToString(), ex.Message, "LoadDesignProp", "cWorkFlow", "Workflow"); } catch { }
                 return -1;
             }
+        }
+
+        /// <summary>
+        /// The stage access rights (kept apart from WF_STAGE_DET by the stage security) as columns
+        /// of the stage rows: the stored value, or 1 (allowed) when none is stored.
+        /// </summary>
+        private int AddStageAccess(int iWfId, DataTable oDtStages, ref string rsErr)
+        {
+            string[] saAccess = new string[] { "USR_ACCESS", "USER_ACCESS_SPECTER", "USER_ACCESS_COMMENT_MARKUP", "USER_ACCESS_ATTACHMENT",
+                "USER_ACCESS_SQUADCHECK", "USER_ACCESS_VIEW_DOC", "USER_ACCESS_CHECKIN_CHECKOUT", "USER_ACCESS_CLIENT_COMMENTS",
+                "USER_ACCESS_LINK", "USER_ACCESS_REFER", "USER_ACCESS_REFER_DOCUMENT" };
+            DataTable oDtSecurity = GetTable("SELECT STAGE_ID, SECURITY_ID, VALUE FROM WF_STAGE_SECURITY WHERE WF_ID = $1 AND TEAM_TEMPLATE = 0", ref rsErr, iWfId);
+            if (oDtSecurity == null)
+                return -1;
+            Nucleus_GateWay.cSecurity oSecurity = new Nucleus_GateWay.cSecurity(ref oTools);
+            foreach (string sColumn in saAccess)
+            {
+                if (oDtStages.Columns.Contains(sColumn))
+                    continue;
+                oDtStages.Columns.Add(sColumn, typeof(int));
+                int iSecurityId = oSecurity.GetSecurityAccessFieldID((int)NucleusEnumerators.Nucleus_Enum_ManageSecurity.WriteWFSecurity, 0, sColumn);
+                foreach (DataRow oDr in oDtStages.Rows)
+                {
+                    oDr[sColumn] = 1;
+                    foreach (DataRow oDrSec in oDtSecurity.Rows)
+                        if (iSecurityId > 0 && ToInt(oDrSec["SECURITY_ID"]) == iSecurityId && ToInt(oDrSec["STAGE_ID"]) == ToInt(oDr["STAGE_ID"]))
+                            oDr[sColumn] = ToInt(oDrSec["VALUE"]);
+                }
+            }
+            oDtStages.AcceptChanges();
+            return 1;
         }
 
         /// <summary>
@@ -672,8 +705,10 @@ namespace Workflow
                     " RH.ROUTING_ID, RH.ROUTING_SUB_ID, RH.SENT_BY, RH.SENT_DATE, RH.SENT_TO, RH.FROM_STAGE_ID AS SOURCE_STAGE_ID, " +
                     " RH.SENT_TO_STAGE_ID, RH.SENT_TO_STAGE_ID AS STAGE_ID, RH.REQUEST, RH.ROUTING_COMMENTS, RH.RESPONSE AS RESPONSE_ID, RH.SEQUENCE, " +
                     " RH.PLAN_DATE, RH.DUE_DATE, RH.GUIDED_UNGUIDED, " +
-                    " TS.STAGE_NAME, TS.STAGE_NAME AS DISPLAY_STAGE_NAME, TS.STAGE_TYPE, TS.APPROVAL_OF_STAGE, TS.IS_COND, TS.TIME_ALLOT " +
+                    " RH.PROGRESS_MODE, TS.STAGE_NAME, TS.STAGE_NAME AS DISPLAY_STAGE_NAME, TS.STAGE_TYPE, TS.APPROVAL_OF_STAGE, TS.IS_COND, TS.TIME_ALLOT, " +
+                    " TS.ACCEPTED, TS.REJECTED, TS.MOREINFO, COALESCE(SS.IS_EXTERNAL, 0) AS IS_EXTERNAL " +
                     " FROM WF_RUN WR INNER JOIN WF_RUN_ROUTING_HISTORY RH ON RH.RUN_ID = WR.RUN_ID " +
+                    " LEFT JOIN WF_RUN_STAGE_STATUS SS ON SS.RUN_ID = RH.RUN_ID AND SS.ROUTING_ID = RH.ROUTING_ID " +
                     " LEFT JOIN WF_TEAM_STAGE_DET TS ON TS.WF_TEAM_ID = WR.WF_TEAM_ID AND TS.STAGE_ID = RH.SENT_TO_STAGE_ID " +
                     " WHERE WR.OBJECT_ID = $1 AND WR.OBJECT_TYPE = $2 AND WR.STATUS = 0 AND RH.STATUS = 0 AND RH.SENT_TO = $3 " +
                     " ORDER BY RH.ROUTING_ID, RH.ROUTING_SUB_ID";
@@ -858,15 +893,19 @@ namespace Workflow
                 if (GetTeamId(iObjId, sObjType, ref iTeamId, ref rsErr) != 1)
                     return -1;
 
-                roDtRunUsers = GetTable("SELECT R.RUN_ID, R.STAGE_ID, TS.STAGE_NAME, R.LOGIN_NAME, U.USER_NAME, R.SEQUENCE, R.SEQUENCE AS SEQUENCE_ORIGINAL, " +
-                    " R.LOCK_SEQUENCE, R.PLAN_DATE, R.SEND_MAIL, 0 AS CC_USER, 'O' AS ROW_STATUS " +
+                // STATUS, RID (routing id), ROUTING_SUB_ID and IS_REDIRECTED are those of the user's latest step in the
+                // stage (NULL while the stage has not been reached).
+                roDtRunUsers = GetTable("SELECT R.RUN_ID, $2 AS WF_TEAM_ID, R.STAGE_ID, TS.STAGE_NAME, R.LOGIN_NAME, U.USER_NAME, R.SEQUENCE, R.SEQUENCE AS SEQUENCE_ORIGINAL, " +
+                    " R.LOCK_SEQUENCE, R.PLAN_DATE, R.SEND_MAIL, 0 AS CC_USER, 'O' AS ROW_STATUS, H.STATUS, H.ROUTING_ID AS RID, H.ROUTING_SUB_ID, COALESCE(H.IS_REDIRECTED, 0) AS IS_REDIRECTED " +
                     " FROM WF_RUN_STAGE_RES_LIST R LEFT JOIN USER_MSTR U ON U.LOGIN_NAME = R.LOGIN_NAME " +
                     " LEFT JOIN WF_TEAM_STAGE_DET TS ON TS.WF_TEAM_ID = $2 AND TS.STAGE_ID = R.STAGE_ID " +
+                    " LEFT JOIN LATERAL (SELECT RH.STATUS, RH.ROUTING_ID, RH.ROUTING_SUB_ID, RH.IS_REDIRECTED FROM WF_RUN_ROUTING_HISTORY RH WHERE RH.RUN_ID = R.RUN_ID " +
+                    " AND RH.SENT_TO_STAGE_ID = R.STAGE_ID AND RH.SENT_TO = R.LOGIN_NAME ORDER BY RH.ROUTING_ID DESC, RH.ROUTING_SUB_ID DESC LIMIT 1) H ON TRUE " +
                     " WHERE R.RUN_ID = $1 " +
-                    " UNION ALL SELECT C.RUN_ID, C.STAGE_ID, TS.STAGE_NAME, C.LOGIN_NAME, U.USER_NAME, 0, 0, 0, NULL, 0, 1, 'O' " +
+                    " UNION ALL SELECT C.RUN_ID, $2, C.STAGE_ID, TS.STAGE_NAME, C.LOGIN_NAME, U.USER_NAME, 0, 0, 0, NULL, 0, 1, 'O', NULL, NULL, NULL, 0 " +
                     " FROM WF_RUN_STAGE_CC_RES_LIST C LEFT JOIN USER_MSTR U ON U.LOGIN_NAME = C.LOGIN_NAME " +
                     " LEFT JOIN WF_TEAM_STAGE_DET TS ON TS.WF_TEAM_ID = $2 AND TS.STAGE_ID = C.STAGE_ID " +
-                    " WHERE C.RUN_ID = $1 ORDER BY 2, 6", ref rsErr, iRunId, iTeamId);
+                    " WHERE C.RUN_ID = $1 ORDER BY 3, 7", ref rsErr, iRunId, iTeamId);
                 if (roDtRunUsers == null)
                     return -1;
                 roDtColors = GetTable("SELECT COMPLETED_STAGE_FILLCOLOR, COMPLETED_STAGE_FORECOLOR, CURRENT_STAGE_FILLCOLOR, CURRENT_STAGE_FORECOLOR, " +
@@ -1071,8 +1110,13 @@ namespace Workflow
                 bool bAllowed;
                 if (eOperation == Enumerators.Workflow_operation.ReassignResources || eOperation == Enumerators.Workflow_operation.ReAssign)
                 {
+                    // The object is checked as the one row of the set (OBJECT_ID).
                     DataSet oDsErrors = new DataSet();
+                    oDsErrors.Tables.Add().Columns.Add("OBJECT_ID", typeof(int));
+                    oDsErrors.Tables[0].Rows.Add(iObjectId);
                     bAllowed = oSecurity.SM_CheckSecurity(eObject, ref oDsErrors, sLoginName, WSecurity.CSecurity.SecurityAccess.Reassign);
+                    if (!bAllowed)
+                        rsErr = oDsErrors.Tables[0].Rows[0]["SEC_MESSAGE"].ToString();
                 }
                 else
                 {
@@ -1205,8 +1249,12 @@ namespace Workflow
                 }
                 else
                 {
-                    DataTable oDtFirst = GetTable("SELECT TS.STAGE_ID FROM WF_TEAM_STAGE_DET TS WHERE TS.WF_TEAM_ID = $1 AND NOT EXISTS " +
-                        " (SELECT 1 FROM WF_TEAM_LINK_DET L WHERE L.WF_TEAM_ID = TS.WF_TEAM_ID AND L.DESTINATION_STAGE_ID = TS.STAGE_ID) ORDER BY TS.STAGE_ID", ref rsErr, iWFTeamID);
+                    // The first stage has no link into it; when links lead back to it (a reject
+                    // to the start), the start stage (STAGE_TYPE 1, as the stage properties save
+                    // it) is taken.
+                    DataTable oDtFirst = GetTable("SELECT TS.STAGE_ID FROM WF_TEAM_STAGE_DET TS WHERE TS.WF_TEAM_ID = $1 AND (COALESCE(TS.STAGE_TYPE, 0) = 1 OR NOT EXISTS " +
+                        " (SELECT 1 FROM WF_TEAM_LINK_DET L WHERE L.WF_TEAM_ID = TS.WF_TEAM_ID AND L.DESTINATION_STAGE_ID = TS.STAGE_ID)) ORDER BY CASE WHEN EXISTS " +
+                        " (SELECT 1 FROM WF_TEAM_LINK_DET L WHERE L.WF_TEAM_ID = TS.WF_TEAM_ID AND L.DESTINATION_STAGE_ID = TS.STAGE_ID) THEN 1 ELSE 0 END, TS.STAGE_ID", ref rsErr, iWFTeamID);
                     if (oDtFirst == null) return -1;
                     if (oDtFirst.Rows.Count == 0)
                     {
@@ -1330,7 +1378,14 @@ namespace Workflow
                     if (GetNextId("ROUT_ID", ref iRouteId, ref rsErr) != 1) return -1;
                     int iStageType = 0, iApproval = 0;
                     DataTable oDtStage = GetTable("SELECT STAGE_TYPE, APPROVAL_OF_STAGE FROM WF_TEAM_STAGE_DET WHERE WF_TEAM_ID = $1 AND STAGE_ID = $2", ref rsErr, iTeamId, iStageId);
-                    if (oDtStage != null && oDtStage.Rows.Count > 0)
+                    if (oDtStage == null) return -1;
+                    // A guided run can only move to a stage of its own team.
+                    if (oDtStage.Rows.Count == 0 && iGuided == 1)
+                    {
+                        rsErr = MsgManager.GetMessage("M_6555");
+                        return -1;
+                    }
+                    if (oDtStage.Rows.Count > 0)
                     {
                         iStageType = ToInt(oDtStage.Rows[0]["STAGE_TYPE"]);
                         iApproval = ToInt(oDtStage.Rows[0]["APPROVAL_OF_STAGE"]);
@@ -1610,37 +1665,63 @@ namespace Workflow
         }
 
         /// <summary>
-        /// Objects a mail can be configured for, and their properties, for the mail settings
-        /// screens. Without a type, every object type is listed.
+        /// Objects a mail can be configured for, and their properties (MAPPING_MASTER), for the
+        /// mail settings screens. roDsObject: OBJECT_TYPE, OBJECT_NAME, led by the
+        /// "<< Select from List >>" row. roDsProperties: Tables[0] every field (FIELD_DESCR,
+        /// OBJECT_NAME holding the object type, TABLE_NAME) led by that row, Tables[1] the
+        /// fields with OBJECT_NAME holding the object's name. iObjectType (a Nucleus object)
+        /// keeps one object; 0 or less keeps all.
         /// </summary>
         public int FillObjectCmbBoxForMailConfig(int iObjectType, ref DataSet roDsObject, ref DataSet roDsProperties, ref string rsErr)
         {
             try
             {
-                DataTable oDtObject = new DataTable("OBJECTS");
-                oDtObject.Columns.Add("OBJECT_ID", typeof(int));
-                oDtObject.Columns.Add("OBJECT_NAME", typeof(string));
-                oDtObject.Columns.Add("OBJECT_TYPE", typeof(string));
-                string[,] saObjects = new string[,] { { "1", "Document", "DOC" }, { "2", "Task", "TSK" }, { "3", "Part", "PRT" }, { "4", "Product structure", "BOM" } };
-                for (int i = 0; i < saObjects.GetLength(0); i++)
+                const string sSelect = "<< Select from List >>";
+                int iKeep = -1;
+                if (iObjectType > 0)
                 {
-                    int iId = int.Parse(saObjects[i, 0], CultureInfo.InvariantCulture);
-                    if (iObjectType > 0 && iId != iObjectType) continue;
-                    oDtObject.Rows.Add(iId, saObjects[i, 1], saObjects[i, 2]);
+                    string sObject = ((NucleusEnumerators.Nucleus_Objects)iObjectType).ToString().ToUpperInvariant();
+                    if (sObject.StartsWith("DOC") || sObject == "CLIENT_DOCUMENT") iKeep = 0;
+                    else if (sObject.StartsWith("TASK")) iKeep = 1;
+                    else if (sObject == "PART") iKeep = 2;
+                    else if (sObject == "BOM" || sObject == "PRODUCTSTRUCTURE") iKeep = 8;
+                }
+                DataTable oDtObject = new DataTable("OBJECTS");
+                oDtObject.Columns.Add("OBJECT_TYPE", typeof(int));
+                oDtObject.Columns.Add("OBJECT_NAME", typeof(string));
+                oDtObject.Rows.Add(-1, sSelect);
+                int[] aiTypes = new int[] { 0, 1, 2, 8 };
+                string[] asNames = new string[] { "DOCUMENT", "TASK", "PART", "PRODUCT STRUCTURE" };
+                Dictionary<int, string> oNames = new Dictionary<int, string>();
+                for (int i = 0; i < aiTypes.Length; i++)
+                {
+                    if (iKeep >= 0 && aiTypes[i] != iKeep) continue;
+                    oDtObject.Rows.Add(aiTypes[i], asNames[i]);
+                    oNames[aiTypes[i]] = asNames[i];
                 }
                 roDsObject = new DataSet();
                 roDsObject.Tables.Add(oDtObject);
 
-                DataTable oDtProps = new DataTable("PROPERTIES");
-                oDtProps.Columns.Add("OBJECT_ID", typeof(int));
-                oDtProps.Columns.Add("PROPERTY_NAME", typeof(string));
-                oDtProps.Columns.Add("PROPERTY_TAG", typeof(string));
-                string[] saProps = new string[] { "OBJECT_NAME", "OBJECT_TYPE", "STAGE_NAME", "SENT_BY", "SENT_DATE", "REQUEST", "ROUTING_COMMENTS", "DUE_DATE" };
-                foreach (DataRow oDr in oDtObject.Rows)
-                    foreach (string sProp in saProps)
-                        oDtProps.Rows.Add(oDr["OBJECT_ID"], sProp, "<" + sProp + ">");
+                DataTable oDtFields = GetTable("SELECT FIELD_NAME_DISPLAY, OBJECT_TYPE, TABLE_NAME FROM MAPPING_MASTER WHERE FIELD_NAME <> 'SL_NO' ORDER BY FIELD_NAME_DISPLAY", ref rsErr);
+                if (oDtFields == null)
+                    return -1;
+                DataTable oDtAll = new DataTable("PROPERTIES");
+                oDtAll.Columns.Add("FIELD_DESCR", typeof(string));
+                oDtAll.Columns.Add("OBJECT_NAME", typeof(string));
+                oDtAll.Columns.Add("TABLE_NAME", typeof(string));
+                DataTable oDtByObject = oDtAll.Clone();
+                oDtByObject.TableName = "OBJECT_PROPERTIES";
+                oDtAll.Rows.Add(sSelect, "-1", "-1");
+                foreach (DataRow oDr in oDtFields.Rows)
+                {
+                    int iType = ToInt(oDr["OBJECT_TYPE"]);
+                    if (!oNames.ContainsKey(iType)) continue;
+                    oDtAll.Rows.Add(oDr["FIELD_NAME_DISPLAY"].ToString(), iType.ToString(CultureInfo.InvariantCulture), oDr["TABLE_NAME"].ToString());
+                    oDtByObject.Rows.Add(oDr["FIELD_NAME_DISPLAY"].ToString(), oNames[iType], oDr["TABLE_NAME"].ToString());
+                }
                 roDsProperties = new DataSet();
-                roDsProperties.Tables.Add(oDtProps);
+                roDsProperties.Tables.Add(oDtAll);
+                roDsProperties.Tables.Add(oDtByObject);
                 return 1;
             }
             catch (Exception ex)

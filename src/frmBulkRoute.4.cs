@@ -232,7 +232,7 @@ namespace Workflow
                                     // Quotes in the login name are doubled so the name cannot end
                                     // the DataTable filter string early. The N prefix matches the
                                     // SQL-style literal form.
-                                    oDr = oDsNextStageResources.Tables[0].Select("RUN_ID =" + iRun_ID + " AND STAGE_ID =" + iStage_ID + " AND LOGIN_NAME = N'" + oDr1["LOGIN_NAME"].ToString().Replace("'", "''") + "'");
+                                    oDr = oDsNextStageResources.Tables[0].Select("RUN_ID =" + iRun_ID + " AND STAGE_ID =" + iStage_ID + " AND LOGIN_NAME = '" + oDr1["LOGIN_NAME"].ToString().Replace("'", "''") + "'");
 									if(oDr.Length>0)
 									{
 										if(oDr1["SEQUENCE"]!=System.DBNull.Value)

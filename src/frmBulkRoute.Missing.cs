@@ -31,6 +31,9 @@ namespace Workflow
                         MessageBox.Show(sErr, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
+                // PLAN_DATE_TEMP holds the planned date typed for several objects at once.
+                if (oDsNextStageResources.Tables.Count > 0 && !oDsNextStageResources.Tables[0].Columns.Contains("PLAN_DATE_TEMP"))
+                    oDsNextStageResources.Tables[0].Columns.Add("PLAN_DATE_TEMP", typeof(DateTime));
                 oDsDisplayResources = oDsNextStageResources.Clone();
                 if (oDsNextStageResources.Tables.Count > 0)
                     oDsDisplayResources.Merge(oDsNextStageResources.Tables[0].Select("RUN_ID=" + iRunId + " AND STAGE_ID=" + iStageId));

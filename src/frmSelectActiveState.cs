@@ -215,7 +215,7 @@ namespace Workflow
                 //Assigning row filter
                 oDs.Tables[0].DefaultView.RowFilter = "ROW_ID = " + xtlSelectedActiveState.Selection[0]["ROW_ID"].ToString();
                 //Get selected Active State values
-                dtLocal = oDs.Tables[0].DefaultView.ToTable();
+                dtLocal = oDs.Tables[0].DefaultView.ToTable("SELECTED_STATE");
                 //Adding to Dataset table
                 oDs.Tables.Add(dtLocal);
                 //Accept Dataset table

@@ -362,31 +362,6 @@ namespace Workflow
                     Shared.NucleusEnumerators.ReturnCode_Nucleus iRetCode = Shared.NucleusEnumerators.ReturnCode_Nucleus.NegativeOne;
                     if (iMode == 1)
                     {
-                        iRetCode = oWFClass.GetSchema(NucleusEnumerators.WorkFlow.Operations.RemoveRoutingHold, ref oDsInput, ref sQueryArr);
-                        if (iRetCode == NucleusEnumerators.ReturnCode_Nucleus.NegativeOne)
-                        {
-                            throw new Exception(WMsg.MsgManager.GetMessage("M_5988"));
-                        }
-                        DataRow drNewRow;
-                        drNewRow = oDsInput.Tables["INPUT_MAIN"].NewRow();
-                        drNewRow["PROCESS_ID"] = 1;
-                        drNewRow["RUN_ID"] = iRunId;
-                        drNewRow["ROUTING_ID"] = iRoutingId;
-                        drNewRow["ROUTING_SUB_ID"] = iRoutingSubId;
-                        drNewRow["ROUTING_COMMENTS"] = sComment;
-                        oDsInput.Tables["INPUT_MAIN"].Rows.Add(drNewRow);
-                        oDsInput.AcceptChanges();
-                        iRetCode = NucleusEnumerators.ReturnCode_Nucleus.NegativeOne;
-                        iRetCode = oWFClass.WFProcess(NucleusEnumerators.WorkFlow.Operations.RemoveRoutingHold, ref oDsInput, ref sQueryArr);
-                        // On -1 or Zero, the last entry of sQueryArr holds the message, with its
-                        // tag removed, that is appended to the warnings below.
-                        if ((int)iRetCode == -1 || iRetCode == NucleusEnumerators.ReturnCode_Nucleus.Zero)
-                        {
-                            sQuery = oWFClass.RemoveMessageTag(sQueryArr[sQueryArr.Length - 1].ToString());
-                        }
-                    }
-                    else if (iMode == 0)
-                    {
                         iRetCode = oWFClass.GetSchema(NucleusEnumerators.WorkFlow.Operations.SetRoutingHold, ref oDsInput, ref sQueryArr);
                         if (iRetCode == NucleusEnumerators.ReturnCode_Nucleus.NegativeOne)
                         {
@@ -396,7 +371,6 @@ namespace Workflow
                         drNewRow = oDsInput.Tables["INPUT_MAIN"].NewRow();
                         drNewRow["PROCESS_ID"] = 1;
                         drNewRow["RUN_ID"] = iRunId;
-                        drNewRow["RUN_ID"] = iRunId;
                         drNewRow["ROUTING_ID"] = iRoutingId;
                         drNewRow["ROUTING_SUB_ID"] = iRoutingSubId;
                         drNewRow["ROUTING_COMMENTS"] = sComment;
@@ -404,6 +378,32 @@ namespace Workflow
                         oDsInput.AcceptChanges();
                         iRetCode = NucleusEnumerators.ReturnCode_Nucleus.NegativeOne;
                         iRetCode = oWFClass.WFProcess(NucleusEnumerators.WorkFlow.Operations.SetRoutingHold, ref oDsInput, ref sQueryArr);
+                        // On -1 or Zero, the last entry of sQueryArr holds the message, with its
+                        // tag removed, that is appended to the warnings below.
+                        if ((int)iRetCode == -1 || iRetCode == NucleusEnumerators.ReturnCode_Nucleus.Zero)
+                        {
+                            sQuery = oWFClass.RemoveMessageTag(sQueryArr[sQueryArr.Length - 1].ToString());
+                        }
+                    }
+                    else if (iMode == 0)
+                    {
+                        iRetCode = oWFClass.GetSchema(NucleusEnumerators.WorkFlow.Operations.RemoveRoutingHold, ref oDsInput, ref sQueryArr);
+                        if (iRetCode == NucleusEnumerators.ReturnCode_Nucleus.NegativeOne)
+                        {
+                            throw new Exception(WMsg.MsgManager.GetMessage("M_5988"));
+                        }
+                        DataRow drNewRow;
+                        drNewRow = oDsInput.Tables["INPUT_MAIN"].NewRow();
+                        drNewRow["PROCESS_ID"] = 1;
+                        drNewRow["RUN_ID"] = iRunId;
+                        drNewRow["RUN_ID"] = iRunId;
+                        drNewRow["ROUTING_ID"] = iRoutingId;
+                        drNewRow["ROUTING_SUB_ID"] = iRoutingSubId;
+                        drNewRow["ROUTING_COMMENTS"] = sComment;
+                        oDsInput.Tables["INPUT_MAIN"].Rows.Add(drNewRow);
+                        oDsInput.AcceptChanges();
+                        iRetCode = NucleusEnumerators.ReturnCode_Nucleus.NegativeOne;
+                        iRetCode = oWFClass.WFProcess(NucleusEnumerators.WorkFlow.Operations.RemoveRoutingHold, ref oDsInput, ref sQueryArr);
                         if ((int)iRetCode == -1 || iRetCode == NucleusEnumerators.ReturnCode_Nucleus.Zero)
                         {
                             sQuery = oWFClass.RemoveMessageTag(sQueryArr[sQueryArr.Length - 1].ToString());

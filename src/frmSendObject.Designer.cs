@@ -571,6 +571,8 @@ namespace Workflow
             this.bbiResponseOK.Caption = "OK";
             this.bbiResponseOK.Id = 1;
             this.bbiResponseOK.Name = "bbiResponseOK";
+            this.bbiResponseOK.ButtonStyle = DevExpress.XtraBars.BarButtonStyle.Check;
+            this.bbiResponseOK.GroupIndex = 1;
             this.bbiResponseOK.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.bbiResponseOK_ItemClick);
             // 
             // bbiResponseRejected
@@ -578,6 +580,8 @@ namespace Workflow
             this.bbiResponseRejected.Caption = "Rejected";
             this.bbiResponseRejected.Id = 2;
             this.bbiResponseRejected.Name = "bbiResponseRejected";
+            this.bbiResponseRejected.ButtonStyle = DevExpress.XtraBars.BarButtonStyle.Check;
+            this.bbiResponseRejected.GroupIndex = 1;
             this.bbiResponseRejected.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.bbiResponseRejected_ItemClick);
             // 
             // bbiResponseMoreInfo
@@ -585,6 +589,8 @@ namespace Workflow
             this.bbiResponseMoreInfo.Caption = "More info";
             this.bbiResponseMoreInfo.Id = 3;
             this.bbiResponseMoreInfo.Name = "bbiResponseMoreInfo";
+            this.bbiResponseMoreInfo.ButtonStyle = DevExpress.XtraBars.BarButtonStyle.Check;
+            this.bbiResponseMoreInfo.GroupIndex = 1;
             this.bbiResponseMoreInfo.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.bbiResponseMoreInfo_ItemClick);
             // 
             // bbiNextStage
@@ -1093,6 +1099,7 @@ namespace Workflow
             this.bbiHold.SuperTip = new DevExpress.Utils.SuperToolTip();
             this.bbiActivateDeactivate.SuperTip = new DevExpress.Utils.SuperToolTip();
             this.bbiUpdateSeq.SuperTip = new DevExpress.Utils.SuperToolTip();
+            this.bbiUpdateSeq.SuperTip.Items.Add(new DevExpress.Utils.ToolTipTitleItem() { Text = "Update sequence" });
             this.bbiHold.Tag = 0;
             this.bbcYes.Checked = true;
             // 

@@ -150,7 +150,7 @@ namespace Workflow
         private int iUnguided_Next_Approval_Of_Stage = 0;
         private int iUnguided_Trans_Rel_Final = 0;
         private int iOverRidePlanDate = 0;
-        private int iSendToProgMode = 0;
+        private int iSendToProgMode = -1;
         private int vSelectedStageId = 0;
         private int ioDsNextStagesId = 0;
         private int ioDsSelectedStageId = 0;
@@ -357,7 +357,7 @@ namespace Workflow
         {
             try
             {
-                string sCacheFile = Path.Combine(oTools.ApplicationPath + @"\", @"sendUICache.xml");
+                string sCacheFile = Path.Combine(oTools.ApplicationPath, "sendUICache.xml");
                 oDsCache = new DataSet();
                 if (File.Exists(sCacheFile))
                 {

@@ -565,6 +565,8 @@ namespace Workflow
             // cboMultipleObjects
             // 
             this.cboMultipleObjects.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            // The item index is the object type (0 document, 1 task, 2 part).
+            this.cboMultipleObjects.Items.AddRange(new object[] { "Document", "Task", "Part" });
             this.cboMultipleObjects.Location = new System.Drawing.Point(100, 17);
             this.cboMultipleObjects.Name = "cboMultipleObjects";
             this.cboMultipleObjects.Size = new System.Drawing.Size(200, 21);

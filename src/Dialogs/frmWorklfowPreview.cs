@@ -433,13 +433,30 @@ namespace Workflow
                     rsErr = "Select a stage in the workflow preview.";
                     return -1;
                 }
+                // The stage with its link type, type and approval rule; the second table holds
+                // the team's stage row (STAGE_TYPE, APPROVAL_OF_STAGE).
+                DataSet oDsStage = new DataSet();
+                string[] saSql = new string[] { "*,SELECT STAGE_TYPE, APPROVAL_OF_STAGE FROM WF_TEAM_STAGE_DET WHERE WF_TEAM_ID = " + WFTeamId + " AND STAGE_ID = " + iStageId };
+                if (oTools.GetData(oTools.Native, saSql, ref oDsStage, ref rsErr) != 1)
+                    return -1;
                 DataTable oDt = new DataTable("SELECTED_STAGE");
                 oDt.Columns.Add("STAGE_ID", typeof(int));
                 oDt.Columns.Add("STAGE_NAME", typeof(string));
-                oDt.Rows.Add(iStageId, oNode.Text);
+                oDt.Columns.Add("LINK_TYPE", typeof(int));
+                oDt.Columns.Add("STAGE_TYPE", typeof(int));
+                oDt.Columns.Add("APPROVAL_OF_STAGE", typeof(int));
+                DataRow oDr = oDt.Rows.Add(iStageId, oNode.Text, 0);
+                if (oDsStage.Tables[0].Rows.Count > 0)
+                {
+                    oDr["STAGE_TYPE"] = oTools.ConvertToInt(oDsStage.Tables[0].Rows[0]["STAGE_TYPE"].ToString());
+                    oDr["APPROVAL_OF_STAGE"] = oTools.ConvertToInt(oDsStage.Tables[0].Rows[0]["APPROVAL_OF_STAGE"].ToString());
+                }
                 oDt.AcceptChanges();
+                DataTable oDtInfo = oDsStage.Tables[0].Copy();
+                oDtInfo.TableName = "STAGE_INFO";
                 roDs = new DataSet();
                 roDs.Tables.Add(oDt);
+                roDs.Tables.Add(oDtInfo);
                 return 1;
             }
             catch (Exception ex)
@@ -501,26 +518,6 @@ namespace Workflow
                     MessageBox.Show(sErr, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
-                int iStageId = oTools.ConvertToInt(oDs.Tables[0].Rows[0]["STAGE_ID"].ToString());
-                DataSet oDsStage = new DataSet();
-                string[] saSql = new string[] { "*,SELECT STAGE_TYPE, APPROVAL_OF_STAGE FROM WF_TEAM_STAGE_DET WHERE WF_TEAM_ID = " + WFTeamId + " AND STAGE_ID = " + iStageId };
-                if (oTools.GetData(oTools.Native, saSql, ref oDsStage, ref sErr) != 1)
-                    throw new Exception(sErr);
-
-                DataTable oDt = oDs.Tables[0];
-                oDt.Columns.Add("LINK_TYPE", typeof(int));
-                oDt.Columns.Add("STAGE_TYPE", typeof(int));
-                oDt.Columns.Add("APPROVAL_OF_STAGE", typeof(int));
-                oDt.Rows[0]["LINK_TYPE"] = 0;
-                if (oDsStage.Tables[0].Rows.Count > 0)
-                {
-                    oDt.Rows[0]["STAGE_TYPE"] = oTools.ConvertToInt(oDsStage.Tables[0].Rows[0]["STAGE_TYPE"].ToString());
-                    oDt.Rows[0]["APPROVAL_OF_STAGE"] = oTools.ConvertToInt(oDsStage.Tables[0].Rows[0]["APPROVAL_OF_STAGE"].ToString());
-                }
-                oDt.AcceptChanges();
-                DataTable oDtInfo = oDsStage.Tables[0].Copy();
-                oDtInfo.TableName = "STAGE_INFO";
-                oDs.Tables.Add(oDtInfo);
                 oDsSelectedStages = oDs;
                 iFormOperation = 1;
                 DialogResult = DialogResult.OK;

@@ -1,9 +1,296 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+using Shared;
+
 namespace Workflow
 {
     public partial class frmHost
     {
+        #region Design jobs
+
+        /// <summary>
+        /// The design screens (designer, configuration mapping and alert, team mail, manual
+        /// workflow stages, notifications) and the multiple-notification call.
+        /// </summary>
         private void RegisterDesignJobs()
         {
+            AddJob(mnuScreens, "frmWFDesign", false, (iObjectId, sObjectType) =>
+            {
+                CreateWFDesign().Show();
+                return 1;
+            });
+            AddJob(mnuScreens, "frmWFConfigMapping", false, (iObjectId, sObjectType) =>
+            {
+                CreateWFConfigMapping().Show();
+                return 1;
+            });
+            AddJob(mnuScreens, "frmWfConfigAlert", true, (iObjectId, sObjectType) =>
+            {
+                DataSet oDsResult = null;
+                string sErr = string.Empty;
+                frmWfConfigAlert oForm = CreateWfConfigAlert(iObjectId, sObjectType, ref oDsResult, ref sErr);
+                if (oForm == null)
+                {
+                    MessageBox.Show(sErr, ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    return -1;
+                }
+                oForm.ShowDialog(this);
+                oForm.Dispose();
+                return 1;
+            });
+            AddJob(mnuScreens, "frmWFMailConfig", true, (iObjectId, sObjectType) =>
+            {
+                string sErr = string.Empty;
+                frmWFMailConfig oForm = CreateWFMailConfig(iObjectId, ref sErr);
+                if (oForm == null)
+                {
+                    MessageBox.Show(sErr, ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    return -1;
+                }
+                oForm.ShowDialog(this);
+                oForm.Dispose();
+                return 1;
+            });
+            AddJob(mnuScreens, "frmUnguidedWfStages", false, (iObjectId, sObjectType) =>
+            {
+                CreateUnguidedWfStages().Show();
+                return 1;
+            });
+            AddJob(mnuScreens, "FrmNotifications", true, (iObjectId, sObjectType) =>
+            {
+                FrmNotifications oForm = CreateNotifications(iObjectId, sObjectType);
+                oForm.ShowDialog(this);
+                oForm.Dispose();
+                return 1;
+            });
+            AddJob(mnuCalls, "SendNotificationMultiple", true, (iObjectId, sObjectType) =>
+            {
+                string sErr = string.Empty;
+                if (SendNotificationMultiple(iObjectId, ref sErr) != 1)
+                {
+                    MessageBox.Show(sErr, ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    return -1;
+                }
+                return 1;
+            });
         }
+
+        #endregion
+
+        #region Design screens
+
+        /// <summary>The workflow designer.</summary>
+        public frmWFDesign CreateWFDesign()
+        {
+            return new frmWFDesign(ref oTools);
+        }
+
+        /// <summary>The configuration mapping of workflow stages.</summary>
+        public frmWFConfigMapping CreateWFConfigMapping()
+        {
+            return new frmWFConfigMapping(ref oTools);
+        }
+
+        /// <summary>The stages of manual (unguided) workflows.</summary>
+        public frmUnguidedWfStages CreateUnguidedWfStages()
+        {
+            return new frmUnguidedWfStages(ref oTools);
+        }
+
+        /// <summary>
+        /// The notification dialog for an object; for a document it starts with the document's
+        /// subject and message.
+        /// </summary>
+        public FrmNotifications CreateNotifications(int iObjectId, string sObjectType)
+        {
+            FrmNotifications oForm = new FrmNotifications(ref oTools, iObjectId, DesignNucleusObject(sObjectType));
+            if (sObjectType == "DOC")
+                oForm.iDocId = iObjectId;
+            return oForm;
+        }
+
+        /// <summary>
+        /// The configuration alert of the object's pending configurable stage: the parameters of
+        /// the stage's mapping, with an empty request table (roDsResult) that OK fills.
+        /// Null with the reason when the object's run has no pending configuration.
+        /// </summary>
+        public frmWfConfigAlert CreateWfConfigAlert(int iObjectId, string sObjectType, ref DataSet roDsResult, ref string rsErr)
+        {
+            DataSet oDs = new DataSet();
+            try
+            {
+                string sActive = " FROM WF_CONFIG_ACTIVE_DETAILS A INNER JOIN WF_CONFIG_MAP_MSTR M ON M.CONFIG_MAP_ID = A.CONFIG_MAP_ID " +
+                    " INNER JOIN WF_RUN R ON R.WF_TEAM_ID = M.WF_TEAM_ID AND R.STATUS = 0 " +
+                    " INNER JOIN WF_TEAM_MST T ON T.WF_TEAM_ID = M.WF_TEAM_ID INNER JOIN WF_MST W ON W.WF_ID = T.WF_ID " +
+                    " INNER JOIN WF_STAGE_DET S ON S.WF_ID = T.WF_ID AND S.STAGE_ID = M.WF_STAGE_ID " +
+                    " WHERE A.STATUS = 0 AND R.OBJECT_ID = " + iObjectId + " AND R.OBJECT_TYPE = N'" + oTools.CompileSQL(sObjectType) + "'";
+                string[] saSql = new string[] { "*,SELECT A.CONFIG_ACTIVATE_ID, M.CONFIG_MAP_ID, M.CAN_FORWARD, W.WF_NAME, S.STAGE_NAME" + sActive + " ORDER BY A.CONFIG_ACTIVATE_ID" };
+                if (oTools.GetData(oTools.Native, saSql, ref oDs, ref rsErr) != 1)
+                    return null;
+                if (oDs.Tables[0].Rows.Count == 0)
+                {
+                    rsErr = "The object has no pending stage configuration.";
+                    return null;
+                }
+                DataRow oDrActive = oDs.Tables[0].Rows[0];
+
+                DataSet oDsParams = new DataSet();
+                saSql = new string[] { "*,SELECT P.SP_PARAM_DET_ID, P.PARAM_ID, P.PARAM_NAME, P.FIELD_NAME, P.SQL, P.DATA_TYPE, P.SELECTION_TYPE, " +
+                    " V.PARAM_TYPE, V.PARAM_VAL, V.PARAM_VAL_DISP, D.SP_NAME FROM WF_CONFIG_MAP_PARAM_VAL V " +
+                    " INNER JOIN WF_CONFIG_SP_PARAM_DET P ON P.SP_PARAM_DET_ID = V.SP_PARAM_DET_ID " +
+                    " INNER JOIN WF_CONFIG_SP_DET D ON D.SP_ID = P.SP_ID WHERE V.CONFIG_MAP_ID = " + oDrActive["CONFIG_MAP_ID"] + " ORDER BY P.SP_PARAM_DET_ID" };
+                if (oTools.GetData(oTools.Native, saSql, ref oDsParams, ref rsErr) != 1)
+                    return null;
+
+                DataTable oDtResult = new DataTable("CONFIG_REQUEST");
+                oDtResult.Columns.Add("CONFIG_ACTIVATE_ID", typeof(int));
+                oDtResult.Columns.Add("QUERY", typeof(string));
+                oDtResult.Columns.Add("CAN_FORWARD", typeof(int));
+                oDtResult.Columns.Add("WF_NAME", typeof(string));
+                oDtResult.Columns.Add("STAGE_NAME", typeof(string));
+                roDsResult = new DataSet();
+                roDsResult.Tables.Add(oDtResult);
+
+                frmWfConfigAlert oForm = new frmWfConfigAlert(ref oTools, ref oDsParams, iObjectId, sObjectType, ref roDsResult);
+                oForm.iWfConfigActivateId = oTools.ConvertToInt(oDrActive["CONFIG_ACTIVATE_ID"].ToString());
+                oForm.iCanforward = oTools.ConvertToInt(oDrActive["CAN_FORWARD"].ToString());
+                oForm.sWfName = oDrActive["WF_NAME"].ToString();
+                oForm.sStageName = oDrActive["STAGE_NAME"].ToString();
+                return oForm;
+            }
+            catch (Exception ex)
+            {
+                rsErr = ex.Message;
+                oTools.ErrorLog(ex.ToString(), ex.Message, "CreateWfConfigAlert", this.Name, "Workflow");
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The mail configuration of team iTeamId: its stage users and groups, its mail
+        /// mappings, stages and links. Null with the reason when the team is not found.
+        /// </summary>
+        public frmWFMailConfig CreateWFMailConfig(int iTeamId, ref string rsErr)
+        {
+            DataSet oDs = new DataSet();
+            try
+            {
+                string[] saSql = new string[] {
+                    "*,SELECT WF_ID FROM WF_TEAM_MST WHERE WF_TEAM_ID = " + iTeamId,
+                    "*,SELECT R.WF_TEAM_ID, R.STAGE_ID, R.LOGIN_NAME, U.USER_NAME, 'O' AS ROW_STATUS FROM WF_TEAM_RES_DET R " +
+                        " LEFT OUTER JOIN USER_MSTR U ON U.LOGIN_NAME = R.LOGIN_NAME WHERE R.WF_TEAM_ID = " + iTeamId + " AND R.LOGIN_NAME IS NOT NULL",
+                    "*,SELECT G.WF_TEAM_ID, G.STAGE_ID, G.GROUP_CODE, M.GROUP_DESC, 'O' AS ROW_STATUS FROM WF_TEAM_STAGE_RES_GROUP G " +
+                        " LEFT OUTER JOIN USER_GROUP_MSTR M ON M.GROUP_CODE = G.GROUP_CODE WHERE G.WF_TEAM_ID = " + iTeamId,
+                    "*,SELECT S.*, 'O' AS ROW_STATUS FROM WF_TEAM_STAGE_DET S WHERE S.WF_TEAM_ID = " + iTeamId + " ORDER BY S.STAGE_ID",
+                    "*,SELECT L.*, 'O' AS ROW_STATUS FROM WF_TEAM_LINK_DET L WHERE L.WF_TEAM_ID = " + iTeamId };
+                if (oTools.GetData(oTools.Native, saSql, ref oDs, ref rsErr) != 1)
+                    return null;
+                if (oDs.Tables[0].Rows.Count == 0)
+                {
+                    rsErr = "The team " + iTeamId + " is not found.";
+                    return null;
+                }
+                int iWfId = oTools.ConvertToInt(oDs.Tables[0].Rows[0]["WF_ID"].ToString());
+
+                // The screen draws the diagram the caller leaves in WorkflowMail.XML.
+                Lassalle.Flow.AddFlow afWorkFlow = new Lassalle.Flow.AddFlow();
+                cWorkFlow oWF = new cWorkFlow(ref afWorkFlow, ref oTools);
+                if (oWF.Show(iWfId, ref rsErr) != 1)
+                    return null;
+                if (!System.IO.Directory.Exists(oTools.ApplicationPath + "\\WRENCH TEMP"))
+                    System.IO.Directory.CreateDirectory(oTools.ApplicationPath + "\\WRENCH TEMP");
+                using (System.IO.FileStream oFile = new System.IO.FileStream(oTools.ApplicationPath + "\\WRENCH TEMP\\WorkflowMail.XML", System.IO.FileMode.Create))
+                {
+                    System.Xml.XmlTextWriter oWriter = new System.Xml.XmlTextWriter(oFile, null);
+                    Lassalle.XMLFlow.Serial.FlowToXML(oWriter, afWorkFlow);
+                    oWriter.Flush();
+                }
+
+                DataSet oDsMail = new DataSet();
+                Nucleus_GateWay.cUtilities oUtilities = new Nucleus_GateWay.cUtilities(ref oTools);
+                if (oUtilities.GetMailMappingDetails(ref oDsMail, iTeamId, -1, 0, ref rsErr, -999, -999, -999) != NucleusEnumerators.ReturnCode_Nucleus.Success)
+                    return null;
+                DataTable oDtMail = oDsMail.Tables[0];
+                oDsMail.Tables.Remove(oDtMail);
+                oDtMail.Columns.Add("LAST_EDITED_BY", typeof(string));
+                oDtMail.Columns.Add("LAST_EDITED_ON", typeof(DateTime));
+                oDtMail.Columns.Add("ROW_STATUS", typeof(string));
+                foreach (DataRow oDr in oDtMail.Rows)
+                    oDr["ROW_STATUS"] = "O";
+                oDtMail.AcceptChanges();
+                oDsMail = new DataSet();
+                oDsMail.Tables.Add(oDtMail);
+
+                DataSet oDsRes = DesignTableSet(oDs.Tables[1]);
+                DataSet oDsGroup = DesignTableSet(oDs.Tables[2]);
+                DataSet oDsStage = DesignTableSet(oDs.Tables[3]);
+                DataSet oDsLink = DesignTableSet(oDs.Tables[4]);
+                return new frmWFMailConfig(iWfId, iTeamId, true, ref oTools, ref oDsRes, ref oDsGroup, ref oDsMail, ref oDsStage, ref oDsLink);
+            }
+            catch (Exception ex)
+            {
+                rsErr = ex.Message;
+                oTools.ErrorLog(ex.ToString(), ex.Message, "CreateWFMailConfig", this.Name, "Workflow");
+                return null;
+            }
+        }
+
+        #endregion
+
+        #region Design calls
+
+        /// <summary>
+        /// cWorkFlow.SendNotificationMultiple for the document iDocId, with its project and
+        /// genealogy read from DOC_INFO. 1 done, -1 with the reason when the document is unknown.
+        /// </summary>
+        public int SendNotificationMultiple(int iDocId, ref string rsErr)
+        {
+            DataSet oDs = new DataSet();
+            try
+            {
+                string[] saSql = new string[] { "*,SELECT ORDER_ID, GENO_KEY FROM DOC_INFO WHERE IDOC_ID = " + iDocId };
+                if (oTools.GetData(oTools.Native, saSql, ref oDs, ref rsErr) != 1)
+                    return -1;
+                if (oDs.Tables[0].Rows.Count == 0)
+                {
+                    rsErr = "The document " + iDocId + " is not found.";
+                    return -1;
+                }
+                cWorkFlow oWF = new cWorkFlow(ref oTools);
+                oWF.SendNotificationMultiple(oDs.Tables[0].Rows[0]["ORDER_ID"].ToString(), oDs.Tables[0].Rows[0]["GENO_KEY"].ToString(),
+                    iDocId.ToString(), NucleusEnumerators.Nucleus_Objects.CLIENT_DOCUMENT);
+                return 1;
+            }
+            catch (Exception ex)
+            {
+                rsErr = ex.Message;
+                oTools.ErrorLog(ex.ToString(), ex.Message, "SendNotificationMultiple", this.Name, "Workflow");
+                return -1;
+            }
+        }
+
+        #endregion
+
+        #region Helpers
+
+        private static NucleusEnumerators.Nucleus_Objects DesignNucleusObject(string sObjectType)
+        {
+            switch (sObjectType)
+            {
+                case "TSK": return NucleusEnumerators.Nucleus_Objects.TASK;
+                case "PRT": return NucleusEnumerators.Nucleus_Objects.PART;
+                default: return NucleusEnumerators.Nucleus_Objects.DOCUMENT;
+            }
+        }
+
+        private static DataSet DesignTableSet(DataTable oDt)
+        {
+            DataSet oDs = new DataSet();
+            oDs.Tables.Add(oDt.Copy());
+            return oDs;
+        }
+
+        #endregion
     }
 }

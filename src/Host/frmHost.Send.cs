@@ -1,9 +1,136 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+using Shared;
+
 namespace Workflow
 {
     public partial class frmHost
     {
+        #region Send jobs
+
+        /// <summary>
+        /// The send form (CommonSearch.ShowWorkFlow, SendOption), the workspace preview and the
+        /// host's document functions (oTools.oIShowObj).
+        /// </summary>
         private void RegisterSendJobs()
         {
+            oTools.oIShowObj = new HostShowObjects(oTools);
+            AddJob(mnuCalls, "ShowWorkFlow", true, (iObjectId, sObjectType) => ShowWorkFlow(iObjectId, sObjectType, cWorkFlow.DefaultWorkflowTab.Send));
+            AddJob(mnuCalls, "SendOption", true, (iObjectId, sObjectType) => SendOption(iObjectId, sObjectType, cWorkFlow.SendOption.Forward));
+            AddJob(mnuScreens, "frmWorkspacePreview", true, (iObjectId, sObjectType) =>
+            {
+                frmWorkspacePreview ofPreview = CreateWorkspacePreview(iObjectId, sObjectType);
+                if (ofPreview == null)
+                    return -1;
+                ofPreview.Show();
+                return ofPreview.LoadWF();
+            });
         }
+
+        /// <summary>
+        /// CommonSearch.ShowWorkFlow for an object: opens the send form on eTab. 1 / -1 with the
+        /// reason shown.
+        /// </summary>
+        public int ShowWorkFlow(int iObjectId, string sObjectType, cWorkFlow.DefaultWorkflowTab eTab)
+        {
+            string sErr = string.Empty;
+            CommonSearch oCommon = new CommonSearch(ref oTools);
+            int iRetVal = oCommon.ShowWorkFlow(eTab, iObjectId, sObjectType, ref sErr);
+            if (iRetVal != 1 && sErr.Length > 0)
+                MessageBox.Show(sErr, ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            return iRetVal;
+        }
+
+        /// <summary>
+        /// CommonSearch.SendOption for the logged-in user's pending rows of an object (forward,
+        /// reject, complete, close). 1 / -1 with the reason shown.
+        /// </summary>
+        public int SendOption(int iObjectId, string sObjectType, cWorkFlow.SendOption eOption)
+        {
+            string sErr = string.Empty;
+            int iFormOperation = 0;
+            DataSet oDsRouting = new DataSet();
+            cWorkFlow oWF = new cWorkFlow(ref oTools);
+            int iRetVal = oWF.GetWorkSpaceObj(ref oDsRouting, sObjectType, iObjectId, ref sErr);
+            if (iRetVal == 1)
+            {
+                CommonSearch oCommon = new CommonSearch(ref oTools);
+                iRetVal = oCommon.SendOption(oDsRouting, eOption, ref iFormOperation, ref sErr);
+            }
+            if (iRetVal != 1 && sErr.Length > 0)
+                MessageBox.Show(sErr, ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            return iRetVal;
+        }
+
+        /// <summary>
+        /// The preview of a workspace item: the object, its revision and the logged-in user's
+        /// pending routing rows, with the send/forward/complete/close buttons answered by the
+        /// send form.
+        /// </summary>
+        public frmWorkspacePreview CreateWorkspacePreview(int iObjectId, string sObjectType)
+        {
+            string sErr = string.Empty;
+            try
+            {
+                // The workspace row of the item: the user's open routing steps, with the
+                // document's numbers and who sent it (USER_NAME).
+                DataSet oDsRouting = new DataSet();
+                string[] saSql = new string[] { "*, SELECT WR.OBJECT_ID, WR.OBJECT_TYPE, WR.RUN_ID, WR.WF_TEAM_ID, RH.ROUTING_ID, RH.ROUTING_SUB_ID, RH.SEQUENCE, RH.STATUS, " +
+                    " RH.ROUTING_COMMENTS, CASE WHEN RH.ROUTE_SUB_TYPE = 0 THEN 'Forwarded' ELSE 'Routed' END AS OPERATION_TYPE, RH.SENT_BY AS USER_NAME, " +
+                    " DI.DOC_NO, DI.SHEET_NO, DI.ORDER_ID, DI.GENO_KEY AS DOC_GENO_KEY, '' AS CLIENT_DOC_NO, '' AS VENDOR_DOC_NO, 0 AS MIN_VALUE " +
+                    " FROM WF_RUN WR INNER JOIN WF_RUN_ROUTING_HISTORY RH ON RH.RUN_ID = WR.RUN_ID " +
+                    " LEFT OUTER JOIN DOC_INFO DI ON DI.IDOC_ID = WR.OBJECT_ID AND WR.OBJECT_TYPE = 'DOC' " +
+                    " WHERE WR.OBJECT_ID = " + iObjectId + " AND WR.OBJECT_TYPE = '" + oTools.CompileSQL(sObjectType) + "' AND WR.STATUS = 0 AND RH.STATUS = 0 " +
+                    " AND RH.SENT_TO = '" + oTools.CompileSQL(oTools.LoginName) + "' ORDER BY RH.ROUTING_ID, RH.ROUTING_SUB_ID" };
+                if (oTools.GetData(oTools.Native, saSql, ref oDsRouting, ref sErr) != 1)
+                    throw new Exception(sErr);
+                frmWorkspacePreview ofPreview = new frmWorkspacePreview(ref oTools);
+                ofPreview.iObjId = iObjectId;
+                ofPreview.sObjType = sObjectType;
+                ofPreview.oDsWFRouting = oDsRouting;
+                if (sObjectType == "DOC")
+                {
+                    DataSet oDsDoc = new DataSet();
+                    if (oTools.GetData(oTools.Native, new string[] { "*, SELECT INT_REV_NO, VERSION_NO FROM DOC_INFO WHERE IDOC_ID = " + iObjectId }, ref oDsDoc, ref sErr) != 1)
+                        throw new Exception(sErr);
+                    if (oDsDoc.Tables.Count > 0 && oDsDoc.Tables[0].Rows.Count > 0)
+                    {
+                        ofPreview.iObjRevNo = oTools.ConvertToInt(oDsDoc.Tables[0].Rows[0]["INT_REV_NO"].ToString());
+                        ofPreview.iVersionNo = oTools.ConvertToInt(oDsDoc.Tables[0].Rows[0]["VERSION_NO"].ToString());
+                    }
+                }
+                ofPreview.evtShowWorkflow += (iOperation) => PreviewShowWorkflow(iObjectId, sObjectType, iOperation);
+                return ofPreview;
+            }
+            catch (Exception ex)
+            {
+                oTools.ErrorLog(ex.ToString(), ex.Message, "CreateWorkspacePreview", this.Name, "Workflow");
+                MessageBox.Show(ex.Message, ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Answers the preview's buttons: 0 send, 1 forward, 3 complete, 4 close.
+        /// </summary>
+        public int PreviewShowWorkflow(int iObjectId, string sObjectType, int iOperation)
+        {
+            switch (iOperation)
+            {
+                case Enumerators.Workflow.Send:
+                    return ShowWorkFlow(iObjectId, sObjectType, cWorkFlow.DefaultWorkflowTab.Send);
+                case Enumerators.Workflow.Forward:
+                    return SendOption(iObjectId, sObjectType, cWorkFlow.SendOption.Forward);
+                case 3:
+                    return SendOption(iObjectId, sObjectType, cWorkFlow.SendOption.Complete);
+                case 4:
+                    return SendOption(iObjectId, sObjectType, cWorkFlow.SendOption.Close);
+                default:
+                    return -1;
+            }
+        }
+
+        #endregion
     }
 }

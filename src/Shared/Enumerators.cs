@@ -63,7 +63,9 @@ namespace Shared.Enumerators
             NONE = 0, Unknown, DOC, Doc, DOCUMENT, Document, GENERAL, GENERAL_DOCUMENT,
             TSK, TASK, Task, PRT, PART, Part, PARTNUMBER, BOM, Bom, PRODUCT, ProductStructure,
             DCN, ECN, ChangeNote, DCR, Dcr, CR, ChangeRequest, MOM, MOMReport, Minutes,
-            Project, Route, WF_TEAM, WfAlert, WorkFlow, Workflow
+            Project, WF_TEAM, WfAlert, WorkFlow, Workflow,
+            /// <summary>A routed task.</summary>
+            Route = TSK
         }
         /// <summary>Short object type codes.</summary>
         public static class ObjType { public const string DOC = "DOC"; public const string TSK = "TSK"; public const string PRT = "PRT"; }
@@ -134,7 +136,7 @@ namespace Shared.Enumerators
         /// <summary>Guided or manual workflow.</summary>
         public enum GuidedorManulaWF { Manual = 0, Guide = 1 }
         /// <summary>Stage types (WF_STAGE_DET.STAGE_TYPE).</summary>
-        public enum StageType { Start = 0, Ordinary = 1, External = 2, Release = 3, Transmittal = 4 }
+        public enum StageType { Ordinary = 0, Start = 1, Transmittal = 2, External = 3, Release = 4 }
         /// <summary>Stage approval types.</summary>
         public enum StageApprovalType { Mandatory = 0, Optional = 1, AdminApproval = 2 }
         /// <summary>Routing kinds (WF_RUN_ROUTING_HISTORY.ROUTE_SUB_TYPE).</summary>

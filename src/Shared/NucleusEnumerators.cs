@@ -45,7 +45,7 @@ namespace Shared.NucleusEnumerators
     public enum Nucleus_Enum_ManageSecurity { ReadWFSecurity = 1, WriteWFSecurity = 2 }
 
     /// <summary>Resource kinds.</summary>
-    public enum ResourceTypes { Stage_Resources = 1 }
+    public enum ResourceTypes { Stage_Resources = 2 }
 
     /// <summary>Administration default settings groups.</summary>
     public enum AdminDefaultSettings { PROCESS_GENERAL = 1 }

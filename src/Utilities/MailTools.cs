@@ -105,7 +105,15 @@ namespace Utilities
         {
             if (string.IsNullOrEmpty(sList)) yield break;
             foreach (string s in sList.Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries))
-                if (s.Trim().Length > 0) yield return s.Trim();
+            {
+                string sEntry = s.Trim();
+                // "<Type the To users>" is the boxes' input hint, not a recipient.
+                if (sEntry.Length == 0 || (sEntry.StartsWith("<") && sEntry.EndsWith(">"))) continue;
+                // The send boxes show a user as LOGIN(User name).
+                int iParen = sEntry.IndexOf('(');
+                if (iParen > 0 && sEntry.EndsWith(")")) sEntry = sEntry.Substring(0, iParen).Trim();
+                yield return sEntry;
+            }
         }
         #endregion
 

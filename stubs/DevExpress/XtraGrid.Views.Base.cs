@@ -227,16 +227,18 @@ namespace DevExpress.XtraGrid.Views.Base
                 case ListChangedType.PropertyDescriptorDeleted:
                     break;
                 default:
-                    // The list was rebuilt: keep the focused position, select only the focused row.
+                    // The list was rebuilt: keep the focused position; a multi-select keeps the
+                    // selected rows still in the list, otherwise only the focused row is selected.
                     bMapDirty = true;
                     int iCount = oList == null ? 0 : oList.Count;
                     iFocusedIndex = -1;
-                    lstSelected.Clear();
+                    if (!bMultiSelect) lstSelected.Clear();
+                    lstSelected.RemoveAll(i => i < 0 || i >= iCount);
                     if (iCount > 0)
                     {
                         int h = iPrev == InvalidRowHandle ? 0 : Math.Min(Math.Max(iPrev, 0), iCount - 1);
                         iFocusedIndex = ListIndex(h);
-                        lstSelected.Add(iFocusedIndex);
+                        if (!lstSelected.Contains(iFocusedIndex) && (!bMultiSelect || lstSelected.Count == 0)) lstSelected.Add(iFocusedIndex);
                     }
                     break;
             }

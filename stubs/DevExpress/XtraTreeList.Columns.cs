@@ -77,7 +77,7 @@ namespace DevExpress.XtraTreeList.Columns
         public RepositoryItem ColumnEdit
         {
             get { return oColumnEdit; }
-            set { oColumnEdit = value; Changed(); }
+            set { if (oColumnEdit == value) return; oColumnEdit = value; Changed(); }
         }
 
         public TreeListOptionsColumn OptionsColumn { get; } = new TreeListOptionsColumn();

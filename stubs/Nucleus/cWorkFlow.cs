@@ -1230,9 +1230,15 @@ namespace Nucleus_GateWay
         {
             try
             {
-                string sSql = "SELECT WF_TEAM_ID, STAGE_ID, LOGIN_NAME, SEQUENCE FROM WF_TEAM_RES_DET WHERE WF_TEAM_ID = " + iTeamId + " AND LOGIN_NAME IS NOT NULL";
+                // One row per stage user, in the shape of the run's user list (stage, user, sequence,
+                // mail and lock flags, ROW_STATUS 'O').
+                string sSql = "SELECT R.WF_TEAM_ID, R.STAGE_ID, R.LOGIN_NAME, R.SEQUENCE, COALESCE(R.SEND_MAIL, 0) AS SEND_MAIL, COALESCE(R.LOCK_SEQUENCE, 0) AS LOCK_SEQUENCE " +
+                    " FROM WF_TEAM_RES_DET R WHERE R.WF_TEAM_ID = " + iTeamId + " AND COALESCE(R.LOGIN_NAME, '') <> ''";
                 if (bWithGroups)
-                    sSql += " UNION SELECT G.WF_TEAM_ID, G.STAGE_ID, U.LOGIN_NAME, NULL FROM WF_TEAM_STAGE_RES_GROUP G INNER JOIN USERS_IN_GROUP U ON U.GROUP_CODE = G.GROUP_CODE WHERE G.WF_TEAM_ID = " + iTeamId;
+                    sSql += " UNION SELECT G.WF_TEAM_ID, G.STAGE_ID, U.LOGIN_NAME, NULL, 0, 0 FROM WF_TEAM_STAGE_RES_GROUP G INNER JOIN USERS_IN_GROUP U ON U.GROUP_CODE = G.GROUP_CODE WHERE G.WF_TEAM_ID = " + iTeamId;
+                sSql = "SELECT X.WF_TEAM_ID, X.STAGE_ID, TS.STAGE_NAME, X.LOGIN_NAME, UM.USER_NAME, X.SEQUENCE, X.SEND_MAIL, X.LOCK_SEQUENCE, 'O' AS ROW_STATUS, TS.STAGE_TYPE " +
+                    " FROM (" + sSql + ") X INNER JOIN WF_TEAM_STAGE_DET TS ON TS.WF_TEAM_ID = X.WF_TEAM_ID AND TS.STAGE_ID = X.STAGE_ID " +
+                    " LEFT JOIN USER_MSTR UM ON UM.LOGIN_NAME = X.LOGIN_NAME ORDER BY X.STAGE_ID, X.SEQUENCE, X.LOGIN_NAME";
                 DataTable oDt = oData.Table(sSql, ref rsErr);
                 if (oDt == null)
                     return NucleusEnumerators.ReturnCode_Nucleus.Failure;
