@@ -151,9 +151,9 @@ namespace Workflow.Tests
         }
 
         /// <summary>A driver that routes in frmBulkRoute and closes the windows routing opens.</summary>
-        private static Driver RouteDriver()
+        private static FormDriver RouteDriver()
         {
-            Driver oDrv = new Driver();
+            FormDriver oDrv = new FormDriver();
             return oDrv.On<frmBulkRoute>(f => Click(f, "btnDetRoute"))
                 .On<Form>(f =>
                 {
@@ -163,75 +163,6 @@ namespace Workflow.Tests
                     foreach (DataRow oDr in oDt.Rows) oDrv.Messages.Add(oDr["Message"].ToString());
                     f.DialogResult = DialogResult.OK;
                 });
-        }
-
-        /// <summary>
-        /// Answers the windows a call opens: message boxes are closed (texts kept), a registered
-        /// form gets its action posted to its own message queue (so windows the action opens are
-        /// answered as well), other windows opened meanwhile are closed.
-        /// </summary>
-        private sealed class Driver : IDisposable
-        {
-            public readonly System.Collections.Generic.List<string> Messages = new System.Collections.Generic.List<string>();
-            private readonly System.Collections.Generic.Dictionary<Type, Action<Form>> oActions = new System.Collections.Generic.Dictionary<Type, Action<Form>>();
-            private readonly System.Collections.Generic.HashSet<Form> oSeen = new System.Collections.Generic.HashSet<Form>();
-            private readonly System.Collections.Generic.HashSet<Form> oKnown = new System.Collections.Generic.HashSet<Form>();
-            private readonly Timer oTimer = new Timer { Interval = 50 };
-
-            public Driver()
-            {
-                foreach (Form f in Application.OpenForms) oKnown.Add(f);
-                oTimer.Tick += Tick;
-                oTimer.Start();
-            }
-
-            public Driver On<T>(Action<T> oAction) where T : Form
-            {
-                oActions[typeof(T)] = f => oAction((T)f);
-                return this;
-            }
-
-            private void Tick(object sender, EventArgs e)
-            {
-                System.Collections.Generic.List<Form> oForms = new System.Collections.Generic.List<Form>();
-                foreach (Form f in Application.OpenForms) oForms.Add(f);
-                foreach (Form f in oForms)
-                {
-                    if (!f.Visible || f.IsDisposed || oKnown.Contains(f) || f is frmHost) continue;
-                    Action<Form> oAction;
-                    if (f.GetType().FullName == "System.Windows.Forms.MessageBox+MessageBoxForm")
-                    {
-                        if (oSeen.Contains(f)) continue;
-                        oSeen.Add(f);
-                        FieldInfo oText = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                        Messages.Add(oText == null ? f.Text : (string)oText.GetValue(f));
-                        f.Close();
-                    }
-                    else if (oActions.TryGetValue(f.GetType(), out oAction))
-                    {
-                        if (oSeen.Contains(f)) continue;
-                        oSeen.Add(f);
-                        Form oForm = f;
-                        f.BeginInvoke((MethodInvoker)(() =>
-                        {
-                            oAction(oForm);
-                            if (!oForm.IsDisposed && oForm.Visible) oForm.Close();
-                        }));
-                    }
-                    else if (!oSeen.Contains(f))
-                    {
-                        oSeen.Add(f);
-                        Messages.Add(f.GetType().Name);
-                        f.Close();
-                    }
-                }
-            }
-
-            public void Dispose()
-            {
-                oTimer.Stop();
-                oTimer.Dispose();
-            }
         }
 
         #endregion
@@ -253,7 +184,7 @@ namespace Workflow.Tests
                 string sErr = string.Empty;
                 DataSet oDsErrors = new DataSet();
                 int iRet;
-                Driver oDrv;
+                FormDriver oDrv;
                 using (oDrv = RouteDriver())
                     iRet = oHost.BulkRoute("4001,4002", "DOC", ref oDsErrors, ref sErr);
 
@@ -288,7 +219,7 @@ namespace Workflow.Tests
                 Assert.True(oView.Cast<DataRowView>().All(r => Convert.ToInt32(r["ROUTING_ID"]) > 0 && r["Workflow Team"].ToString() == "BULK TEAM 4011"));
 
                 Field<DevExpress.XtraGrid.Views.Grid.GridView>(oForm, "gvBulkRoute").SelectAll();
-                Driver oDrv;
+                FormDriver oDrv;
                 using (oDrv = RouteDriver())
                     Call(oForm, "btnRoute_Click");
 
@@ -314,8 +245,8 @@ namespace Workflow.Tests
                 string sErr = string.Empty;
                 frmMultipleFlushWorkflow oForm = oHost.CreateMultipleFlushWorkflow("4021,4022", "DOC", ref sErr);
                 Assert.True(oForm != null, sErr);
-                Driver oDrv;
-                using (oDrv = new Driver())
+                FormDriver oDrv;
+                using (oDrv = new FormDriver())
                     oForm.FlushWorkflow();
 
                 Assert.True(oForm.bIsFlush, string.Join("|", oDrv.Messages));
@@ -372,8 +303,8 @@ namespace Workflow.Tests
 
                 string sErr = string.Empty;
                 int iRet;
-                Driver oDrv;
-                using (oDrv = new Driver().On<frmUserList>(f => PickUser(f, "BULKU42", "BULKU41")))
+                FormDriver oDrv;
+                using (oDrv = new FormDriver().On<frmUserList>(f => PickUser(f, "BULKU42", "BULKU41")))
                     iRet = oHost.BulkReassign("4041,4042", "DOC", ref sErr);
 
                 Assert.True(iRet == 1, iRet + " " + sErr + " " + string.Join("|", oDrv.Messages));
@@ -396,7 +327,7 @@ namespace Workflow.Tests
                 // Get_WFTeam: the team searched for and picked.
                 DataSet oDs = null;
                 int iRet;
-                using (new Driver().On<frmSearchWFT>(f => { Field<TextBox>(f, "txtTeamName").Text = "BULK TEAM 4051"; Call(f, "btnSearch_Click"); Call(f, "btnOK_Click"); }))
+                using (new FormDriver().On<frmSearchWFT>(f => { Field<TextBox>(f, "txtTeamName").Text = "BULK TEAM 4051"; Call(f, "btnSearch_Click"); Call(f, "btnOK_Click"); }))
                     iRet = oHost.PickTeam(ref oDs, ref sErr);
                 Assert.True(iRet == 1, sErr);
                 Assert.Single(oDs.Tables[0].Rows.Cast<DataRow>());
@@ -405,13 +336,13 @@ namespace Workflow.Tests
 
                 // Show_WFTeam: the one team shown, nothing to pick.
                 int iShown = 0;
-                using (new Driver().On<frmSearchWFT>(f => iShown = Field<DataGridView>(f, "dgvTeams").Rows.Count))
+                using (new FormDriver().On<frmSearchWFT>(f => iShown = Field<DataGridView>(f, "dgvTeams").Rows.Count))
                     Assert.Equal(1, oHost.RunJob("Show_WFTeam", 4051, "DOC"));
                 Assert.Equal(1, iShown);
 
                 // Get_SelectWFStages: the stage focused when OK is pressed.
                 oDs = null;
-                using (new Driver().On<frmSelectWFStages>(f =>
+                using (new FormDriver().On<frmSelectWFStages>(f =>
                 {
                     var oView = Field<DevExpress.XtraGrid.Views.Grid.GridView>(f, "gridView1");
                     for (int i = 0; i < oView.RowCount; i++)
@@ -426,7 +357,7 @@ namespace Workflow.Tests
 
                 // Get_SelectUsers: the user added, marked as added.
                 oDs = null;
-                using (new Driver().On<frmUserList>(f => PickUser(f, "BULKU51", null)))
+                using (new FormDriver().On<frmUserList>(f => PickUser(f, "BULKU51", null)))
                     iRet = oHost.PickUsers(ref oDs, ref sErr);
                 Assert.True(iRet == 1, sErr);
                 DataRow[] aPicked = oDs.Tables[0].Select("LOGIN_NAME = 'BULKU51'");
@@ -454,7 +385,7 @@ namespace Workflow.Tests
                 DataSet oDsErrors = new DataSet();
 
                 // 4061 has no workflow, 4062's step is another user's: nothing of the user's to route.
-                using (Driver oDrv = RouteDriver())
+                using (FormDriver oDrv = RouteDriver())
                 {
                     Assert.Equal(-1, oHost.BulkRoute("4061", "DOC", ref oDsErrors, ref sErr));
                     Assert.Equal(WMsg.MsgManager.GetMessage("M_6499"), sErr);
@@ -484,7 +415,7 @@ namespace Workflow.Tests
                 string sErr = string.Empty;
                 DataSet oDsErrors = new DataSet();
 
-                using (Driver oDrv = RouteDriver())
+                using (FormDriver oDrv = RouteDriver())
                 {
                     Assert.Equal(-1, oHost.BulkRoute("4071,4072", "DOC", ref oDsErrors, ref sErr));
                     Assert.Equal(WMsg.MsgManager.GetMessage("M_6865"), sErr);
@@ -513,7 +444,7 @@ namespace Workflow.Tests
                 string sErr = string.Empty;
                 DataSet oDsErrors = new DataSet();
                 int iRet;
-                Driver oDrv;
+                FormDriver oDrv;
                 using (oDrv = RouteDriver())
                     iRet = oHost.BulkRoute("4081,4082", "DOC", ref oDsErrors, ref sErr);
 
@@ -557,7 +488,7 @@ namespace Workflow.Tests
                 Assert.Equal(WMsg.MsgManager.GetMessage("M_17054"), fError(4093));
                 Assert.Equal(WMsg.MsgManager.GetMessage("M_17055"), fError(4094));
 
-                using (new Driver())
+                using (new FormDriver())
                     oForm.FlushWorkflow();
                 Assert.False(HasOpenRun(oTools, 4091));
                 Assert.True(HasOpenRun(oTools, 4093));
@@ -585,8 +516,8 @@ namespace Workflow.Tests
                 DatabaseFixture.Exec(oTools, "UPDATE WF_RUN_ROUTING_HISTORY SET SEQUENCE = 1 WHERE RUN_ID IN (SELECT RUN_ID FROM WF_RUN WHERE OBJECT_ID = 4104 AND OBJECT_TYPE = 'DOC')");
                 string sErr = string.Empty;
 
-                Driver oDrv;
-                using (oDrv = new Driver().On<frmUserList>(f => PickUser(f, "ADMIN", null)))
+                FormDriver oDrv;
+                using (oDrv = new FormDriver().On<frmUserList>(f => PickUser(f, "ADMIN", null)))
                 {
                     Assert.Equal(0, oHost.BulkReassign("4101,4102", "DOC", ref sErr));
                     Assert.Equal(0, oHost.BulkReassign("4103", "DOC", ref sErr));

@@ -292,24 +292,20 @@ namespace Workflow.Tests
                 // The team organiser of the released workflow saves a team with ADMIN on each stage.
                 string sTeam = "DSG TEAM 1001 " + DateTime.Now.Ticks;
                 List<string> oMessages = new List<string>();
-                using (FormDriver oDrv = new FormDriver().On<frmWFOrganiser>(f =>
+                using (FormDriver oDrv = new FormDriver().On<frmUserList>(u => PickUser(u, "ADMIN")).On<frmWFOrganiser>(f =>
                     {
-                        // The dialogs the organiser opens are answered by a driver of their own.
-                        using (FormDriver oInner = new FormDriver().On<frmUserList>(u => PickUser(u, "ADMIN")))
+                        ((TextBox)Field(f, "txtTeamName")).Text = sTeam;
+                        ListBox lstStages = (ListBox)Field(f, "lstStages");
+                        for (int i = 0; i < lstStages.Items.Count; i++)
                         {
-                            ((TextBox)Field(f, "txtTeamName")).Text = sTeam;
-                            ListBox lstStages = (ListBox)Field(f, "lstStages");
-                            for (int i = 0; i < lstStages.Items.Count; i++)
-                            {
-                                lstStages.SelectedIndex = i;
-                                ((Button)Field(f, "btnUsers")).PerformClick();
-                            }
-                            ((Button)Field(f, "btnSave")).PerformClick();
-                            oMessages.AddRange(oInner.Messages);
+                            lstStages.SelectedIndex = i;
+                            ((Button)Field(f, "btnUsers")).PerformClick();
                         }
+                        ((Button)Field(f, "btnSave")).PerformClick();
                     }))
                 {
                     Call(oForm, "tsbCreateTeam_Click", oForm, EventArgs.Empty);
+                    oMessages.AddRange(oDrv.Messages);
                 }
                 Assert.Contains("The team " + sTeam + " is saved.", oMessages);
                 DataTable oDtTeam = Rows(oHost.oTools, "SELECT WF_TEAM_ID, WF_ID FROM WF_TEAM_MST WHERE WF_TEAM_NAME = N'" + sTeam + "'");

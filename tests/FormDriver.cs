@@ -7,8 +7,8 @@ namespace Workflow.Tests
 {
     /// <summary>
     /// Answers the windows a call opens while it runs (modal ones included): message boxes are
-    /// closed and their texts kept; a form of a registered type gets its handler, then is closed
-    /// unless the handler closed it.
+    /// closed and their texts kept; a form of a registered type gets its handler, posted to its
+    /// own message queue, then is closed unless the handler closed it.
     /// </summary>
     public sealed class FormDriver : IDisposable
     {
@@ -45,8 +45,15 @@ namespace Workflow.Tests
                 }
                 else if (oHandlers.TryGetValue(f.GetType(), out oHandler))
                 {
+                    // Posted to the form's own queue, so windows the handler opens are answered too.
+                    Form oForm = f;
                     oDone.Add(f);
-                    oHandler(f);
+                    f.BeginInvoke((MethodInvoker)(() =>
+                    {
+                        oHandler(oForm);
+                        if (!oForm.IsDisposed && oForm.Visible) oForm.Close();
+                    }));
+                    continue;
                 }
                 else
                     continue;
