@@ -1,19 +1,5 @@
--- Tables the application server keeps: user rights, stage access rights, user settings cache,
+-- Tables the application server keeps: stage access rights, user settings cache,
 -- mail mapping fields and the stages of manual workflows.
-
--- Rights of users: OBJECT_TYPE is the object code (DOC, TSK, PRT, BOM, DCN, DCR ...) or '*' for
--- every object; RIGHT_NAME the right (Edit, ViewDocuments, Reassign_Resources ...) or '*' for
--- every right; ACCESS_LEVEL 0 none, 1 view only, 2 full.
-CREATE TABLE IF NOT EXISTS user_rights (
-    login_name text,
-    object_type text,
-    right_name text,
-    access_level integer
-);
-
-INSERT INTO user_rights (login_name, object_type, right_name, access_level)
-SELECT 'ADMIN', '*', '*', 2
-WHERE NOT EXISTS (SELECT 1 FROM user_rights WHERE login_name = 'ADMIN' AND object_type = '*' AND right_name = '*');
 
 -- Access rights of workflow stages (TEAM_TEMPLATE 0: WF_ID is a workflow, 1: a team).
 CREATE TABLE IF NOT EXISTS wf_stage_security (

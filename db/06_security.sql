@@ -1,4 +1,4 @@
--- Rights read by the security checks (WSecurity.CSecurity.SM_CheckSecurity).
+-- Rights read by the security checks (WSecurity.CSecurity.SM_CheckSecurity and the application server's cSecurity).
 -- A row grants (is_granted 1) or denies (0) one right to a user (login_name) or to a user group
 -- (group_code, see users_in_group) on one object (object_id) or on every object of the type
 -- (object_id -1). object_type: DOCUMENT, TASK, WORKFLOW, ... or '*' for every type.

@@ -8,7 +8,7 @@ using Shared;
 namespace Nucleus_GateWay
 {
     /// <summary>
-    /// Rights of users on objects (USER_RIGHTS) and the stage access rights of workflows
+    /// Rights of users on objects (SEC_RIGHTS) and the stage access rights of workflows
     /// (WF_STAGE_SECURITY).
     /// </summary>
     public class cSecurity
@@ -136,16 +136,26 @@ namespace Nucleus_GateWay
         }
 
         /// <summary>
-        /// Highest ACCESS_LEVEL of the user on the object kind and right; "*" rows grant every
-        /// object kind or right.
+        /// Access of the user to the object kind and right, from the rights the security module
+        /// keeps (SEC_RIGHTS, the user's own rows and those of the user's groups; '*' and ALL rows
+        /// cover every kind and right; a deny wins): 2 full when the right is held, 1 view only
+        /// when only VIEW is held, 0 none.
         /// </summary>
         private int AccessLevel(string sLoginName, string sObjectType, string sRight, ref int riLevel, ref string rsErr)
         {
-            DataTable oDt = oData.Table("SELECT MAX(ACCESS_LEVEL) AS ACCESS_LEVEL FROM USER_RIGHTS WHERE LOGIN_NAME = " + oData.Text(sLoginName) +
-                " AND OBJECT_TYPE IN (" + oData.Text(sObjectType) + ", N'*') AND RIGHT_NAME IN (" + oData.Text(sRight) + ", N'*')", ref rsErr);
+            string sKind = sObjectType == "DOC" ? "DOCUMENT" : sObjectType == "TSK" ? "TASK" : sObjectType;
+            string sRights = " FROM SEC_RIGHTS WHERE (UPPER(OBJECT_TYPE) = " + oData.Text(sKind.ToUpperInvariant()) + " OR OBJECT_TYPE = N'*')" +
+                " AND (UPPER(LOGIN_NAME) = " + oData.Text(sLoginName.ToUpperInvariant()) +
+                " OR GROUP_CODE IN (SELECT GROUP_CODE FROM USERS_IN_GROUP WHERE UPPER(LOGIN_NAME) = " + oData.Text(sLoginName.ToUpperInvariant()) + "))";
+            DataTable oDt = oData.Table("SELECT (SELECT MIN(IS_GRANTED)" + sRights + " AND UPPER(ACCESS_RIGHT) IN (" + oData.Text(sRight.ToUpperInvariant()) + ", N'ALL')) AS FULL_RIGHT, " +
+                " (SELECT MIN(IS_GRANTED)" + sRights + " AND UPPER(ACCESS_RIGHT) = N'VIEW') AS VIEW_RIGHT", ref rsErr);
             if (oDt == null)
                 return -1;
-            riLevel = oDt.Rows.Count > 0 ? cNucleusData.ToInt(oDt.Rows[0]["ACCESS_LEVEL"]) : 0;
+            riLevel = 0;
+            if (oDt.Rows.Count > 0 && cNucleusData.ToInt(oDt.Rows[0]["FULL_RIGHT"]) == 1)
+                riLevel = (int)NucleusEnumerators.SecurityAccess.FullAccess;
+            else if (oDt.Rows.Count > 0 && cNucleusData.ToInt(oDt.Rows[0]["VIEW_RIGHT"]) == 1)
+                riLevel = (int)NucleusEnumerators.SecurityAccess.OnlyView;
             return 1;
         }
 
