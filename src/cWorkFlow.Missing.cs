@@ -1309,7 +1309,7 @@ namespace Workflow
                     if (iStage == iFirstStage && (iFirstSeq == int.MaxValue || iSeq == iFirstSeq))
                     {
                         oSql.Add(Sql(sInsertHistory, iRouteId, iSubId, iRunId, iGuided, oTools.LoginName, DBNull.Value, iStage, sUser,
-                            sRemarks ?? string.Empty, sRemarks ?? string.Empty, iSeq, (int)Enumerators.RoutingType.Task));
+                            sRemarks ?? string.Empty, sRemarks ?? string.Empty, iFirstSeq == int.MaxValue ? (object)DBNull.Value : iSeq, (int)Enumerators.RoutingType.Task));
                         iSubId++;
                     }
                 }
