@@ -106,9 +106,10 @@ namespace WSecurity
 
         #region Private Functions
         /// <summary>
-        /// Reads the rights table. 1 held, 0 not held, -1 error (rsErr).
+        /// Reads the rights table. 1 held, 0 not held, -1 error (rsErr). The application server's
+        /// rights check reads its rights through this too.
         /// </summary>
-        private int CheckRight(string sObjectGroup, int iObjectId, string sLoginName, string sRight, ref string rsErr)
+        internal int CheckRight(string sObjectGroup, int iObjectId, string sLoginName, string sRight, ref string rsErr)
         {
             DataTable oDt = null;
             try

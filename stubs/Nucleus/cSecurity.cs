@@ -137,25 +137,20 @@ namespace Nucleus_GateWay
 
         /// <summary>
         /// Access of the user to the object kind and right, from the rights the security module
-        /// keeps (SEC_RIGHTS, the user's own rows and those of the user's groups; '*' and ALL rows
-        /// cover every kind and right; a deny wins): 2 full when the right is held, 1 view only
-        /// when only VIEW is held, 0 none.
+        /// keeps (WSecurity.CSecurity): 2 full when the right is held, 1 view only when only VIEW
+        /// is held, 0 none.
         /// </summary>
         private int AccessLevel(string sLoginName, string sObjectType, string sRight, ref int riLevel, ref string rsErr)
         {
-            string sKind = sObjectType == "DOC" ? "DOCUMENT" : sObjectType == "TSK" ? "TASK" : sObjectType;
-            string sRights = " FROM SEC_RIGHTS WHERE (UPPER(OBJECT_TYPE) = " + oData.Text(sKind.ToUpperInvariant()) + " OR OBJECT_TYPE = N'*')" +
-                " AND (UPPER(LOGIN_NAME) = " + oData.Text(sLoginName.ToUpperInvariant()) +
-                " OR GROUP_CODE IN (SELECT GROUP_CODE FROM USERS_IN_GROUP WHERE UPPER(LOGIN_NAME) = " + oData.Text(sLoginName.ToUpperInvariant()) + "))";
-            DataTable oDt = oData.Table("SELECT (SELECT MIN(IS_GRANTED)" + sRights + " AND UPPER(ACCESS_RIGHT) IN (" + oData.Text(sRight.ToUpperInvariant()) + ", N'ALL')) AS FULL_RIGHT, " +
-                " (SELECT MIN(IS_GRANTED)" + sRights + " AND UPPER(ACCESS_RIGHT) = N'VIEW') AS VIEW_RIGHT", ref rsErr);
-            if (oDt == null)
+            string sKind = sObjectType == "DOC" ? "DOCUMENT" : sObjectType == "TSK" ? "TASK" : sObjectType.ToUpperInvariant();
+            WSecurity.CSecurity oRights = new WSecurity.CSecurity(ref oTools);
+            int iFull = oRights.CheckRight(sKind, -1, sLoginName, sRight.ToUpperInvariant(), ref rsErr);
+            if (iFull < 0)
                 return -1;
-            riLevel = 0;
-            if (oDt.Rows.Count > 0 && cNucleusData.ToInt(oDt.Rows[0]["FULL_RIGHT"]) == 1)
-                riLevel = (int)NucleusEnumerators.SecurityAccess.FullAccess;
-            else if (oDt.Rows.Count > 0 && cNucleusData.ToInt(oDt.Rows[0]["VIEW_RIGHT"]) == 1)
-                riLevel = (int)NucleusEnumerators.SecurityAccess.OnlyView;
+            int iView = iFull == 1 ? 0 : oRights.CheckRight(sKind, -1, sLoginName, "VIEW", ref rsErr);
+            if (iView < 0)
+                return -1;
+            riLevel = iFull == 1 ? (int)NucleusEnumerators.SecurityAccess.FullAccess : iView == 1 ? (int)NucleusEnumerators.SecurityAccess.OnlyView : 0;
             return 1;
         }
 

@@ -455,6 +455,38 @@ namespace Nucleus_GateWay
         }
 
         /// <summary>
+        /// False, with the reason, when a guided run's team has no stage iStageId.
+        /// </summary>
+        private bool InTeam(RunState oRun, int iStageId, ref string rsErr)
+        {
+            if (oRun.iGuided == 1 && TeamStage(oRun, iStageId, ref rsErr) == null)
+            {
+                rsErr = "Stage " + iStageId + " is not part of the workflow of this item.";
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The receivers of a stage (StageReceivers) when at least one is a user and all are known,
+        /// active users; null with the reason otherwise.
+        /// </summary>
+        private List<Receiver> CheckedReceivers(RunState oRun, int iStageId, DataRow[] oDrResources, ref string rsErr)
+        {
+            List<Receiver> oList = new List<Receiver>();
+            if (StageReceivers(oRun, iStageId, oDrResources, oList, ref rsErr) != 1)
+                return null;
+            if (!oList.Any(o => !o.bCc))
+            {
+                rsErr = "No user was given for stage " + iStageId + ".";
+                return null;
+            }
+            if (CheckUsers(oList.Select(o => o.sLogin), ref rsErr) != 1)
+                return null;
+            return oList;
+        }
+
+        /// <summary>
         /// Receivers of a stage: the input rows for the stage, else the run's stage list, else the
         /// team's stage users.
         /// </summary>
@@ -655,26 +687,16 @@ namespace Nucleus_GateWay
             {
                 int iStageId = cNucleusData.ToInt(oDrStage["STAGE_ID"]);
                 if (oReceivers.ContainsKey(iStageId)) continue;
-                if (oRun.iGuided == 1 && TeamStage(oRun, iStageId, ref rsErr) == null)
-                {
-                    rsErr = "Stage " + iStageId + " is not part of the workflow of this item.";
+                if (!InTeam(oRun, iStageId, ref rsErr))
                     return -1;
-                }
                 DataRow oDrActive = ActiveStageById(oRun, iStageId);
                 if (oDrActive != null && (cNucleusData.ToInt(oDrActive["ROUTING_ID"]) != iRoutingId || iStageId != iCurrentStage) && !bBypass)
                 {
                     rsErr = "Stage " + iStageId + " is already active.";
                     return -1;
                 }
-                List<Receiver> oList = new List<Receiver>();
-                if (StageReceivers(oRun, iStageId, oDrResources, oList, ref rsErr) != 1)
-                    return -1;
-                if (!oList.Any(o => !o.bCc))
-                {
-                    rsErr = "No user was given for stage " + iStageId + ".";
-                    return -1;
-                }
-                if (CheckUsers(oList.Select(o => o.sLogin), ref rsErr) != 1)
+                List<Receiver> oList = CheckedReceivers(oRun, iStageId, oDrResources, ref rsErr);
+                if (oList == null)
                     return -1;
                 oReceivers.Add(iStageId, oList);
             }
@@ -838,20 +860,10 @@ namespace Nucleus_GateWay
             {
                 int iStageId = cNucleusData.ToInt(oDrStage["STAGE_ID"]);
                 if (oReceivers.ContainsKey(iStageId)) continue;
-                if (oRun.iGuided == 1 && TeamStage(oRun, iStageId, ref rsErr) == null)
-                {
-                    rsErr = "Stage " + iStageId + " is not part of the workflow of this item.";
+                if (!InTeam(oRun, iStageId, ref rsErr))
                     return -1;
-                }
-                List<Receiver> oList = new List<Receiver>();
-                if (StageReceivers(oRun, iStageId, oDrResources, oList, ref rsErr) != 1)
-                    return -1;
-                if (!oList.Any(o => !o.bCc))
-                {
-                    rsErr = "No user was given for stage " + iStageId + ".";
-                    return -1;
-                }
-                if (CheckUsers(oList.Select(o => o.sLogin), ref rsErr) != 1)
+                List<Receiver> oList = CheckedReceivers(oRun, iStageId, oDrResources, ref rsErr);
+                if (oList == null)
                     return -1;
                 oReceivers.Add(iStageId, oList);
             }
@@ -889,25 +901,15 @@ namespace Nucleus_GateWay
                 rsErr = "No stage was given to activate.";
                 return -1;
             }
-            if (oRun.iGuided == 1 && TeamStage(oRun, iStageId, ref rsErr) == null)
-            {
-                rsErr = "Stage " + iStageId + " is not part of the workflow of this item.";
+            if (!InTeam(oRun, iStageId, ref rsErr))
                 return -1;
-            }
             if (!bImmediate && ActiveStageById(oRun, iStageId) != null)
             {
                 rsErr = "Stage " + iStageId + " is already active.";
                 return -1;
             }
-            List<Receiver> oList = new List<Receiver>();
-            if (StageReceivers(oRun, iStageId, oDrResources, oList, ref rsErr) != 1)
-                return -1;
-            if (!oList.Any(o => !o.bCc))
-            {
-                rsErr = "No user was given for stage " + iStageId + ".";
-                return -1;
-            }
-            if (CheckUsers(oList.Select(o => o.sLogin), ref rsErr) != 1)
+            List<Receiver> oList = CheckedReceivers(oRun, iStageId, oDrResources, ref rsErr);
+            if (oList == null)
                 return -1;
 
             string sNow = oData.Now();
