@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.Diagnostics;
@@ -417,6 +418,49 @@ namespace Shared
             {
                 using (TSqlConnection oConn = OpenConnection())
                     return oConn.NonQuery(sSql, aoParams);
+            }
+            catch (Exception ex)
+            {
+                rsErr = DbMessage(ex);
+                return -1;
+            }
+        }
+
+        /// <summary>
+        /// Runs the queries, each with the same positional parameters, into a new DataSet, one table
+        /// per query (Table, Table1, ...). 1 on success, -1 with the error in rsErr.
+        /// </summary>
+        internal int QueryParams(string[] saSql, ref DataSet roDs, ref string rsErr, params object[] aoParams)
+        {
+            DataSet oDs = new DataSet();
+            foreach (string sSql in saSql)
+            {
+                DataTable oDt = null;
+                if (QueryParams(sSql, ref oDt, ref rsErr, aoParams) != 1) return -1;
+                oDt.TableName = oDs.Tables.Count == 0 ? "Table" : "Table" + oDs.Tables.Count;
+                oDs.Tables.Add(oDt);
+            }
+            roDs = oDs;
+            return 1;
+        }
+
+        /// <summary>
+        /// Runs the statements, each with its positional parameters, in one transaction. The rows
+        /// affected, or -1 (all rolled back) with the error in rsErr.
+        /// </summary>
+        internal int ExecuteParams(List<KeyValuePair<string, object[]>> lstSql, ref string rsErr)
+        {
+            try
+            {
+                int iRows = 0;
+                using (TSqlConnection oConn = OpenConnection())
+                {
+                    oConn.BeginTransaction();
+                    foreach (KeyValuePair<string, object[]> oStatement in lstSql)
+                        iRows += oConn.NonQuery(oStatement.Key, oStatement.Value);
+                    oConn.Commit();
+                }
+                return iRows;
             }
             catch (Exception ex)
             {
