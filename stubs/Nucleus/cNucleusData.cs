@@ -3,7 +3,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
+using System.Linq;
 using Shared;
+using SqlServerStandIn;
 
 namespace Nucleus_GateWay
 {
@@ -49,14 +51,32 @@ namespace Nucleus_GateWay
         }
 
         /// <summary>
-        /// Runs the statements in one transaction. 1 on success, -1 with the error in rsErr.
+        /// Runs one query with its values as parameters ($1, $2 ...) and returns its rows, or null
+        /// with the error in rsErr.
         /// </summary>
-        public int Execute(List<string> oSql, ref string rsErr)
+        public DataTable Table(string sSql, ref string rsErr, params object[] aoParams)
+        {
+            DataTable oDt = null;
+            return oTools.QueryParams(TSqlDialect.Rewrite(sSql), ref oDt, ref rsErr, aoParams) == 1 ? oDt : null;
+        }
+
+        /// <summary>
+        /// Runs the statements (Sql), each with its parameters, in one transaction. 1 on success,
+        /// -1 with the error in rsErr.
+        /// </summary>
+        public int Execute(List<KeyValuePair<string, object[]>> oSql, ref string rsErr)
         {
             if (oSql == null || oSql.Count == 0)
                 return 1;
-            string[] saResult = new string[oSql.Count];
-            return oTools.ExecuteSQL(oTools.Native, oSql.ToArray(), ref saResult, ref rsErr) == 1 ? 1 : -1;
+            return oTools.ExecuteParams(oSql.Select(o => Sql(TSqlDialect.Rewrite(o.Key), o.Value)).ToList(), ref rsErr) < 0 ? -1 : 1;
+        }
+
+        /// <summary>
+        /// One statement and its parameter values.
+        /// </summary>
+        public static KeyValuePair<string, object[]> Sql(string sSql, params object[] aoParams)
+        {
+            return new KeyValuePair<string, object[]>(sSql, aoParams);
         }
 
         /// <summary>
@@ -68,15 +88,16 @@ namespace Nucleus_GateWay
         }
 
         /// <summary>
-        /// Server date and time as a quoted literal; the local time when the server is not reached.
+        /// Server date and time; the local time when the server is not reached.
         /// </summary>
-        public string Now()
+        public DateTime Now()
         {
             string sDate = string.Empty;
             string sErr = string.Empty;
-            if (oTools.GetDate(ref sDate, ref sErr) != 1 || sDate.Length == 0)
-                sDate = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
-            return "'" + sDate + "'";
+            DateTime dtNow;
+            if (oTools.GetDate(ref sDate, ref sErr) != 1 || !DateTime.TryParseExact(sDate, "yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out dtNow))
+                dtNow = DateTime.Now;
+            return dtNow;
         }
 
         #endregion
@@ -84,32 +105,29 @@ namespace Nucleus_GateWay
         #region Values
 
         /// <summary>
-        /// A text value as a quoted literal.
+        /// A text value as it is; "" for null and DBNull.
         /// </summary>
         public string Text(object oValue)
         {
-            string sValue = (oValue == null || oValue == DBNull.Value) ? string.Empty : oValue.ToString();
-            return "N'" + oTools.CompileSQL(sValue) + "'";
+            return (oValue == null || oValue == DBNull.Value) ? string.Empty : oValue.ToString();
         }
 
         /// <summary>
-        /// A text value as a quoted literal, or NULL when empty.
+        /// A text value, or DBNull when empty.
         /// </summary>
-        public string TextOrNull(object oValue)
+        public object TextOrNull(object oValue)
         {
-            string sValue = (oValue == null || oValue == DBNull.Value) ? string.Empty : oValue.ToString();
-            return sValue.Trim().Length == 0 ? "NULL" : Text(sValue);
+            string sValue = Text(oValue);
+            return sValue.Trim().Length == 0 ? (object)DBNull.Value : sValue;
         }
 
         /// <summary>
-        /// A date value as a quoted literal, or NULL when it is empty or not a date.
+        /// A date value, or DBNull when it is empty or not a date.
         /// </summary>
-        public static string DateOrNull(object oValue)
+        public static object DateOrNull(object oValue)
         {
             DateTime dtValue;
-            if (!TryDate(oValue, out dtValue))
-                return "NULL";
-            return "'" + dtValue.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+            return TryDate(oValue, out dtValue) ? (object)dtValue : DBNull.Value;
         }
 
         /// <summary>
