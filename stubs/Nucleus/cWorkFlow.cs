@@ -242,7 +242,7 @@ namespace Nucleus_GateWay
                     if (oDrMain.RowState == DataRowState.Deleted)
                         continue;
                     string sErr = string.Empty;
-                    List<string> oSql = new List<string>();
+                    List<KeyValuePair<string, object[]>> oSql = new List<KeyValuePair<string, object[]>>();
                     int iRet = Prepare(eKind, oDrMain, roDsInput, bExecute, oSql, ref sErr);
                     if (iRet == 1 && bExecute)
                         iRet = oData.Execute(oSql, ref sErr);
@@ -276,7 +276,7 @@ namespace Nucleus_GateWay
         /// <summary>
         /// Checks one process and, when bExecute, collects its statements in oSql.
         /// </summary>
-        private int Prepare(OperationKind eKind, DataRow oDrMain, DataSet oDsInput, bool bExecute, List<string> oSql, ref string rsErr)
+        private int Prepare(OperationKind eKind, DataRow oDrMain, DataSet oDsInput, bool bExecute, List<KeyValuePair<string, object[]>> oSql, ref string rsErr)
         {
             int iProcessId = cNucleusData.ToInt(oDrMain["PROCESS_ID"]);
             DataRow[] oDrStages = Rows(oDsInput, INPUT_STAGES, iProcessId);
@@ -346,7 +346,7 @@ namespace Nucleus_GateWay
 
         private int LoadRun(int iRunId, RunState oRun, ref string rsErr)
         {
-            DataTable oDt = oData.Table("SELECT RUN_ID, OBJECT_ID, OBJECT_TYPE, WF_TEAM_ID, STATUS, GUIDED_UNGUIDED, ROUTING_SUB_ID FROM WF_RUN WHERE RUN_ID = " + iRunId, ref rsErr);
+            DataTable oDt = oData.Table("SELECT RUN_ID, OBJECT_ID, OBJECT_TYPE, WF_TEAM_ID, STATUS, GUIDED_UNGUIDED, ROUTING_SUB_ID FROM WF_RUN WHERE RUN_ID = $1", ref rsErr, iRunId);
             if (oDt == null)
                 return -1;
             if (oDt.Rows.Count == 0)
@@ -365,16 +365,16 @@ namespace Nucleus_GateWay
             oRun.iObjectId = cNucleusData.ToInt(oDt.Rows[0]["OBJECT_ID"]);
             oRun.sObjectType = cNucleusData.ToStr(oDt.Rows[0]["OBJECT_TYPE"]);
 
-            DataTable oDtMax = oData.Table("SELECT MAX(ROUTING_SUB_ID) AS MAX_SUB_ID FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = " + iRunId, ref rsErr);
+            DataTable oDtMax = oData.Table("SELECT MAX(ROUTING_SUB_ID) AS MAX_SUB_ID FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = $1", ref rsErr, iRunId);
             if (oDtMax == null)
                 return -1;
             int iMax = oDtMax.Rows.Count > 0 ? cNucleusData.ToInt(oDtMax.Rows[0]["MAX_SUB_ID"]) : 0;
             oRun.iNextSubId = Math.Max(Math.Max(1, cNucleusData.ToInt(oDt.Rows[0]["ROUTING_SUB_ID"])), iMax + 1);
 
-            oRun.oDtStages = oData.Table("SELECT ROUTING_ID, STAGE_ID, APPROVAL_OF_STAGE, STAGE_TYPE, IS_HELD, HELD_DATE FROM WF_RUN_STAGE_STATUS WHERE RUN_ID = " + iRunId + " AND STATUS = 0", ref rsErr);
+            oRun.oDtStages = oData.Table("SELECT ROUTING_ID, STAGE_ID, APPROVAL_OF_STAGE, STAGE_TYPE, IS_HELD, HELD_DATE FROM WF_RUN_STAGE_STATUS WHERE RUN_ID = $1 AND STATUS = 0", ref rsErr, iRunId);
             if (oRun.oDtStages == null)
                 return -1;
-            oRun.oDtOpenSteps = oData.Table("SELECT ROUTING_ID, ROUTING_SUB_ID, SENT_TO, SENT_TO_STAGE_ID, ROUTE_SUB_TYPE, SEQUENCE, REQUEST, ROUTING_COMMENTS, GUIDED_UNGUIDED FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = " + iRunId + " AND STATUS = 0", ref rsErr);
+            oRun.oDtOpenSteps = oData.Table("SELECT ROUTING_ID, ROUTING_SUB_ID, SENT_TO, SENT_TO_STAGE_ID, ROUTE_SUB_TYPE, SEQUENCE, REQUEST, ROUTING_COMMENTS, GUIDED_UNGUIDED FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = $1 AND STATUS = 0", ref rsErr, iRunId);
             if (oRun.oDtOpenSteps == null)
                 return -1;
             return 1;
@@ -398,8 +398,8 @@ namespace Nucleus_GateWay
         {
             int iRoutingId = cNucleusData.ToInt(oDrMain["ROUTING_ID"]);
             int iSubId = cNucleusData.ToInt(oDrMain["ROUTING_SUB_ID"]);
-            DataTable oDt = oData.Table("SELECT ROUTING_ID, ROUTING_SUB_ID, STATUS, SENT_TO, SENT_TO_STAGE_ID, ROUTE_SUB_TYPE, SEQUENCE FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = " + oRun.iRunId +
-                " AND ROUTING_ID = " + iRoutingId + " AND ROUTING_SUB_ID = " + iSubId, ref rsErr);
+            DataTable oDt = oData.Table("SELECT ROUTING_ID, ROUTING_SUB_ID, STATUS, SENT_TO, SENT_TO_STAGE_ID, ROUTE_SUB_TYPE, SEQUENCE FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = $1" +
+                " AND ROUTING_ID = $2 AND ROUTING_SUB_ID = $3", ref rsErr, oRun.iRunId, iRoutingId, iSubId);
             if (oDt == null)
                 return null;
             if (oDt.Rows.Count == 0)
@@ -511,13 +511,13 @@ namespace Nucleus_GateWay
             if (oList.Count > 0)
                 return 1;
 
-            DataTable oDt = oData.Table("SELECT LOGIN_NAME, SEQUENCE, PLAN_DATE, 0 AS CC_USER FROM WF_RUN_STAGE_RES_LIST WHERE RUN_ID = " + oRun.iRunId + " AND STAGE_ID = " + iStageId +
-                " UNION ALL SELECT LOGIN_NAME, NULL, NULL, 1 FROM WF_RUN_STAGE_CC_RES_LIST WHERE RUN_ID = " + oRun.iRunId + " AND STAGE_ID = " + iStageId, ref rsErr);
+            DataTable oDt = oData.Table("SELECT LOGIN_NAME, SEQUENCE, PLAN_DATE, 0 AS CC_USER FROM WF_RUN_STAGE_RES_LIST WHERE RUN_ID = $1 AND STAGE_ID = $2" +
+                " UNION ALL SELECT LOGIN_NAME, NULL, NULL, 1 FROM WF_RUN_STAGE_CC_RES_LIST WHERE RUN_ID = $1 AND STAGE_ID = $2", ref rsErr, oRun.iRunId, iStageId);
             if (oDt == null) return -1;
             if (oDt.Rows.Count == 0)
             {
-                oDt = oData.Table("SELECT LOGIN_NAME, SEQUENCE, NULL AS PLAN_DATE, 0 AS CC_USER FROM WF_TEAM_RES_DET WHERE WF_TEAM_ID = " + oRun.iTeamId + " AND STAGE_ID = " + iStageId +
-                    " AND LOGIN_NAME IS NOT NULL UNION ALL SELECT LOGIN_NAME, NULL, NULL, 1 FROM WF_TEAM_CC_RES_DET WHERE WF_TEAM_ID = " + oRun.iTeamId + " AND STAGE_ID = " + iStageId, ref rsErr);
+                oDt = oData.Table("SELECT LOGIN_NAME, SEQUENCE, NULL AS PLAN_DATE, 0 AS CC_USER FROM WF_TEAM_RES_DET WHERE WF_TEAM_ID = $1 AND STAGE_ID = $2" +
+                    " AND LOGIN_NAME IS NOT NULL UNION ALL SELECT LOGIN_NAME, NULL, NULL, 1 FROM WF_TEAM_CC_RES_DET WHERE WF_TEAM_ID = $1 AND STAGE_ID = $2", ref rsErr, oRun.iTeamId, iStageId);
                 if (oDt == null) return -1;
             }
             foreach (DataRow oDr in oDt.Rows)
@@ -537,8 +537,7 @@ namespace Nucleus_GateWay
             List<string> oNames = oLogins.Where(s => s.Length > 0).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
             if (oNames.Count == 0)
                 return 1;
-            DataTable oDt = oData.Table("SELECT LOGIN_NAME FROM USER_MSTR WHERE ISNULL(USERDISABLED, 0) = 0 AND LOGIN_NAME IN (" +
-                string.Join(", ", oNames.Select(s => oData.Text(s))) + ")", ref rsErr);
+            DataTable oDt = oData.Table("SELECT LOGIN_NAME FROM USER_MSTR WHERE ISNULL(USERDISABLED, 0) = 0 AND LOGIN_NAME = ANY($1)", ref rsErr, (object)oNames.ToArray());
             if (oDt == null)
                 return -1;
             foreach (string sName in oNames)
@@ -558,7 +557,7 @@ namespace Nucleus_GateWay
         /// </summary>
         private DataRow TeamStage(RunState oRun, int iStageId, ref string rsErr)
         {
-            DataTable oDt = oData.Table("SELECT STAGE_ID, STAGE_NAME, STAGE_TYPE, APPROVAL_OF_STAGE FROM WF_TEAM_STAGE_DET WHERE WF_TEAM_ID = " + oRun.iTeamId + " AND STAGE_ID = " + iStageId, ref rsErr);
+            DataTable oDt = oData.Table("SELECT STAGE_ID, STAGE_NAME, STAGE_TYPE, APPROVAL_OF_STAGE FROM WF_TEAM_STAGE_DET WHERE WF_TEAM_ID = $1 AND STAGE_ID = $2", ref rsErr, oRun.iTeamId, iStageId);
             if (oDt == null || oDt.Rows.Count == 0)
                 return null;
             return oDt.Rows[0];
@@ -571,12 +570,12 @@ namespace Nucleus_GateWay
         /// <summary>
         /// Closes the open steps of one stage activation and the activation itself.
         /// </summary>
-        private void CloseStage(RunState oRun, int iRoutingId, int iStepStatus, int iResponse, string sNow, List<string> oSql)
+        private void CloseStage(RunState oRun, int iRoutingId, int iStepStatus, int iResponse, DateTime dtNow, List<KeyValuePair<string, object[]>> oSql)
         {
-            oSql.Add("UPDATE WF_RUN_ROUTING_HISTORY SET STATUS = " + iStepStatus + ", LAST_EDITED_BY = " + oData.Text(oTools.LoginName) + ", LAST_EDITED_ON = " + sNow +
-                " WHERE RUN_ID = " + oRun.iRunId + " AND ROUTING_ID = " + iRoutingId + " AND STATUS = 0");
-            oSql.Add("UPDATE WF_RUN_STAGE_STATUS SET STATUS = 1, CLOSED_ON = " + sNow + ", RESPONSE = " + iResponse +
-                " WHERE RUN_ID = " + oRun.iRunId + " AND ROUTING_ID = " + iRoutingId);
+            oSql.Add(cNucleusData.Sql("UPDATE WF_RUN_ROUTING_HISTORY SET STATUS = $1, LAST_EDITED_BY = $2, LAST_EDITED_ON = $3" +
+                " WHERE RUN_ID = $4 AND ROUTING_ID = $5 AND STATUS = 0", iStepStatus, oData.Text(oTools.LoginName), dtNow, oRun.iRunId, iRoutingId));
+            oSql.Add(cNucleusData.Sql("UPDATE WF_RUN_STAGE_STATUS SET STATUS = 1, CLOSED_ON = $1, RESPONSE = $2" +
+                " WHERE RUN_ID = $3 AND ROUTING_ID = $4", dtNow, iResponse, oRun.iRunId, iRoutingId));
         }
 
         /// <summary>
@@ -584,7 +583,7 @@ namespace Nucleus_GateWay
         /// per receiver (ROUTE_SUB_TYPE 2 for users, 1 for CC users).
         /// </summary>
         private int OpenStage(RunState oRun, int iStageId, DataRow oDrStage, List<Receiver> oReceivers, object oFromStage, int iFromRoutingId, int iFromSubId,
-            bool bReplaceLists, string sNow, List<string> oSql, ref string rsErr)
+            bool bReplaceLists, DateTime dtNow, List<KeyValuePair<string, object[]>> oSql, ref string rsErr)
         {
             int iRoutingId = 0;
             if (oData.NextId("NEXT_ROUT_ID", ref iRoutingId, ref rsErr) != 1)
@@ -610,28 +609,28 @@ namespace Nucleus_GateWay
             }
             if (sTaskCc.Length == 0) sTaskCc = sTask;
 
-            oSql.Add("INSERT INTO WF_RUN_STAGE_STATUS (ROUTING_ID, RUN_ID, STAGE_ID, STATUS, IS_HELD, ACTIVATED_ON, APPROVAL_OF_STAGE, STAGE_TYPE, IS_EXTERNAL, RESPONSE) VALUES (" +
-                iRoutingId + ", " + oRun.iRunId + ", " + iStageId + ", 0, 0, " + sNow + ", " + iApproval + ", " + iStageType + ", " + iFinal + ", 0)");
+            oSql.Add(cNucleusData.Sql("INSERT INTO WF_RUN_STAGE_STATUS (ROUTING_ID, RUN_ID, STAGE_ID, STATUS, IS_HELD, ACTIVATED_ON, APPROVAL_OF_STAGE, STAGE_TYPE, IS_EXTERNAL, RESPONSE) VALUES (" +
+                "$1, $2, $3, 0, 0, $4, $5, $6, $7, 0)", iRoutingId, oRun.iRunId, iStageId, dtNow, iApproval, iStageType, iFinal));
             if (bReplaceLists)
             {
-                oSql.Add("DELETE FROM WF_RUN_STAGE_RES_LIST WHERE RUN_ID = " + oRun.iRunId + " AND STAGE_ID = " + iStageId);
-                oSql.Add("DELETE FROM WF_RUN_STAGE_CC_RES_LIST WHERE RUN_ID = " + oRun.iRunId + " AND STAGE_ID = " + iStageId);
+                oSql.Add(cNucleusData.Sql("DELETE FROM WF_RUN_STAGE_RES_LIST WHERE RUN_ID = $1 AND STAGE_ID = $2", oRun.iRunId, iStageId));
+                oSql.Add(cNucleusData.Sql("DELETE FROM WF_RUN_STAGE_CC_RES_LIST WHERE RUN_ID = $1 AND STAGE_ID = $2", oRun.iRunId, iStageId));
             }
-            string sFromStage = oFromStage == null ? "NULL" : cNucleusData.ToInt(oFromStage).ToString(CultureInfo.InvariantCulture);
+            object oFrom = oFromStage == null ? (object)DBNull.Value : cNucleusData.ToInt(oFromStage);
             foreach (Receiver oRec in oReceivers)
             {
                 string sLogin = oData.Text(oRec.sLogin);
-                string sSeq = (oRec.oSequence == null || oRec.oSequence == DBNull.Value || cNucleusData.ToStr(oRec.oSequence).Length == 0) ? "NULL" : cNucleusData.ToInt(oRec.oSequence).ToString(CultureInfo.InvariantCulture);
+                object oSeq = (oRec.oSequence == null || oRec.oSequence == DBNull.Value || cNucleusData.ToStr(oRec.oSequence).Length == 0) ? (object)DBNull.Value : cNucleusData.ToInt(oRec.oSequence);
                 if (bReplaceLists)
                 {
                     if (oRec.bCc)
-                        oSql.Add("INSERT INTO WF_RUN_STAGE_CC_RES_LIST (RUN_ID, STAGE_ID, LOGIN_NAME) VALUES (" + oRun.iRunId + ", " + iStageId + ", " + sLogin + ")");
+                        oSql.Add(cNucleusData.Sql("INSERT INTO WF_RUN_STAGE_CC_RES_LIST (RUN_ID, STAGE_ID, LOGIN_NAME) VALUES ($1, $2, $3)", oRun.iRunId, iStageId, sLogin));
                     else
-                        oSql.Add("INSERT INTO WF_RUN_STAGE_RES_LIST (RUN_ID, STAGE_ID, LOGIN_NAME, SEQUENCE, PLAN_DATE, LOCK_SEQUENCE, SEND_MAIL) VALUES (" +
-                            oRun.iRunId + ", " + iStageId + ", " + sLogin + ", " + sSeq + ", " + cNucleusData.DateOrNull(oRec.oPlanDate) + ", 0, 1)");
+                        oSql.Add(cNucleusData.Sql("INSERT INTO WF_RUN_STAGE_RES_LIST (RUN_ID, STAGE_ID, LOGIN_NAME, SEQUENCE, PLAN_DATE, LOCK_SEQUENCE, SEND_MAIL) VALUES (" +
+                            "$1, $2, $3, $4, $5, 0, 1)", oRun.iRunId, iStageId, sLogin, oSeq, cNucleusData.DateOrNull(oRec.oPlanDate)));
                 }
-                oSql.Add(StepInsert(oRun, iRoutingId, oRun.iNextSubId++, oRun.iGuided, sFromStage, iStageId, oRec.sLogin, oRec.bCc ? ROUTE_CC : ROUTE_TASK,
-                    sComments, oRec.bCc ? sTaskCc : sTask, sSeq, oRec.oPlanDate, DBNull.Value, iFromRoutingId, iFromSubId, 0, sNow));
+                oSql.Add(StepInsert(oRun, iRoutingId, oRun.iNextSubId++, oRun.iGuided, oFrom, iStageId, oRec.sLogin, oRec.bCc ? ROUTE_CC : ROUTE_TASK,
+                    sComments, oRec.bCc ? sTaskCc : sTask, oSeq, oRec.oPlanDate, DBNull.Value, iFromRoutingId, iFromSubId, 0, dtNow));
             }
             return 1;
         }
@@ -639,23 +638,22 @@ namespace Nucleus_GateWay
         /// <summary>
         /// INSERT of one open routing step.
         /// </summary>
-        private string StepInsert(RunState oRun, int iRoutingId, int iSubId, int iGuided, string sFromStage, int iStageId, string sLogin, int iRouteType,
-            string sComments, string sRequest, string sSequence, object oPlanDate, object oDueDate, int iFromRoutingId, int iFromSubId, int iUserAccess, string sNow)
+        private KeyValuePair<string, object[]> StepInsert(RunState oRun, int iRoutingId, int iSubId, int iGuided, object oFromStage, int iStageId, string sLogin, int iRouteType,
+            string sComments, string sRequest, object oSequence, object oPlanDate, object oDueDate, int iFromRoutingId, int iFromSubId, int iUserAccess, DateTime dtNow)
         {
-            return "INSERT INTO WF_RUN_ROUTING_HISTORY (ROUTING_ID, ROUTING_SUB_ID, RUN_ID, GUIDED_UNGUIDED, SENT_BY, SENT_DATE, FROM_STAGE_ID, SENT_TO_STAGE_ID, SENT_TO, STATUS, " +
+            return cNucleusData.Sql("INSERT INTO WF_RUN_ROUTING_HISTORY (ROUTING_ID, ROUTING_SUB_ID, RUN_ID, GUIDED_UNGUIDED, SENT_BY, SENT_DATE, FROM_STAGE_ID, SENT_TO_STAGE_ID, SENT_TO, STATUS, " +
                 "PROGRESS_MODE, ROUTING_COMMENTS, RESPONSE, USR_ACCESS, REQUEST, SEQUENCE, PLAN_DATE, DUE_DATE, ROUTE_SUB_TYPE, FROM_ROUTING_ID, FROM_ROUTING_SUB_ID, " +
                 "IS_READ, PROGRESS_AND_CLOSURE, LAST_EDITED_BY, LAST_EDITED_ON) VALUES (" +
-                iRoutingId + ", " + iSubId + ", " + oRun.iRunId + ", " + iGuided + ", " + oData.Text(oTools.LoginName) + ", " + sNow + ", " + sFromStage + ", " + iStageId + ", " +
-                oData.Text(sLogin) + ", 0, 0, " + oData.Text(sComments) + ", 0, " + iUserAccess + ", " + oData.Text(sRequest) + ", " + sSequence + ", " +
-                cNucleusData.DateOrNull(oPlanDate) + ", " + cNucleusData.DateOrNull(oDueDate) + ", " + iRouteType + ", " +
-                (iFromRoutingId > 0 ? iFromRoutingId.ToString(CultureInfo.InvariantCulture) : "NULL") + ", " +
-                (iFromRoutingId > 0 ? iFromSubId.ToString(CultureInfo.InvariantCulture) : "NULL") + ", 0, 0, " + oData.Text(oTools.LoginName) + ", " + sNow + ")";
+                "$1, $2, $3, $4, $5, $6, $7, $8, $9, 0, 0, $10, 0, $11, $12, $13, $14, $15, $16, $17, $18, 0, 0, $5, $6)",
+                iRoutingId, iSubId, oRun.iRunId, iGuided, oData.Text(oTools.LoginName), dtNow, oFromStage, iStageId, oData.Text(sLogin), oData.Text(sComments), iUserAccess,
+                oData.Text(sRequest), oSequence, cNucleusData.DateOrNull(oPlanDate), cNucleusData.DateOrNull(oDueDate), iRouteType,
+                iFromRoutingId > 0 ? (object)iFromRoutingId : DBNull.Value, iFromRoutingId > 0 ? (object)iFromSubId : DBNull.Value);
         }
 
-        private void SaveRunCounter(RunState oRun, string sNow, List<string> oSql)
+        private void SaveRunCounter(RunState oRun, DateTime dtNow, List<KeyValuePair<string, object[]>> oSql)
         {
-            oSql.Add("UPDATE WF_RUN SET ROUTING_SUB_ID = " + oRun.iNextSubId + ", LAST_EDITED_BY = " + oData.Text(oTools.LoginName) + ", LAST_EDITED_ON = " + sNow +
-                " WHERE RUN_ID = " + oRun.iRunId);
+            oSql.Add(cNucleusData.Sql("UPDATE WF_RUN SET ROUTING_SUB_ID = $1, LAST_EDITED_BY = $2, LAST_EDITED_ON = $3 WHERE RUN_ID = $4",
+                oRun.iNextSubId, oData.Text(oTools.LoginName), dtNow, oRun.iRunId));
         }
 
         #endregion
@@ -668,7 +666,7 @@ namespace Nucleus_GateWay
         /// is met (any user, or the last of all / sequential users), and each next stage is
         /// activated with its receivers. A bypass closes every active stage of the run.
         /// </summary>
-        private int RouteToStages(RunState oRun, DataRow oDrMain, DataRow[] oDrStages, DataRow[] oDrResources, bool bBypass, bool bExecute, List<string> oSql, ref string rsErr)
+        private int RouteToStages(RunState oRun, DataRow oDrMain, DataRow[] oDrStages, DataRow[] oDrResources, bool bBypass, bool bExecute, List<KeyValuePair<string, object[]>> oSql, ref string rsErr)
         {
             DataRow oDrStep = MyOpenStep(oRun, oDrMain, false, ref rsErr);
             if (oDrStep == null)
@@ -703,7 +701,7 @@ namespace Nucleus_GateWay
             if (!bExecute)
                 return 1;
 
-            string sNow = oData.Now();
+            DateTime dtNow = oData.Now();
             int iResponse = oDrMain.Table.Columns.Contains("RESPONSE_ID") ? cNucleusData.ToInt(oDrMain["RESPONSE_ID"]) : 0;
             string sComments = cNucleusData.ToStr(oDrMain["ROUTING_COMMENTS"]);
             if (sComments.Length == 0)
@@ -711,18 +709,19 @@ namespace Nucleus_GateWay
                 DataRow oDrFirst = oDrStages[0];
                 if (oDrFirst.Table.Columns.Contains("ROUTING_COMMENTS")) sComments = cNucleusData.ToStr(oDrFirst["ROUTING_COMMENTS"]);
             }
-            oSql.Add("UPDATE WF_RUN_ROUTING_HISTORY SET STATUS = " + STEP_DONE + ", RESPONSE = " + iResponse + ", RECEIVERS_COMMENTS = " + oData.Text(sComments) +
-                ", LAST_EDITED_BY = " + oData.Text(oTools.LoginName) + ", LAST_EDITED_ON = " + sNow +
-                " WHERE RUN_ID = " + oRun.iRunId + " AND ROUTING_ID = " + iRoutingId + " AND ROUTING_SUB_ID = " + iSubId);
+            oSql.Add(cNucleusData.Sql("UPDATE WF_RUN_ROUTING_HISTORY SET STATUS = $1, RESPONSE = $2, RECEIVERS_COMMENTS = $3" +
+                ", LAST_EDITED_BY = $4, LAST_EDITED_ON = $5" +
+                " WHERE RUN_ID = $6 AND ROUTING_ID = $7 AND ROUTING_SUB_ID = $8", STEP_DONE, iResponse, oData.Text(sComments),
+                oData.Text(oTools.LoginName), dtNow, oRun.iRunId, iRoutingId, iSubId));
 
             if (bBypass)
             {
                 foreach (DataRow oDrActive in oRun.oDtStages.Rows)
-                    CloseStage(oRun, cNucleusData.ToInt(oDrActive["ROUTING_ID"]), STEP_DONE, iResponse, sNow, oSql);
+                    CloseStage(oRun, cNucleusData.ToInt(oDrActive["ROUTING_ID"]), STEP_DONE, iResponse, dtNow, oSql);
             }
             else if (!StageStillWaits(oRun, iRoutingId, iSubId))
             {
-                CloseStage(oRun, iRoutingId, STEP_DONE, iResponse, sNow, oSql);
+                CloseStage(oRun, iRoutingId, STEP_DONE, iResponse, dtNow, oSql);
             }
             else
             {
@@ -734,11 +733,11 @@ namespace Nucleus_GateWay
             {
                 int iStageId = cNucleusData.ToInt(oDrStage["STAGE_ID"]);
                 if (!oReceivers.ContainsKey(iStageId)) continue;
-                if (OpenStage(oRun, iStageId, oDrStage, oReceivers[iStageId], iCurrentStage, iRoutingId, iSubId, true, sNow, oSql, ref rsErr) != 1)
+                if (OpenStage(oRun, iStageId, oDrStage, oReceivers[iStageId], iCurrentStage, iRoutingId, iSubId, true, dtNow, oSql, ref rsErr) != 1)
                     return -1;
                 oReceivers.Remove(iStageId);
             }
-            SaveRunCounter(oRun, sNow, oSql);
+            SaveRunCounter(oRun, dtNow, oSql);
             return 1;
         }
 
@@ -760,7 +759,7 @@ namespace Nucleus_GateWay
         /// stage; the user's own step stays open. Users who already hold an open step of the run
         /// are left out.
         /// </summary>
-        private int ForwardToUsers(RunState oRun, DataRow oDrMain, DataRow[] oDrResources, bool bExecute, List<string> oSql, ref string rsErr)
+        private int ForwardToUsers(RunState oRun, DataRow oDrMain, DataRow[] oDrResources, bool bExecute, List<KeyValuePair<string, object[]>> oSql, ref string rsErr)
         {
             DataRow oDrStep = MyOpenStep(oRun, oDrMain, false, ref rsErr);
             if (oDrStep == null)
@@ -784,7 +783,7 @@ namespace Nucleus_GateWay
             if (!bExecute)
                 return 1;
 
-            string sNow = oData.Now();
+            DateTime dtNow = oData.Now();
             int iRoutingId = cNucleusData.ToInt(oDrMain["ROUTING_ID"]);
             int iSubId = cNucleusData.ToInt(oDrMain["ROUTING_SUB_ID"]);
             int iStageId = cNucleusData.ToInt(oDrStep["SENT_TO_STAGE_ID"]);
@@ -795,12 +794,12 @@ namespace Nucleus_GateWay
             {
                 int iCanForward = oDr.Table.Columns.Contains("CAN_FORWARD") ? cNucleusData.ToInt(oDr["CAN_FORWARD"], 1) : 1;
                 object oPlan = oDr.Table.Columns.Contains("PLAN_DATE") ? oDr["PLAN_DATE"] : DBNull.Value;
-                oSql.Add(StepInsert(oRun, iRoutingId, oRun.iNextSubId++, 0, iStageId.ToString(CultureInfo.InvariantCulture), iStageId, cNucleusData.ToStr(oDr["LOGIN_NAME"]),
-                    ROUTE_FORWARD, cNucleusData.ToStr(oDrMain["ROUTING_COMMENTS"]), sTask, "NULL", oPlan, oDue, iRoutingId, iSubId, iCanForward, sNow));
+                oSql.Add(StepInsert(oRun, iRoutingId, oRun.iNextSubId++, 0, iStageId, iStageId, cNucleusData.ToStr(oDr["LOGIN_NAME"]),
+                    ROUTE_FORWARD, cNucleusData.ToStr(oDrMain["ROUTING_COMMENTS"]), sTask, DBNull.Value, oPlan, oDue, iRoutingId, iSubId, iCanForward, dtNow));
             }
-            if (oCols.Contains("ALERT_DATE") && cNucleusData.DateOrNull(oDrMain["ALERT_DATE"]) != "NULL")
-                oSql.Add("UPDATE WF_RUN_STAGE_STATUS SET ALERT_DATE = " + cNucleusData.DateOrNull(oDrMain["ALERT_DATE"]) + " WHERE RUN_ID = " + oRun.iRunId + " AND ROUTING_ID = " + iRoutingId);
-            SaveRunCounter(oRun, sNow, oSql);
+            if (oCols.Contains("ALERT_DATE") && cNucleusData.DateOrNull(oDrMain["ALERT_DATE"]) != DBNull.Value)
+                oSql.Add(cNucleusData.Sql("UPDATE WF_RUN_STAGE_STATUS SET ALERT_DATE = $1 WHERE RUN_ID = $2 AND ROUTING_ID = $3", cNucleusData.DateOrNull(oDrMain["ALERT_DATE"]), oRun.iRunId, iRoutingId));
+            SaveRunCounter(oRun, dtNow, oSql);
             return 1;
         }
 
@@ -809,7 +808,7 @@ namespace Nucleus_GateWay
         /// when no stage of the run is left active, the run is finished (WF_RUN.STATUS 1). With
         /// NEED_RELEASED_OBJECT 1 the step may already have been closed by the release.
         /// </summary>
-        private int CompleteStep(RunState oRun, DataRow oDrMain, bool bExecute, List<string> oSql, ref string rsErr)
+        private int CompleteStep(RunState oRun, DataRow oDrMain, bool bExecute, List<KeyValuePair<string, object[]>> oSql, ref string rsErr)
         {
             bool bReleased = bExecute && oDrMain.Table.Columns.Contains("NEED_RELEASED_OBJECT") && cNucleusData.ToInt(oDrMain["NEED_RELEASED_OBJECT"]) == 1;
             DataRow oDrStep = MyOpenStep(oRun, oDrMain, bReleased, ref rsErr);
@@ -818,21 +817,22 @@ namespace Nucleus_GateWay
             if (!bExecute)
                 return 1;
 
-            string sNow = oData.Now();
+            DateTime dtNow = oData.Now();
             int iRoutingId = cNucleusData.ToInt(oDrMain["ROUTING_ID"]);
             int iSubId = cNucleusData.ToInt(oDrMain["ROUTING_SUB_ID"]);
-            oSql.Add("UPDATE WF_RUN_ROUTING_HISTORY SET STATUS = " + STEP_DONE + ", RECEIVERS_COMMENTS = " + oData.Text(oDrMain["ROUTING_COMMENTS"]) +
-                ", LAST_EDITED_BY = " + oData.Text(oTools.LoginName) + ", LAST_EDITED_ON = " + sNow +
-                " WHERE RUN_ID = " + oRun.iRunId + " AND ROUTING_ID = " + iRoutingId + " AND ROUTING_SUB_ID = " + iSubId + " AND STATUS = 0");
+            oSql.Add(cNucleusData.Sql("UPDATE WF_RUN_ROUTING_HISTORY SET STATUS = $1, RECEIVERS_COMMENTS = $2" +
+                ", LAST_EDITED_BY = $3, LAST_EDITED_ON = $4" +
+                " WHERE RUN_ID = $5 AND ROUTING_ID = $6 AND ROUTING_SUB_ID = $7 AND STATUS = 0", STEP_DONE, oData.Text(oDrMain["ROUTING_COMMENTS"]),
+                oData.Text(oTools.LoginName), dtNow, oRun.iRunId, iRoutingId, iSubId));
             if (StageStillWaits(oRun, iRoutingId, iSubId))
                 return 1;
-            CloseStage(oRun, iRoutingId, STEP_DONE, 0, sNow, oSql);
+            CloseStage(oRun, iRoutingId, STEP_DONE, 0, dtNow, oSql);
             bool bOtherActive = oRun.oDtStages.Rows.Cast<DataRow>().Any(r => cNucleusData.ToInt(r["ROUTING_ID"]) != iRoutingId);
             if (!bOtherActive)
             {
-                oSql.Add("UPDATE WF_RUN_ROUTING_HISTORY SET STATUS = " + STEP_DONE + ", LAST_EDITED_BY = " + oData.Text(oTools.LoginName) + ", LAST_EDITED_ON = " + sNow +
-                    " WHERE RUN_ID = " + oRun.iRunId + " AND STATUS = 0");
-                oSql.Add("UPDATE WF_RUN SET STATUS = 1, LAST_EDITED_BY = " + oData.Text(oTools.LoginName) + ", LAST_EDITED_ON = " + sNow + " WHERE RUN_ID = " + oRun.iRunId);
+                oSql.Add(cNucleusData.Sql("UPDATE WF_RUN_ROUTING_HISTORY SET STATUS = $1, LAST_EDITED_BY = $2, LAST_EDITED_ON = $3" +
+                    " WHERE RUN_ID = $4 AND STATUS = 0", STEP_DONE, oData.Text(oTools.LoginName), dtNow, oRun.iRunId));
+                oSql.Add(cNucleusData.Sql("UPDATE WF_RUN SET STATUS = 1, LAST_EDITED_BY = $1, LAST_EDITED_ON = $2 WHERE RUN_ID = $3", oData.Text(oTools.LoginName), dtNow, oRun.iRunId));
             }
             return 1;
         }
@@ -841,7 +841,7 @@ namespace Nucleus_GateWay
         /// Takes the item back to the stages of INPUT_STAGES: every active stage and its open
         /// steps are closed as recalled (STATUS 2), then the stages are activated again.
         /// </summary>
-        private int Recall(RunState oRun, DataRow oDrMain, DataRow[] oDrStages, DataRow[] oDrResources, List<string> oSql, ref string rsErr)
+        private int Recall(RunState oRun, DataRow oDrMain, DataRow[] oDrStages, DataRow[] oDrResources, List<KeyValuePair<string, object[]>> oSql, ref string rsErr)
         {
             if (oRun.oDtStages.Rows.Count == 0)
             {
@@ -867,23 +867,23 @@ namespace Nucleus_GateWay
                     return -1;
                 oReceivers.Add(iStageId, oList);
             }
-            string sNow = oData.Now();
+            DateTime dtNow = oData.Now();
             object oFromStage = null;
             if (oRun.oDtStages.Rows.Count > 0)
                 oFromStage = oRun.oDtStages.Rows[0]["STAGE_ID"];
             foreach (DataRow oDrActive in oRun.oDtStages.Rows)
-                CloseStage(oRun, cNucleusData.ToInt(oDrActive["ROUTING_ID"]), STEP_RECALLED, 0, sNow, oSql);
-            oSql.Add("UPDATE WF_RUN_ROUTING_HISTORY SET STATUS = " + STEP_RECALLED + ", LAST_EDITED_BY = " + oData.Text(oTools.LoginName) + ", LAST_EDITED_ON = " + sNow +
-                " WHERE RUN_ID = " + oRun.iRunId + " AND STATUS = 0");
+                CloseStage(oRun, cNucleusData.ToInt(oDrActive["ROUTING_ID"]), STEP_RECALLED, 0, dtNow, oSql);
+            oSql.Add(cNucleusData.Sql("UPDATE WF_RUN_ROUTING_HISTORY SET STATUS = $1, LAST_EDITED_BY = $2, LAST_EDITED_ON = $3" +
+                " WHERE RUN_ID = $4 AND STATUS = 0", STEP_RECALLED, oData.Text(oTools.LoginName), dtNow, oRun.iRunId));
             foreach (DataRow oDrStage in oDrStages)
             {
                 int iStageId = cNucleusData.ToInt(oDrStage["STAGE_ID"]);
                 if (!oReceivers.ContainsKey(iStageId)) continue;
-                if (OpenStage(oRun, iStageId, oDrStage, oReceivers[iStageId], oFromStage, iFromRoutingId, iFromSubId, true, sNow, oSql, ref rsErr) != 1)
+                if (OpenStage(oRun, iStageId, oDrStage, oReceivers[iStageId], oFromStage, iFromRoutingId, iFromSubId, true, dtNow, oSql, ref rsErr) != 1)
                     return -1;
                 oReceivers.Remove(iStageId);
             }
-            SaveRunCounter(oRun, sNow, oSql);
+            SaveRunCounter(oRun, dtNow, oSql);
             return 1;
         }
 
@@ -891,7 +891,7 @@ namespace Nucleus_GateWay
         /// Activates the stage of INPUT_MAIN.STAGE_ID with its receivers. bImmediate makes it the
         /// only active stage (the other active stages are closed first).
         /// </summary>
-        private int ActivateStages(RunState oRun, DataRow oDrMain, DataRow[] oDrStages, DataRow[] oDrResources, bool bImmediate, List<string> oSql, ref string rsErr)
+        private int ActivateStages(RunState oRun, DataRow oDrMain, DataRow[] oDrStages, DataRow[] oDrResources, bool bImmediate, List<KeyValuePair<string, object[]>> oSql, ref string rsErr)
         {
             int iStageId = cNucleusData.ToInt(oDrMain["STAGE_ID"]);
             if (iStageId <= 0 && oDrStages.Length > 0)
@@ -912,19 +912,19 @@ namespace Nucleus_GateWay
             if (oList == null)
                 return -1;
 
-            string sNow = oData.Now();
+            DateTime dtNow = oData.Now();
             object oFromStage = null;
             if (oRun.oDtStages.Rows.Count > 0)
                 oFromStage = oRun.oDtStages.Rows[0]["STAGE_ID"];
             if (bImmediate)
             {
                 foreach (DataRow oDrActive in oRun.oDtStages.Rows)
-                    CloseStage(oRun, cNucleusData.ToInt(oDrActive["ROUTING_ID"]), STEP_DONE, 0, sNow, oSql);
+                    CloseStage(oRun, cNucleusData.ToInt(oDrActive["ROUTING_ID"]), STEP_DONE, 0, dtNow, oSql);
             }
             DataRow oDrStage = oDrStages.FirstOrDefault(r => cNucleusData.ToInt(r["STAGE_ID"]) == iStageId);
-            if (OpenStage(oRun, iStageId, oDrStage, oList, oFromStage, 0, 0, true, sNow, oSql, ref rsErr) != 1)
+            if (OpenStage(oRun, iStageId, oDrStage, oList, oFromStage, 0, 0, true, dtNow, oSql, ref rsErr) != 1)
                 return -1;
-            SaveRunCounter(oRun, sNow, oSql);
+            SaveRunCounter(oRun, dtNow, oSql);
             return 1;
         }
 
@@ -932,7 +932,7 @@ namespace Nucleus_GateWay
         /// Deactivates an active stage of the run: its open steps and the activation are closed.
         /// The last active stage of a run is not deactivated.
         /// </summary>
-        private int DeactivateStage(RunState oRun, DataRow oDrMain, List<string> oSql, ref string rsErr)
+        private int DeactivateStage(RunState oRun, DataRow oDrMain, List<KeyValuePair<string, object[]>> oSql, ref string rsErr)
         {
             int iStageId = cNucleusData.ToInt(oDrMain["STAGE_ID"]);
             DataRow oDrActive = ActiveStageById(oRun, iStageId);
@@ -954,7 +954,7 @@ namespace Nucleus_GateWay
         /// Puts the stage of the step on hold (WF_RUN_STAGE_STATUS.IS_HELD 1, HELD_BY, HELD_DATE);
         /// the open steps keep the hold time and comment.
         /// </summary>
-        private int SetHold(RunState oRun, DataRow oDrMain, List<string> oSql, ref string rsErr)
+        private int SetHold(RunState oRun, DataRow oDrMain, List<KeyValuePair<string, object[]>> oSql, ref string rsErr)
         {
             int iRoutingId = cNucleusData.ToInt(oDrMain["ROUTING_ID"]);
             DataRow oDrStage = ActiveStage(oRun, iRoutingId);
@@ -968,11 +968,11 @@ namespace Nucleus_GateWay
                 rsErr = "The workflow of this item is already on hold.";
                 return -1;
             }
-            string sNow = oData.Now();
-            oSql.Add("UPDATE WF_RUN_STAGE_STATUS SET IS_HELD = 1, HELD_BY = " + oData.Text(oTools.LoginName) + ", HELD_DATE = " + sNow +
-                " WHERE RUN_ID = " + oRun.iRunId + " AND ROUTING_ID = " + iRoutingId);
-            oSql.Add("UPDATE WF_RUN_ROUTING_HISTORY SET HELD_ON = " + sNow + ", HELD_DETAILS = " + oData.Text(oDrMain["ROUTING_COMMENTS"]) +
-                " WHERE RUN_ID = " + oRun.iRunId + " AND ROUTING_ID = " + iRoutingId + " AND STATUS = 0");
+            DateTime dtNow = oData.Now();
+            oSql.Add(cNucleusData.Sql("UPDATE WF_RUN_STAGE_STATUS SET IS_HELD = 1, HELD_BY = $1, HELD_DATE = $2" +
+                " WHERE RUN_ID = $3 AND ROUTING_ID = $4", oData.Text(oTools.LoginName), dtNow, oRun.iRunId, iRoutingId));
+            oSql.Add(cNucleusData.Sql("UPDATE WF_RUN_ROUTING_HISTORY SET HELD_ON = $1, HELD_DETAILS = $2" +
+                " WHERE RUN_ID = $3 AND ROUTING_ID = $4 AND STATUS = 0", dtNow, oData.Text(oDrMain["ROUTING_COMMENTS"]), oRun.iRunId, iRoutingId));
             return 1;
         }
 
@@ -980,7 +980,7 @@ namespace Nucleus_GateWay
         /// Releases the hold of the step's stage; the minutes held are added to HOLD_DURATION of
         /// the open steps.
         /// </summary>
-        private int RemoveHold(RunState oRun, DataRow oDrMain, List<string> oSql, ref string rsErr)
+        private int RemoveHold(RunState oRun, DataRow oDrMain, List<KeyValuePair<string, object[]>> oSql, ref string rsErr)
         {
             int iRoutingId = cNucleusData.ToInt(oDrMain["ROUTING_ID"]);
             DataRow oDrStage = ActiveStage(oRun, iRoutingId);
@@ -998,11 +998,11 @@ namespace Nucleus_GateWay
             DateTime dtHeld;
             if (cNucleusData.TryDate(oDrStage["HELD_DATE"], out dtHeld))
                 dMinutes = Math.Max(0, (decimal)Math.Round((DateTime.Now - dtHeld).TotalMinutes, 2));
-            string sNow = oData.Now();
-            oSql.Add("UPDATE WF_RUN_STAGE_STATUS SET IS_HELD = 0, HELD_BY = NULL, HELD_DATE = NULL WHERE RUN_ID = " + oRun.iRunId + " AND ROUTING_ID = " + iRoutingId);
-            oSql.Add("UPDATE WF_RUN_ROUTING_HISTORY SET HOLD_DURATION = ISNULL(HOLD_DURATION, 0) + " + dMinutes.ToString(CultureInfo.InvariantCulture) +
-                ", HELD_ON = NULL, LAST_EDITED_BY = " + oData.Text(oTools.LoginName) + ", LAST_EDITED_ON = " + sNow +
-                " WHERE RUN_ID = " + oRun.iRunId + " AND ROUTING_ID = " + iRoutingId + " AND STATUS = 0");
+            DateTime dtNow = oData.Now();
+            oSql.Add(cNucleusData.Sql("UPDATE WF_RUN_STAGE_STATUS SET IS_HELD = 0, HELD_BY = NULL, HELD_DATE = NULL WHERE RUN_ID = $1 AND ROUTING_ID = $2", oRun.iRunId, iRoutingId));
+            oSql.Add(cNucleusData.Sql("UPDATE WF_RUN_ROUTING_HISTORY SET HOLD_DURATION = ISNULL(HOLD_DURATION, 0) + $1" +
+                ", HELD_ON = NULL, LAST_EDITED_BY = $2, LAST_EDITED_ON = $3" +
+                " WHERE RUN_ID = $4 AND ROUTING_ID = $5 AND STATUS = 0", dMinutes, oData.Text(oTools.LoginName), dtNow, oRun.iRunId, iRoutingId));
             return 1;
         }
 
@@ -1011,7 +1011,7 @@ namespace Nucleus_GateWay
         /// (ADD_UPDATE_DELETE_REOPEN 2 removes, anything else adds). On an active stage the users
         /// also get or lose their open step; a stage keeps at least one user.
         /// </summary>
-        private int ManageResources(RunState oRun, DataRow oDrMain, DataRow[] oDrResources, List<string> oSql, ref string rsErr)
+        private int ManageResources(RunState oRun, DataRow oDrMain, DataRow[] oDrResources, List<KeyValuePair<string, object[]>> oSql, ref string rsErr)
         {
             if (oDrResources.Length == 0)
             {
@@ -1020,7 +1020,7 @@ namespace Nucleus_GateWay
             }
             int iMainStage = cNucleusData.ToInt(oDrMain["STAGE_ID"]);
             string sComments = cNucleusData.ToStr(oDrMain["ROUTING_COMMENTS"]);
-            string sNow = oData.Now();
+            DateTime dtNow = oData.Now();
             var oByStage = oDrResources.GroupBy(r => (r.Table.Columns.Contains("STAGE_ID") && cNucleusData.ToInt(r["STAGE_ID"]) > 0) ? cNucleusData.ToInt(r["STAGE_ID"]) : iMainStage);
             foreach (var oGroup in oByStage)
             {
@@ -1030,8 +1030,8 @@ namespace Nucleus_GateWay
                     rsErr = "No stage was given for the resources.";
                     return -1;
                 }
-                DataTable oDtUsers = oData.Table("SELECT LOGIN_NAME FROM WF_RUN_STAGE_RES_LIST WHERE RUN_ID = " + oRun.iRunId + " AND STAGE_ID = " + iStageId, ref rsErr);
-                DataTable oDtCc = oData.Table("SELECT LOGIN_NAME FROM WF_RUN_STAGE_CC_RES_LIST WHERE RUN_ID = " + oRun.iRunId + " AND STAGE_ID = " + iStageId, ref rsErr);
+                DataTable oDtUsers = oData.Table("SELECT LOGIN_NAME FROM WF_RUN_STAGE_RES_LIST WHERE RUN_ID = $1 AND STAGE_ID = $2", ref rsErr, oRun.iRunId, iStageId);
+                DataTable oDtCc = oData.Table("SELECT LOGIN_NAME FROM WF_RUN_STAGE_CC_RES_LIST WHERE RUN_ID = $1 AND STAGE_ID = $2", ref rsErr, oRun.iRunId, iStageId);
                 if (oDtUsers == null || oDtCc == null)
                     return -1;
                 HashSet<string> oUsers = new HashSet<string>(oDtUsers.Rows.Cast<DataRow>().Select(r => cNucleusData.ToStr(r["LOGIN_NAME"])), StringComparer.OrdinalIgnoreCase);
@@ -1061,12 +1061,12 @@ namespace Nucleus_GateWay
                             return -1;
                         }
                         oSet.Remove(sLogin);
-                        oSql.Add("DELETE FROM " + (bCc ? "WF_RUN_STAGE_CC_RES_LIST" : "WF_RUN_STAGE_RES_LIST") + " WHERE RUN_ID = " + oRun.iRunId + " AND STAGE_ID = " + iStageId + " AND LOGIN_NAME = " + sUser);
+                        oSql.Add(cNucleusData.Sql("DELETE FROM " + (bCc ? "WF_RUN_STAGE_CC_RES_LIST" : "WF_RUN_STAGE_RES_LIST") + " WHERE RUN_ID = $1 AND STAGE_ID = $2 AND LOGIN_NAME = $3", oRun.iRunId, iStageId, sUser));
                         if (iRoutingId > 0)
                         {
                             int iSubId = oDr.Table.Columns.Contains("ROUTING_SUB_ID") ? cNucleusData.ToInt(oDr["ROUTING_SUB_ID"]) : 0;
-                            oSql.Add("DELETE FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = " + oRun.iRunId + " AND ROUTING_ID = " + iRoutingId + " AND STATUS = 0 AND ROUTE_SUB_TYPE = " + (bCc ? ROUTE_CC : ROUTE_TASK) +
-                                (iSubId > 0 ? " AND ROUTING_SUB_ID = " + iSubId : " AND SENT_TO = " + sUser));
+                            oSql.Add(cNucleusData.Sql("DELETE FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = $1 AND ROUTING_ID = $2 AND STATUS = 0 AND ROUTE_SUB_TYPE = $3" +
+                                (iSubId > 0 ? " AND ROUTING_SUB_ID = $4" : " AND SENT_TO = $4"), oRun.iRunId, iRoutingId, bCc ? ROUTE_CC : ROUTE_TASK, iSubId > 0 ? (object)iSubId : sUser));
                         }
                         continue;
                     }
@@ -1075,18 +1075,18 @@ namespace Nucleus_GateWay
                     oSet.Add(sLogin);
                     oAdded.Add(sLogin);
                     object oSeq = oDr.Table.Columns.Contains("SEQUENCE") ? oDr["SEQUENCE"] : DBNull.Value;
-                    string sSeq = cNucleusData.ToStr(oSeq).Length == 0 ? "NULL" : cNucleusData.ToInt(oSeq).ToString(CultureInfo.InvariantCulture);
+                    object oSeqValue = cNucleusData.ToStr(oSeq).Length == 0 ? (object)DBNull.Value : cNucleusData.ToInt(oSeq);
                     object oPlan = oDr.Table.Columns.Contains("PLAN_DATE") ? oDr["PLAN_DATE"] : DBNull.Value;
                     if (bCc)
-                        oSql.Add("INSERT INTO WF_RUN_STAGE_CC_RES_LIST (RUN_ID, STAGE_ID, LOGIN_NAME) VALUES (" + oRun.iRunId + ", " + iStageId + ", " + sUser + ")");
+                        oSql.Add(cNucleusData.Sql("INSERT INTO WF_RUN_STAGE_CC_RES_LIST (RUN_ID, STAGE_ID, LOGIN_NAME) VALUES ($1, $2, $3)", oRun.iRunId, iStageId, sUser));
                     else
-                        oSql.Add("INSERT INTO WF_RUN_STAGE_RES_LIST (RUN_ID, STAGE_ID, LOGIN_NAME, SEQUENCE, PLAN_DATE, LOCK_SEQUENCE, SEND_MAIL) VALUES (" +
-                            oRun.iRunId + ", " + iStageId + ", " + sUser + ", " + sSeq + ", " + cNucleusData.DateOrNull(oPlan) + ", 0, 1)");
+                        oSql.Add(cNucleusData.Sql("INSERT INTO WF_RUN_STAGE_RES_LIST (RUN_ID, STAGE_ID, LOGIN_NAME, SEQUENCE, PLAN_DATE, LOCK_SEQUENCE, SEND_MAIL) VALUES (" +
+                            "$1, $2, $3, $4, $5, 0, 1)", oRun.iRunId, iStageId, sUser, oSeqValue, cNucleusData.DateOrNull(oPlan)));
                     if (iRoutingId > 0)
                     {
-                        oSql.Add(StepInsert(oRun, iRoutingId, oRun.iNextSubId, oRun.iGuided, "NULL", iStageId, sLogin, bCc ? ROUTE_CC : ROUTE_TASK, sComments, sRequest, sSeq, oPlan, DBNull.Value, 0, 0, 0, sNow));
-                        oSql.Add("UPDATE WF_RUN_ROUTING_HISTORY SET REASSIGN_DETAILS = " + oData.Text("Assigned by " + oTools.LoginName) +
-                            " WHERE RUN_ID = " + oRun.iRunId + " AND ROUTING_ID = " + iRoutingId + " AND ROUTING_SUB_ID = " + oRun.iNextSubId);
+                        oSql.Add(StepInsert(oRun, iRoutingId, oRun.iNextSubId, oRun.iGuided, DBNull.Value, iStageId, sLogin, bCc ? ROUTE_CC : ROUTE_TASK, sComments, sRequest, oSeqValue, oPlan, DBNull.Value, 0, 0, 0, dtNow));
+                        oSql.Add(cNucleusData.Sql("UPDATE WF_RUN_ROUTING_HISTORY SET REASSIGN_DETAILS = $1" +
+                            " WHERE RUN_ID = $2 AND ROUTING_ID = $3 AND ROUTING_SUB_ID = $4", oData.Text("Assigned by " + oTools.LoginName), oRun.iRunId, iRoutingId, oRun.iNextSubId));
                         oRun.iNextSubId++;
                     }
                 }
@@ -1098,7 +1098,7 @@ namespace Nucleus_GateWay
                     return -1;
                 }
             }
-            SaveRunCounter(oRun, sNow, oSql);
+            SaveRunCounter(oRun, dtNow, oSql);
             return 1;
         }
 
@@ -1186,11 +1186,12 @@ namespace Nucleus_GateWay
                 AddColumns(oDtOut, typeof(string), "ROUTE_SUBJECT", "ROUTE_MESSAGE", "MESSAGE");
                 foreach (DataRow oDr in roDsInput.Tables[INPUT_MAIN].Rows)
                 {
-                    string sSql = "SELECT SUBJECT, MESSAGE, SUBJECT_BULK, MESSAGE_BULK, RESPONSE FROM WF_TEAM_MAIL_MAPPING_DTLS WHERE WF_TEAM_ID = " + cNucleusData.ToInt(oDr["WF_TEAM_ID"]) +
-                        " AND SOURCE_STAGE_ID = " + cNucleusData.ToInt(oDr["SOURCE_STAGE_ID"]) + " AND DESTINATION_STAGE_ID = " + cNucleusData.ToInt(oDr["DESTINATION_STAGE_ID"]);
+                    string sSql = "SELECT SUBJECT, MESSAGE, SUBJECT_BULK, MESSAGE_BULK, RESPONSE FROM WF_TEAM_MAIL_MAPPING_DTLS WHERE WF_TEAM_ID = $1" +
+                        " AND SOURCE_STAGE_ID = $2 AND DESTINATION_STAGE_ID = $3";
                     if (cNucleusData.ToStr(oDr["RESPONSE"]).Length > 0)
-                        sSql += " AND ISNULL(RESPONSE, 0) = " + cNucleusData.ToInt(oDr["RESPONSE"]);
-                    DataTable oDt = oData.Table(sSql, ref rsErr);
+                        sSql += " AND ISNULL(RESPONSE, 0) = $4";
+                    DataTable oDt = oData.Table(sSql, ref rsErr, cNucleusData.ToInt(oDr["WF_TEAM_ID"]), cNucleusData.ToInt(oDr["SOURCE_STAGE_ID"]),
+                        cNucleusData.ToInt(oDr["DESTINATION_STAGE_ID"]), cNucleusData.ToInt(oDr["RESPONSE"]));
                     if (oDt == null)
                         return NucleusEnumerators.ReturnCode_Nucleus.Failure;
                     DataRow oDrOut = oDtOut.NewRow();
@@ -1235,13 +1236,13 @@ namespace Nucleus_GateWay
                 // One row per stage user, in the shape of the run's user list (stage, user, sequence,
                 // mail and lock flags, ROW_STATUS 'O').
                 string sSql = "SELECT R.WF_TEAM_ID, R.STAGE_ID, R.LOGIN_NAME, R.SEQUENCE, COALESCE(R.SEND_MAIL, 0) AS SEND_MAIL, COALESCE(R.LOCK_SEQUENCE, 0) AS LOCK_SEQUENCE " +
-                    " FROM WF_TEAM_RES_DET R WHERE R.WF_TEAM_ID = " + iTeamId + " AND COALESCE(R.LOGIN_NAME, '') <> ''";
+                    " FROM WF_TEAM_RES_DET R WHERE R.WF_TEAM_ID = $1 AND COALESCE(R.LOGIN_NAME, '') <> ''";
                 if (bWithGroups)
-                    sSql += " UNION SELECT G.WF_TEAM_ID, G.STAGE_ID, U.LOGIN_NAME, NULL, 0, 0 FROM WF_TEAM_STAGE_RES_GROUP G INNER JOIN USERS_IN_GROUP U ON U.GROUP_CODE = G.GROUP_CODE WHERE G.WF_TEAM_ID = " + iTeamId;
+                    sSql += " UNION SELECT G.WF_TEAM_ID, G.STAGE_ID, U.LOGIN_NAME, NULL, 0, 0 FROM WF_TEAM_STAGE_RES_GROUP G INNER JOIN USERS_IN_GROUP U ON U.GROUP_CODE = G.GROUP_CODE WHERE G.WF_TEAM_ID = $1";
                 sSql = "SELECT X.WF_TEAM_ID, X.STAGE_ID, TS.STAGE_NAME, X.LOGIN_NAME, UM.USER_NAME, X.SEQUENCE, X.SEND_MAIL, X.LOCK_SEQUENCE, 'O' AS ROW_STATUS, TS.STAGE_TYPE " +
                     " FROM (" + sSql + ") X INNER JOIN WF_TEAM_STAGE_DET TS ON TS.WF_TEAM_ID = X.WF_TEAM_ID AND TS.STAGE_ID = X.STAGE_ID " +
                     " LEFT JOIN USER_MSTR UM ON UM.LOGIN_NAME = X.LOGIN_NAME ORDER BY X.STAGE_ID, X.SEQUENCE, X.LOGIN_NAME";
-                DataTable oDt = oData.Table(sSql, ref rsErr);
+                DataTable oDt = oData.Table(sSql, ref rsErr, iTeamId);
                 if (oDt == null)
                     return NucleusEnumerators.ReturnCode_Nucleus.Failure;
                 roDsResources = new DataSet();
