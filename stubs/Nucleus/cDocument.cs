@@ -49,11 +49,11 @@ namespace Nucleus_GateWay
             try
             {
                 string sSql = "SELECT " + DOCUMENT_COLUMNS + " FROM DOC_INFO DI LEFT JOIN ORDER_MASTER OM ON OM.ORDER_ID = DI.ORDER_ID " +
-                    "LEFT JOIN FILE_INDEX FI ON FI.FILE_ID = DI.FILE_ID WHERE DI.IDOC_ID = " + iDocId;
+                    "LEFT JOIN FILE_INDEX FI ON FI.FILE_ID = DI.FILE_ID WHERE DI.IDOC_ID = $1";
                 if (iIntRevNo >= 0)
-                    sSql += " AND DI.INT_REV_NO = " + iIntRevNo;
+                    sSql += " AND DI.INT_REV_NO = $2";
                 sSql += " ORDER BY DI.INT_REV_NO DESC";
-                DataTable oDt = oData.Table(sSql, ref rsErr);
+                DataTable oDt = oData.Table(sSql, ref rsErr, iDocId, iIntRevNo);
                 if (oDt == null)
                     return NucleusEnumerators.ReturnCode_Nucleus.Failure;
                 oDt.TableName = "DOCUMENTS";
@@ -62,7 +62,7 @@ namespace Nucleus_GateWay
                 if (oProperties != null && (oProperties.Contains(NucleusEnumerators.Document.DocumentProperties.ATTACHMENT) || oProperties.Contains(NucleusEnumerators.Document.DocumentProperties.All)))
                 {
                     DataTable oDtAtt = oData.Table("SELECT DA.ASSO_ID, DA.FILE_ID, DA.DESCRIPTION, DA.ASSOCIATION_TYPE, FI.ORIGINAL_F_NAME FROM DOC_INFO_ASSO DA " +
-                        "LEFT JOIN FILE_INDEX FI ON FI.FILE_ID = DA.FILE_ID WHERE DA.LINK_OBJECT_ID = " + iDocId, ref rsErr);
+                        "LEFT JOIN FILE_INDEX FI ON FI.FILE_ID = DA.FILE_ID WHERE DA.LINK_OBJECT_ID = $1", ref rsErr, iDocId);
                     if (oDtAtt == null)
                         return NucleusEnumerators.ReturnCode_Nucleus.Failure;
                     oDtAtt.TableName = "ATTACHMENTS";
@@ -93,7 +93,7 @@ namespace Nucleus_GateWay
                     return (int)NucleusEnumerators.ReturnCode_Nucleus.Success;
                 }
                 DataTable oDt = oData.Table("SELECT " + DOCUMENT_COLUMNS + " FROM DOC_INFO DI LEFT JOIN ORDER_MASTER OM ON OM.ORDER_ID = DI.ORDER_ID " +
-                    "LEFT JOIN FILE_INDEX FI ON FI.FILE_ID = DI.FILE_ID WHERE DI.IDOC_ID IN (" + string.Join(", ", iaDocIds) + ") ORDER BY DI.DOC_NO", ref rsErr);
+                    "LEFT JOIN FILE_INDEX FI ON FI.FILE_ID = DI.FILE_ID WHERE DI.IDOC_ID = ANY($1) ORDER BY DI.DOC_NO", ref rsErr, iaDocIds);
                 if (oDt == null)
                     return (int)NucleusEnumerators.ReturnCode_Nucleus.Failure;
                 oDt.TableName = "DOCUMENTS";
@@ -133,8 +133,8 @@ namespace Nucleus_GateWay
                 foreach (DataRow oDr in oDsInput.Tables["INPUT_MAIN"].Rows)
                 {
                     DataTable oDt = oData.Table("SELECT " + DOCUMENT_COLUMNS + " FROM DOC_INFO DI LEFT JOIN ORDER_MASTER OM ON OM.ORDER_ID = DI.ORDER_ID " +
-                        "LEFT JOIN FILE_INDEX FI ON FI.FILE_ID = DI.FILE_ID WHERE DI.IDOC_ID = " + cNucleusData.ToInt(oDr["IDOC_ID"]) +
-                        " AND DI.INT_REV_NO = " + cNucleusData.ToInt(oDr["INT_REV_NO"]), ref rsErr);
+                        "LEFT JOIN FILE_INDEX FI ON FI.FILE_ID = DI.FILE_ID WHERE DI.IDOC_ID = $1" +
+                        " AND DI.INT_REV_NO = $2", ref rsErr, cNucleusData.ToInt(oDr["IDOC_ID"]), cNucleusData.ToInt(oDr["INT_REV_NO"]));
                     if (oDt == null)
                         return NucleusEnumerators.ReturnCode_Nucleus.Failure;
                     if (oDtOut == null)
@@ -166,7 +166,7 @@ namespace Nucleus_GateWay
                     "DI.DOC_NO, DI.DOC_DESCRIPTION FROM DOC_CORRESPONDENCE C LEFT JOIN DOC_CORRESPONDENCE_DET D ON D.CORR_ID = C.CORR_ID " +
                     "LEFT JOIN DOC_INFO DI ON DI.IDOC_ID = C.IDOC_ID AND DI.INT_REV_NO = (SELECT MAX(X.INT_REV_NO) FROM DOC_INFO X WHERE X.IDOC_ID = C.IDOC_ID) " +
                     "WHERE ISNULL(D.GROUP_CORR_ID, C.CORR_ID) IN (SELECT ISNULL(D2.GROUP_CORR_ID, C2.CORR_ID) FROM DOC_CORRESPONDENCE C2 " +
-                    "LEFT JOIN DOC_CORRESPONDENCE_DET D2 ON D2.CORR_ID = C2.CORR_ID WHERE C2.IDOC_ID = " + iDocId + ") ORDER BY C.CORR_ID", ref rsErr);
+                    "LEFT JOIN DOC_CORRESPONDENCE_DET D2 ON D2.CORR_ID = C2.CORR_ID WHERE C2.IDOC_ID = $1) ORDER BY C.CORR_ID", ref rsErr, iDocId);
                 if (oDt == null)
                     return NucleusEnumerators.ReturnCode_Nucleus.Failure;
                 roDsCorrespondence = new DataSet();
@@ -224,25 +224,25 @@ namespace Nucleus_GateWay
         {
             try
             {
-                List<string> oSql = new List<string>();
+                List<KeyValuePair<string, object[]>> oSql = new List<KeyValuePair<string, object[]>>();
                 foreach (DataRow oDr in roDsInput.Tables["INPUT_MAIN"].Rows)
                 {
                     int iFileId = 0;
                     if (oData.NextId("NEXT_FILE_ID", ref iFileId, ref rsErr) != 1)
                         return NucleusEnumerators.ReturnCode_Nucleus.Failure;
-                    DataTable oDtDoc = oData.Table("SELECT IDOC_ID, INT_REV_NO, VERSION_NO FROM DOC_INFO WHERE FILE_ID = " + cNucleusData.ToInt(oDr["FILE_ID"]), ref rsErr);
+                    DataTable oDtDoc = oData.Table("SELECT IDOC_ID, INT_REV_NO, VERSION_NO FROM DOC_INFO WHERE FILE_ID = $1", ref rsErr, cNucleusData.ToInt(oDr["FILE_ID"]));
                     if (oDtDoc == null)
                         return NucleusEnumerators.ReturnCode_Nucleus.Failure;
-                    string sDocId = oDtDoc.Rows.Count > 0 ? cNucleusData.ToInt(oDtDoc.Rows[0]["IDOC_ID"]).ToString() : "NULL";
-                    string sRevNo = oDtDoc.Rows.Count > 0 ? cNucleusData.ToInt(oDtDoc.Rows[0]["INT_REV_NO"]).ToString() : "NULL";
+                    object oDocId = oDtDoc.Rows.Count > 0 ? (object)cNucleusData.ToInt(oDtDoc.Rows[0]["IDOC_ID"]) : DBNull.Value;
+                    object oRevNo = oDtDoc.Rows.Count > 0 ? (object)cNucleusData.ToInt(oDtDoc.Rows[0]["INT_REV_NO"]) : DBNull.Value;
                     int iRunId = cNucleusData.ToInt(oDr["RUN_ID"]);
                     string sFile = Path.GetFileName(cNucleusData.ToStr(oDr["REVIEWED_FILE_URL"]));
-                    oSql.Add("INSERT INTO FILE_INDEX (FILE_ID, ORIGINAL_F_NAME, FILE_TYPE, DOC_TYPE, SERVER_ID, UPLOAD_STATUS) VALUES (" + iFileId + ", " + oData.Text(sFile) + ", " +
-                        oData.Text(Path.GetExtension(sFile).TrimStart('.').ToUpperInvariant()) + ", " + oData.Text(oDr["ASSO_PURPOSE"]) + ", " + oTools.ServerID + ", 1)");
-                    oSql.Add("INSERT INTO DOC_INFO_ASSO (ASSOCIATION_TYPE, FILE_ID, DESCRIPTION, LINK_OBJECT_ID, LINK_OBJECT_INT_REV_NO, RUN_ID, ROUTING_ID, ROUTING_SUB_ID, CREATED_BY, CREATED_ON) VALUES (" +
-                        (int)NucleusEnumerators.DbEnumerators.AssociationType.DOC_ATTACHED + ", " + iFileId + ", " + oData.Text(oDr["DESCRIPTION"]) + ", " + sDocId + ", " + sRevNo + ", " +
-                        (iRunId > 0 ? iRunId.ToString() : "NULL") + ", " + (iRunId > 0 ? cNucleusData.ToInt(oDr["ROUTING_ID"]).ToString() : "NULL") + ", " +
-                        (iRunId > 0 ? cNucleusData.ToInt(oDr["ROUTING_SUB_ID"]).ToString() : "NULL") + ", " + oData.Text(oTools.LoginName) + ", " + oData.Now() + ")");
+                    oSql.Add(cNucleusData.Sql("INSERT INTO FILE_INDEX (FILE_ID, ORIGINAL_F_NAME, FILE_TYPE, DOC_TYPE, SERVER_ID, UPLOAD_STATUS) VALUES ($1, $2, $3, $4, $5, 1)",
+                        iFileId, sFile, Path.GetExtension(sFile).TrimStart('.').ToUpperInvariant(), oData.Text(oDr["ASSO_PURPOSE"]), oTools.ServerID));
+                    oSql.Add(cNucleusData.Sql("INSERT INTO DOC_INFO_ASSO (ASSOCIATION_TYPE, FILE_ID, DESCRIPTION, LINK_OBJECT_ID, LINK_OBJECT_INT_REV_NO, RUN_ID, ROUTING_ID, ROUTING_SUB_ID, CREATED_BY, CREATED_ON) VALUES (" +
+                        "$1, $2, $3, $4, $5, $6, $7, $8, $9, $10)", (int)NucleusEnumerators.DbEnumerators.AssociationType.DOC_ATTACHED, iFileId, oData.Text(oDr["DESCRIPTION"]), oDocId, oRevNo,
+                        iRunId > 0 ? (object)iRunId : DBNull.Value, iRunId > 0 ? (object)cNucleusData.ToInt(oDr["ROUTING_ID"]) : DBNull.Value,
+                        iRunId > 0 ? (object)cNucleusData.ToInt(oDr["ROUTING_SUB_ID"]) : DBNull.Value, oData.Text(oTools.LoginName), oData.Now()));
                 }
                 return oData.Execute(oSql, ref rsErr) == 1 ? NucleusEnumerators.ReturnCode_Nucleus.Success : NucleusEnumerators.ReturnCode_Nucleus.Failure;
             }
