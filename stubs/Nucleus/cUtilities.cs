@@ -80,7 +80,7 @@ namespace Nucleus_GateWay
                 string sKey = iObjectType == 0 ? "IDOC_ID" : iObjectType == 1 ? "TASK_ID" : iObjectType == 2 ? "PART_ID" : string.Empty;
                 if (iObjectId > 0 && sKey.Length > 0 && rsaTexts.Any(s => s != null && s.Contains("<<")))
                 {
-                    DataTable oDtFields = oData.Table("SELECT FIELD_NAME, FIELD_NAME_DISPLAY, TABLE_NAME FROM MAPPING_MASTER WHERE OBJECT_TYPE = " + iObjectType, ref rsErr);
+                    DataTable oDtFields = oData.Table("SELECT FIELD_NAME, FIELD_NAME_DISPLAY, TABLE_NAME FROM MAPPING_MASTER WHERE OBJECT_TYPE = $1", ref rsErr, iObjectType);
                     if (oDtFields != null)
                     {
                         foreach (DataRow oDr in oDtFields.Rows)
@@ -93,7 +93,7 @@ namespace Nucleus_GateWay
                             if (!IsName(sField) || !IsName(sTable))
                                 continue;
                             string sErr = string.Empty;
-                            DataTable oDtVal = oData.Table("SELECT " + sField + " FROM " + sTable + " WHERE " + sKey + " = " + iObjectId, ref sErr);
+                            DataTable oDtVal = oData.Table("SELECT " + sField + " FROM " + sTable + " WHERE " + sKey + " = $1", ref sErr, iObjectId);
                             if (oDtVal != null && oDtVal.Rows.Count > 0)
                                 oTags[sTag] = cNucleusData.ToStr(oDtVal.Rows[0][0]);
                         }
@@ -163,7 +163,7 @@ namespace Nucleus_GateWay
         {
             try
             {
-                List<string> oSql = new List<string>();
+                List<KeyValuePair<string, object[]>> oSql = new List<KeyValuePair<string, object[]>>();
                 DataTable oDtMain = roDsInput.Tables["INPUT_MAIN"];
                 DataTable oDtProps = roDsInput.Tables.Contains("INPUT_PROPERTIES") ? roDsInput.Tables["INPUT_PROPERTIES"] : null;
                 foreach (DataRow oDr in oDtMain.Rows)
@@ -174,35 +174,34 @@ namespace Nucleus_GateWay
                     int iDest = cNucleusData.ToInt(oDr["DESTINATION_STAGE_ID"], -1);
                     int iResponse = cNucleusData.ToInt(oDr["RESPONSE"], -1);
                     int iMailType = cNucleusData.ToInt(oDr["WF_MAIL_TYPE"], 1);
-                    string sWhere = " WHERE WF_TEAM_ID = " + iTeam + " AND ISNULL(OBJECT_TYPE, -1) = " + iObject + " AND ISNULL(SOURCE_STAGE_ID, -1) = " + iSource +
-                        " AND ISNULL(DESTINATION_STAGE_ID, -1) = " + iDest + " AND ISNULL(RESPONSE, -1) = " + iResponse + " AND ISNULL(WF_MAIL_TYPE, 1) = " + iMailType;
-                    DataTable oDt = oData.Table("SELECT WF_MAIL_MAPPING_ID FROM WF_TEAM_MAIL_MAPPING_DTLS" + sWhere, ref rsErr);
+                    string sWhere = " WHERE WF_TEAM_ID = $1 AND ISNULL(OBJECT_TYPE, -1) = $2 AND ISNULL(SOURCE_STAGE_ID, -1) = $3" +
+                        " AND ISNULL(DESTINATION_STAGE_ID, -1) = $4 AND ISNULL(RESPONSE, -1) = $5 AND ISNULL(WF_MAIL_TYPE, 1) = $6";
+                    DataTable oDt = oData.Table("SELECT WF_MAIL_MAPPING_ID FROM WF_TEAM_MAIL_MAPPING_DTLS" + sWhere, ref rsErr, iTeam, iObject, iSource, iDest, iResponse, iMailType);
                     if (oDt == null)
                         return NucleusEnumerators.ReturnCode_Nucleus.Failure;
                     int iMappingId = oDt.Rows.Count > 0 ? cNucleusData.ToInt(oDt.Rows[0]["WF_MAIL_MAPPING_ID"]) : 0;
-                    string sValues = "SUBJECT = " + oData.Text(oDr["SUBJECT"]) + ", MESSAGE = " + oData.Text(oDr["MESSAGE"]) + ", SUBJECT_BULK = " + oData.Text(oDr["SUBJECT_BULK"]) +
-                        ", MESSAGE_BULK = " + oData.Text(oDr["MESSAGE_BULK"]) + ", CONTENT_TYPE = " + cNucleusData.ToInt(oDr["CONTENT_TYPE"]);
+                    object[] aoValues = { iTeam, iObject, iSource, iDest, iResponse, iMailType, cNucleusData.ToInt(oDr["CONTENT_TYPE"]), oData.Text(oDr["SUBJECT"]),
+                        oData.Text(oDr["MESSAGE"]), oData.Text(oDr["SUBJECT_BULK"]), oData.Text(oDr["MESSAGE_BULK"]), iMappingId };
                     if (iMappingId > 0)
                     {
-                        oSql.Add("UPDATE WF_TEAM_MAIL_MAPPING_DTLS SET " + sValues + sWhere);
+                        oSql.Add(cNucleusData.Sql("UPDATE WF_TEAM_MAIL_MAPPING_DTLS SET SUBJECT = $8, MESSAGE = $9, SUBJECT_BULK = $10, MESSAGE_BULK = $11, CONTENT_TYPE = $7" + sWhere, aoValues));
                     }
                     else
                     {
                         if (oData.NextId("NEXT_WF_MAIL_MAPPING_ID", ref iMappingId, ref rsErr) != 1)
                             return NucleusEnumerators.ReturnCode_Nucleus.Failure;
-                        oSql.Add("INSERT INTO WF_TEAM_MAIL_MAPPING_DTLS (WF_MAIL_MAPPING_ID, WF_TEAM_ID, OBJECT_TYPE, SOURCE_STAGE_ID, DESTINATION_STAGE_ID, RESPONSE, WF_MAIL_TYPE, " +
-                            "CONTENT_TYPE, SUBJECT, MESSAGE, SUBJECT_BULK, MESSAGE_BULK) VALUES (" + iMappingId + ", " + iTeam + ", " + iObject + ", " + iSource + ", " + iDest + ", " +
-                            iResponse + ", " + iMailType + ", " + cNucleusData.ToInt(oDr["CONTENT_TYPE"]) + ", " + oData.Text(oDr["SUBJECT"]) + ", " + oData.Text(oDr["MESSAGE"]) + ", " +
-                            oData.Text(oDr["SUBJECT_BULK"]) + ", " + oData.Text(oDr["MESSAGE_BULK"]) + ")");
+                        aoValues[11] = iMappingId;
+                        oSql.Add(cNucleusData.Sql("INSERT INTO WF_TEAM_MAIL_MAPPING_DTLS (WF_MAIL_MAPPING_ID, WF_TEAM_ID, OBJECT_TYPE, SOURCE_STAGE_ID, DESTINATION_STAGE_ID, RESPONSE, WF_MAIL_TYPE, " +
+                            "CONTENT_TYPE, SUBJECT, MESSAGE, SUBJECT_BULK, MESSAGE_BULK) VALUES ($12, $1, $2, $3, $4, $5, $6, $7, $8, $9, $10, $11)", aoValues));
                     }
                     oDr["WF_MAIL_MAPPING_ID"] = iMappingId;
                     if (oDtProps != null)
                     {
                         int iProcessId = cNucleusData.ToInt(oDr["PROCESS_ID"]);
-                        oSql.Add("DELETE FROM WF_TEAM_MAIL_MAP_FIELDS WHERE WF_MAIL_MAPPING_ID = " + iMappingId);
+                        oSql.Add(cNucleusData.Sql("DELETE FROM WF_TEAM_MAIL_MAP_FIELDS WHERE WF_MAIL_MAPPING_ID = $1", iMappingId));
                         foreach (DataRow oDrProp in oDtProps.Rows.Cast<DataRow>().Where(r => cNucleusData.ToInt(r["PROCESS_ID"]) == iProcessId))
-                            oSql.Add("INSERT INTO WF_TEAM_MAIL_MAP_FIELDS (WF_MAIL_MAPPING_ID, FIELD_ID, SL_NO) VALUES (" + iMappingId + ", " +
-                                cNucleusData.ToInt(oDrProp["FIELD_ID"]) + ", " + cNucleusData.ToInt(oDrProp["SL_NO"]) + ")");
+                            oSql.Add(cNucleusData.Sql("INSERT INTO WF_TEAM_MAIL_MAP_FIELDS (WF_MAIL_MAPPING_ID, FIELD_ID, SL_NO) VALUES ($1, $2, $3)", iMappingId,
+                                cNucleusData.ToInt(oDrProp["FIELD_ID"]), cNucleusData.ToInt(oDrProp["SL_NO"])));
                     }
                 }
                 if (oData.Execute(oSql, ref rsErr) != 1)
@@ -228,18 +227,19 @@ namespace Nucleus_GateWay
         {
             try
             {
-                string sWhere = " WHERE M.WF_TEAM_ID = " + iTeamId;
-                if (iObjectType >= 0) sWhere += " AND M.OBJECT_TYPE = " + iObjectType;
-                if (iSourceStageId != -999 && iSourceStageId != -1) sWhere += " AND M.SOURCE_STAGE_ID = " + iSourceStageId;
-                if (iDestinationStageId != -999 && iDestinationStageId != -1) sWhere += " AND M.DESTINATION_STAGE_ID = " + iDestinationStageId;
-                if (iResponse != -999 && iResponse != -1) sWhere += " AND M.RESPONSE = " + iResponse;
+                string sWhere = " WHERE M.WF_TEAM_ID = $1";
+                if (iObjectType >= 0) sWhere += " AND M.OBJECT_TYPE = $2";
+                if (iSourceStageId != -999 && iSourceStageId != -1) sWhere += " AND M.SOURCE_STAGE_ID = $3";
+                if (iDestinationStageId != -999 && iDestinationStageId != -1) sWhere += " AND M.DESTINATION_STAGE_ID = $4";
+                if (iResponse != -999 && iResponse != -1) sWhere += " AND M.RESPONSE = $5";
                 DataTable oDtMap = oData.Table("SELECT M.WF_MAIL_MAPPING_ID, M.WF_TEAM_ID, M.OBJECT_TYPE, M.SOURCE_STAGE_ID, M.DESTINATION_STAGE_ID, M.RESPONSE, M.WF_MAIL_TYPE, " +
-                    "M.CONTENT_TYPE, M.SUBJECT, M.MESSAGE, M.SUBJECT_BULK, M.MESSAGE_BULK FROM WF_TEAM_MAIL_MAPPING_DTLS M" + sWhere + " ORDER BY M.WF_MAIL_MAPPING_ID", ref rsErr);
+                    "M.CONTENT_TYPE, M.SUBJECT, M.MESSAGE, M.SUBJECT_BULK, M.MESSAGE_BULK FROM WF_TEAM_MAIL_MAPPING_DTLS M" + sWhere + " ORDER BY M.WF_MAIL_MAPPING_ID", ref rsErr,
+                    iTeamId, iObjectType, iSourceStageId, iDestinationStageId, iResponse);
                 if (oDtMap == null)
                     return NucleusEnumerators.ReturnCode_Nucleus.Failure;
                 DataTable oDtFields = oData.Table("SELECT F.WF_MAIL_MAPPING_ID, F.FIELD_ID, F.SL_NO, MM.FIELD_NAME_DISPLAY AS FIELD_DESCR FROM WF_TEAM_MAIL_MAP_FIELDS F " +
                     "INNER JOIN WF_TEAM_MAIL_MAPPING_DTLS M ON M.WF_MAIL_MAPPING_ID = F.WF_MAIL_MAPPING_ID LEFT JOIN MAPPING_MASTER MM ON MM.FIELD_ID = F.FIELD_ID" + sWhere +
-                    " ORDER BY F.WF_MAIL_MAPPING_ID, F.SL_NO", ref rsErr);
+                    " ORDER BY F.WF_MAIL_MAPPING_ID, F.SL_NO", ref rsErr, iTeamId, iObjectType, iSourceStageId, iDestinationStageId, iResponse);
                 if (oDtFields == null)
                     return NucleusEnumerators.ReturnCode_Nucleus.Failure;
                 oDtMap.TableName = "MAIL_MAPPING";
@@ -284,15 +284,15 @@ namespace Nucleus_GateWay
         {
             try
             {
-                List<string> oSql = new List<string>();
+                List<KeyValuePair<string, object[]>> oSql = new List<KeyValuePair<string, object[]>>();
                 foreach (DataRow oDr in roDsInput.Tables["INPUT_MAIN"].Rows)
                 {
-                    string sWhere = " WHERE LOGIN_NAME = " + oData.Text(oTools.LoginName) + " AND CACHE_TYPE = " + cNucleusData.ToInt(oDr["CACHE_TYPE"]) +
-                        " AND CACHE_ITEM_TYPE = " + cNucleusData.ToInt(oDr["CACHE_ITEM_TYPE"]) + " AND ISNULL(CACHE_ITEM_ID, '') = " + oData.Text(oDr["CACHE_ITEM_ID"]);
-                    oSql.Add("DELETE FROM NUCLEUS_CACHE" + sWhere);
-                    oSql.Add("INSERT INTO NUCLEUS_CACHE (LOGIN_NAME, CACHE_TYPE, CACHE_ITEM_TYPE, CACHE_ITEM_ID, CACHE_VALUE, LAST_EDITED_ON) VALUES (" +
-                        oData.Text(oTools.LoginName) + ", " + cNucleusData.ToInt(oDr["CACHE_TYPE"]) + ", " + cNucleusData.ToInt(oDr["CACHE_ITEM_TYPE"]) + ", " +
-                        oData.Text(oDr["CACHE_ITEM_ID"]) + ", " + oData.Text(oDr["CACHE_VALUE"]) + ", " + oData.Now() + ")");
+                    object[] aoValues = { oData.Text(oTools.LoginName), cNucleusData.ToInt(oDr["CACHE_TYPE"]), cNucleusData.ToInt(oDr["CACHE_ITEM_TYPE"]),
+                        oData.Text(oDr["CACHE_ITEM_ID"]), oData.Text(oDr["CACHE_VALUE"]), oData.Now() };
+                    oSql.Add(cNucleusData.Sql("DELETE FROM NUCLEUS_CACHE WHERE LOGIN_NAME = $1 AND CACHE_TYPE = $2" +
+                        " AND CACHE_ITEM_TYPE = $3 AND ISNULL(CACHE_ITEM_ID, '') = $4", aoValues.Take(4).ToArray()));
+                    oSql.Add(cNucleusData.Sql("INSERT INTO NUCLEUS_CACHE (LOGIN_NAME, CACHE_TYPE, CACHE_ITEM_TYPE, CACHE_ITEM_ID, CACHE_VALUE, LAST_EDITED_ON) VALUES (" +
+                        "$1, $2, $3, $4, $5, $6)", aoValues));
                 }
                 return oData.Execute(oSql, ref rsErr) == 1 ? NucleusEnumerators.ReturnCode_Nucleus.Success : NucleusEnumerators.ReturnCode_Nucleus.Rollback;
             }
@@ -312,11 +312,11 @@ namespace Nucleus_GateWay
         {
             try
             {
-                string sSql = "SELECT CACHE_TYPE, CACHE_ITEM_TYPE, CACHE_ITEM_ID, CACHE_VALUE FROM NUCLEUS_CACHE WHERE LOGIN_NAME = " + oData.Text(oTools.LoginName) +
-                    " AND CACHE_TYPE = " + iCacheType + " AND CACHE_ITEM_TYPE = " + iCacheItemType;
+                string sSql = "SELECT CACHE_TYPE, CACHE_ITEM_TYPE, CACHE_ITEM_ID, CACHE_VALUE FROM NUCLEUS_CACHE WHERE LOGIN_NAME = $1" +
+                    " AND CACHE_TYPE = $2 AND CACHE_ITEM_TYPE = $3";
                 if (!string.IsNullOrEmpty(sCacheItemId))
-                    sSql += " AND CACHE_ITEM_ID = " + oData.Text(sCacheItemId);
-                DataTable oDt = oData.Table(sSql, ref rsErr);
+                    sSql += " AND CACHE_ITEM_ID = $4";
+                DataTable oDt = oData.Table(sSql, ref rsErr, oData.Text(oTools.LoginName), iCacheType, iCacheItemType, oData.Text(sCacheItemId));
                 if (oDt == null)
                     return NucleusEnumerators.ReturnCode_Nucleus.Failure;
                 roDsCache = new DataSet();
