@@ -233,7 +233,7 @@ namespace Nucleus_GateWay
         {
             try
             {
-                List<string> oSql = new List<string>();
+                List<KeyValuePair<string, object[]>> oSql = new List<KeyValuePair<string, object[]>>();
                 DataTable oDtDet = roDsInput.Tables["INPUT_SECURITY_DETAILS"];
                 foreach (DataRow oDrMain in roDsInput.Tables["INPUT_MAIN"].Rows)
                 {
@@ -241,12 +241,12 @@ namespace Nucleus_GateWay
                     int iWfId = cNucleusData.ToInt(oDrMain["WF_ID"]);
                     int iStageId = cNucleusData.ToInt(oDrMain["STAGE_ID"]);
                     int iTemplate = cNucleusData.ToInt(oDrMain["TEAM_TEMPLATE"]);
-                    oSql.Add("DELETE FROM WF_STAGE_SECURITY WHERE WF_ID = " + iWfId + " AND STAGE_ID = " + iStageId + " AND TEAM_TEMPLATE = " + iTemplate);
+                    oSql.Add(cNucleusData.Sql("DELETE FROM WF_STAGE_SECURITY WHERE WF_ID = $1 AND STAGE_ID = $2 AND TEAM_TEMPLATE = $3", iWfId, iStageId, iTemplate));
                     foreach (DataRow oDr in oDtDet.Rows.Cast<DataRow>().Where(r => cNucleusData.ToInt(r["PROCESS_ID"]) == iProcessId))
                     {
-                        oSql.Add("INSERT INTO WF_STAGE_SECURITY (WF_ID, STAGE_ID, TEAM_TEMPLATE, SECURITY_ID, OBJECT_TYPE, VALUE, LAST_EDITED_BY) VALUES (" +
-                            iWfId + ", " + iStageId + ", " + iTemplate + ", " + cNucleusData.ToInt(oDr["SECURITY_ID"]) + ", " + cNucleusData.ToInt(oDr["OBJECT_TYPE"]) + ", " +
-                            oData.TextOrNull(oDr["VALUE"]) + ", " + oData.Text(oTools.LoginName) + ")");
+                        oSql.Add(cNucleusData.Sql("INSERT INTO WF_STAGE_SECURITY (WF_ID, STAGE_ID, TEAM_TEMPLATE, SECURITY_ID, OBJECT_TYPE, VALUE, LAST_EDITED_BY) VALUES (" +
+                            "$1, $2, $3, $4, $5, $6, $7)", iWfId, iStageId, iTemplate, cNucleusData.ToInt(oDr["SECURITY_ID"]), cNucleusData.ToInt(oDr["OBJECT_TYPE"]),
+                            oData.TextOrNull(oDr["VALUE"]), oData.Text(oTools.LoginName)));
                     }
                 }
                 return oData.Execute(oSql, ref rsErr) == 1 ? NucleusEnumerators.ReturnCode_Nucleus.Success : NucleusEnumerators.ReturnCode_Nucleus.Failure;
