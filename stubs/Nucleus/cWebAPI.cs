@@ -76,10 +76,10 @@ namespace Nucleus_GateWay
                     case "MASTER/REMOVEUNGUIDEDWORKFLOWSTAGE":
                         {
                             UnGuidedWorkflowStageRequest oStages = oRequest as UnGuidedWorkflowStageRequest;
-                            List<string> oSql = new List<string>();
+                            List<KeyValuePair<string, object[]>> oSql = new List<KeyValuePair<string, object[]>>();
                             if (oStages != null && oStages.unGuidedWorkflowStages != null)
                                 foreach (UnGuidedWorkflowStage oStage in oStages.unGuidedWorkflowStages)
-                                    oSql.Add("DELETE FROM WF_UNGUIDED_STAGE_MSTR WHERE STAGE_ID = " + oStage.STAGE_ID);
+                                    oSql.Add(cNucleusData.Sql("DELETE FROM WF_UNGUIDED_STAGE_MSTR WHERE STAGE_ID = $1", oStage.STAGE_ID));
                             if (oSql.Count == 0)
                                 oResponse.ProcessDetails.Add(ProcessDetail.Failed(1, "No stage was given."));
                             else if (oData.Execute(oSql, ref sErr) != 1)
