@@ -66,9 +66,9 @@ namespace Nucleus_GateWay
                     " INNER JOIN WF_RUN_ROUTING_HISTORY RH ON RH.RUN_ID = WR.RUN_ID AND RH.STATUS = 0 " +
                     "LEFT JOIN WF_RUN_STAGE_STATUS SS ON SS.RUN_ID = RH.RUN_ID AND SS.ROUTING_ID = RH.ROUTING_ID " +
                     "LEFT JOIN WF_TEAM_STAGE_DET SD ON SD.WF_TEAM_ID = WR.WF_TEAM_ID AND SD.STAGE_ID = RH.SENT_TO_STAGE_ID " +
-                    "WHERE WR.STATUS = 0 AND WR.OBJECT_TYPE = " + oData.Text(sObjectType) + " AND RH.SENT_TO = " + oData.Text(sLoginName) + ") WS WHERE 1 = 1 " +
+                    "WHERE WR.STATUS = 0 AND WR.OBJECT_TYPE = $1 AND RH.SENT_TO = $2) WS WHERE 1 = 1 " +
                     (sWhere ?? string.Empty) + " ORDER BY SENT_DATE DESC";
-                DataTable oDt = oData.Table(sSql, ref rsErr);
+                DataTable oDt = oData.Table(sSql, ref rsErr, oData.Text(sObjectType), oData.Text(sLoginName));
                 if (oDt == null)
                     return NucleusEnumerators.ReturnCode_Nucleus.Failure;
                 oDt.TableName = "WORKSPACE";
@@ -111,14 +111,14 @@ namespace Nucleus_GateWay
         {
             try
             {
-                List<string> oSql = new List<string>();
+                List<KeyValuePair<string, object[]>> oSql = new List<KeyValuePair<string, object[]>>();
                 DataTable oDtRemove = roDsInput.Tables["INPUT_TASK_RESOURCES_REMOVE"];
                 foreach (DataRow oDrMain in roDsInput.Tables["INPUT_MAIN"].Rows)
                 {
                     int iProcessId = cNucleusData.ToInt(oDrMain["PROCESS_ID"]);
                     int iTaskId = cNucleusData.ToInt(oDrMain["TASK_ID"]);
                     foreach (DataRow oDr in oDtRemove.Rows.Cast<DataRow>().Where(r => cNucleusData.ToInt(r["PROCESS_ID"]) == iProcessId))
-                        oSql.Add("DELETE FROM WBS_TASK_RESOURCE_DUR WHERE TASK_ID = " + iTaskId + " AND LOGIN_NAME = " + oData.Text(oDr["LOGIN_NAME"]));
+                        oSql.Add(cNucleusData.Sql("DELETE FROM WBS_TASK_RESOURCE_DUR WHERE TASK_ID = $1 AND LOGIN_NAME = $2", iTaskId, oData.Text(oDr["LOGIN_NAME"])));
                 }
                 return oData.Execute(oSql, ref rsErr) == 1 ? NucleusEnumerators.ReturnCode_Nucleus.Success : NucleusEnumerators.ReturnCode_Nucleus.Failure;
             }
