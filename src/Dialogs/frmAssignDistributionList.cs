@@ -81,9 +81,9 @@ namespace Workflow
             try
             {
                 string[] saSql = new string[] {
-                    "*,SELECT DL_ID, DL_NAME FROM DISTRIBUTION_LIST_MSTR ORDER BY DL_NAME",
-                    "*,SELECT DL_ID FROM WF_TEAM_STAGE_DL_DET WHERE WF_TEAM_ID = " + iWfTeamId + " AND STAGE_ID = " + iStageId };
-                if (oTools.GetData(oTools.Native, saSql, ref oDs, ref sErr) != 1)
+                    "SELECT DL_ID, DL_NAME FROM DISTRIBUTION_LIST_MSTR ORDER BY DL_NAME",
+                    "SELECT DL_ID FROM WF_TEAM_STAGE_DL_DET WHERE WF_TEAM_ID = $1 AND STAGE_ID = $2" };
+                if (oTools.QueryParams(saSql, ref oDs, ref sErr, iWfTeamId, iStageId) != 1)
                     throw new Exception(sErr);
                 List<int> lstAssigned = new List<int>();
                 foreach (DataRow oDr in oDs.Tables[1].Rows)
@@ -106,14 +106,13 @@ namespace Workflow
         private void btnSave_Click(object sender, EventArgs e)
         {
             string sErr = string.Empty;
-            string[] saResult = null;
             try
             {
-                List<string> lstSql = new List<string>();
-                lstSql.Add("DELETE FROM WF_TEAM_STAGE_DL_DET WHERE WF_TEAM_ID = " + iWfTeamId + " AND STAGE_ID = " + iStageId);
+                List<KeyValuePair<string, object[]>> lstSql = new List<KeyValuePair<string, object[]>>();
+                lstSql.Add(new KeyValuePair<string, object[]>("DELETE FROM WF_TEAM_STAGE_DL_DET WHERE WF_TEAM_ID = $1 AND STAGE_ID = $2", new object[] { iWfTeamId, iStageId }));
                 foreach (KeyValuePair<int, string> oItem in clbLists.CheckedItems)
-                    lstSql.Add("INSERT INTO WF_TEAM_STAGE_DL_DET (WF_TEAM_ID, STAGE_ID, DL_ID) VALUES (" + iWfTeamId + ", " + iStageId + ", " + oItem.Key + ")");
-                if (oTools.ExecuteSQL(oTools.Native, lstSql.ToArray(), ref saResult, ref sErr) != 1)
+                    lstSql.Add(new KeyValuePair<string, object[]>("INSERT INTO WF_TEAM_STAGE_DL_DET (WF_TEAM_ID, STAGE_ID, DL_ID) VALUES ($1, $2, $3)", new object[] { iWfTeamId, iStageId, oItem.Key }));
+                if (oTools.ExecuteParams(lstSql, ref sErr) < 0)
                     throw new Exception(sErr);
                 DialogResult = DialogResult.OK;
             }
