@@ -147,14 +147,14 @@ namespace Workflow
             {
                 iCallFrom = iOLD_LOG;
                 bLoaded = true;
-                string[] saSql = new string[] { "*,SELECT REV.CYCLE, REV.RUN_ID, REV.ROUTING_ID, REV.ROUTING_SUB_ID, " +
+                string[] saSql = new string[] { "SELECT REV.CYCLE, REV.RUN_ID, REV.ROUTING_ID, REV.ROUTING_SUB_ID, " +
                     "CASE WHEN WTM.WF_TEAM_NAME IS NULL THEN 'MANUAL ROUTING' ELSE WTM.WF_TEAM_NAME END AS WF_TEAM_NAME, " +
                     "REV.FROM_STAGE_NAME, REV.STAGE_NAME, REV.SENTBY, REV.SENTTO, REV.SENT_DATE, REV.LAST_EDITED_ON, " +
                     "REV.ROUTING_COMMENTS, REV.REQUEST, REV.STATUS, REV.DUR_HH_MM, REV.TIME_SPENT_FORMAT, REV.REASSIGN_DETAILS " +
                     "FROM WF_RUN_ROUTING_HISTORY_REV REV LEFT OUTER JOIN WF_TEAM_MST WTM ON WTM.WF_TEAM_ID = REV.WF_TEAM_ID " +
-                    "WHERE REV.OBJECT_ID = " + ObjectId + " AND REV.OBJECT_TYPE = N'" + oTools.CompileSQL(ObjectType ?? string.Empty) + "' " +
+                    "WHERE REV.OBJECT_ID = $1 AND REV.OBJECT_TYPE = $2 " +
                     "ORDER BY REV.CYCLE DESC, REV.ROUTING_ID, REV.ROUTING_SUB_ID" };
-                if (oTools.GetData(oTools.Native, saSql, ref oDs, ref sErr) != 1)
+                if (oTools.QueryParams(saSql, ref oDs, ref sErr, ObjectId, ObjectType ?? string.Empty) != 1)
                 {
                     ShowRows(null, sErr);
                     return;
@@ -173,7 +173,6 @@ namespace Workflow
         public void SaveView()
         {
             string sErr = string.Empty;
-            string[] saResult = null;
             try
             {
                 if (!bLoaded)
@@ -188,9 +187,8 @@ namespace Workflow
                     throw new Exception(sErr);
                 WriteLayout(LayoutFile(iFileId));
 
-                string[] saSql = new string[] { "INSERT INTO ROUTING_VIEWS (VIEW_NAME, FILE_ID, OLD_ACTIVE, LOGIN_NAME) VALUES (N'" +
-                    oTools.CompileSQL(sViewName) + "', " + iFileId + ", " + iCallFrom + ", N'" + oTools.CompileSQL(oTools.LoginName) + "')" };
-                if (oTools.ExecuteSQL(oTools.Native, saSql, ref saResult, ref sErr) != 1)
+                if (oTools.ExecuteParams("INSERT INTO ROUTING_VIEWS (VIEW_NAME, FILE_ID, OLD_ACTIVE, LOGIN_NAME) VALUES ($1, $2, $3, $4)",
+                    ref sErr, sViewName, iFileId, iCallFrom, oTools.LoginName) < 0)
                     throw new Exception(sErr);
             }
             catch (Exception ex)
@@ -362,9 +360,8 @@ namespace Workflow
             {
                 if (!((bIsObsolete || bRevokedAndNoActiveWFlow) && bIsCalledFromDocDetails))
                     return;
-                string[] saSql = new string[] { "*,SELECT MAX(RUN_ID) AS RUN_ID FROM WF_RUN_ROUTING_HISTORY_REV WHERE OBJECT_ID = " + ObjectId +
-                    " AND OBJECT_TYPE = N'" + oTools.CompileSQL(ObjectType ?? string.Empty) + "'" };
-                if (oTools.GetData(oTools.Native, saSql, ref oDs, ref sErr) != 1)
+                string[] saSql = new string[] { "SELECT MAX(RUN_ID) AS RUN_ID FROM WF_RUN_ROUTING_HISTORY_REV WHERE OBJECT_ID = $1 AND OBJECT_TYPE = $2" };
+                if (oTools.QueryParams(saSql, ref oDs, ref sErr, ObjectId, ObjectType ?? string.Empty) != 1)
                     throw new Exception(sErr);
                 int iOldRunId = 0;
                 if (oDs.Tables.Count > 0 && oDs.Tables[0].Rows.Count > 0)
