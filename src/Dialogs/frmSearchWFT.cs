@@ -329,7 +329,7 @@ namespace Workflow
         {
             DataSet oDs = new DataSet();
             string sErr = string.Empty;
-            string sSql = "*,SELECT WT.WF_TEAM_ID, WT.WF_TEAM_NAME, WT.WF_ID, WM.WF_NAME, WT.STATUS, " +
+            string sSql = "SELECT WT.WF_TEAM_ID, WT.WF_TEAM_NAME, WT.WF_ID, WM.WF_NAME, WT.STATUS, " +
                 "CASE WHEN WT.STATUS = 0 THEN 'Work in progress' ELSE 'Released' END AS STATUS_DESC " +
                 "FROM WF_TEAM_MST WT INNER JOIN WF_MST WM ON WM.WF_ID = WT.WF_ID " +
                 "WHERE ISNULL(WT.STATUS,0) <> 2 AND WT.WF_TEAM_ID <> 1";
@@ -337,17 +337,17 @@ namespace Workflow
             {
                 // A locked name is the exact workflow; a typed one is matched as a part.
                 if (bCanChangeWFName)
-                    sSql += " AND UPPER(WM.WF_NAME) LIKE N'%" + oTools.CompileSQL(txtWFName.Text.Trim().ToUpperInvariant()) + "%'";
+                    sSql += " AND UPPER(WM.WF_NAME) LIKE '%' || $1 || '%'";
                 else
-                    sSql += " AND WM.WF_NAME = N'" + oTools.CompileSQL(txtWFName.Text.Trim()) + "'";
+                    sSql += " AND WM.WF_NAME = $2";
             }
             if (txtTeamName.Text.Trim().Length > 0)
-                sSql += " AND UPPER(WT.WF_TEAM_NAME) LIKE N'%" + oTools.CompileSQL(txtTeamName.Text.Trim().ToUpperInvariant()) + "%'";
-            string sIds = IdList(sWF_IDs);
-            if (sIds.Length > 0)
-                sSql += " AND WT.WF_TEAM_ID IN (" + sIds + ")";
+                sSql += " AND UPPER(WT.WF_TEAM_NAME) LIKE '%' || $3 || '%'";
+            List<int> lstIds = IdList(sWF_IDs);
+            if (lstIds.Count > 0)
+                sSql += " AND WT.WF_TEAM_ID = ANY($4)";
             if (iExcludeTeamId > 0)
-                sSql += " AND WT.WF_TEAM_ID <> " + iExcludeTeamId;
+                sSql += " AND WT.WF_TEAM_ID <> $5";
             // Teams registered only for other modules than documents and tasks (module 1) are
             // left out unless they are asked for.
             if (!bShowCM_NonDocTaskWF)
@@ -359,7 +359,8 @@ namespace Workflow
             Cursor.Current = Cursors.WaitCursor;
             try
             {
-                if (oTools.GetData(oTools.Native, new string[] { sSql }, ref oDs, ref sErr) != 1)
+                if (oTools.QueryParams(new string[] { sSql }, ref oDs, ref sErr, txtWFName.Text.Trim().ToUpperInvariant(), txtWFName.Text.Trim(),
+                    txtTeamName.Text.Trim().ToUpperInvariant(), lstIds.ToArray(), iExcludeTeamId) != 1)
                 {
                     MessageBox.Show(sErr, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return;
@@ -399,11 +400,11 @@ namespace Workflow
             int iFocusedTeam = oTools.ConvertToInt(((DataRowView)dgvTeams.CurrentRow.DataBoundItem).Row["WF_TEAM_ID"].ToString());
             DataSet oDs = new DataSet();
             string sErr = string.Empty;
-            string sSql = "*,SELECT S.STAGE_ID, S.STAGE_NAME, R.LOGIN_NAME, U.USER_NAME FROM WF_TEAM_STAGE_DET S " +
+            string sSql = "SELECT S.STAGE_ID, S.STAGE_NAME, R.LOGIN_NAME, U.USER_NAME FROM WF_TEAM_STAGE_DET S " +
                 "LEFT OUTER JOIN WF_TEAM_RES_DET R ON R.WF_TEAM_ID = S.WF_TEAM_ID AND R.STAGE_ID = S.STAGE_ID " +
                 "LEFT OUTER JOIN USER_MSTR U ON U.LOGIN_NAME = R.LOGIN_NAME " +
-                "WHERE S.WF_TEAM_ID = " + iFocusedTeam + " ORDER BY S.STAGE_ID, U.USER_NAME";
-            if (oTools.GetData(oTools.Native, new string[] { sSql }, ref oDs, ref sErr) != 1)
+                "WHERE S.WF_TEAM_ID = $1 ORDER BY S.STAGE_ID, U.USER_NAME";
+            if (oTools.QueryParams(new string[] { sSql }, ref oDs, ref sErr, iFocusedTeam) != 1)
             {
                 dgvStages.DataSource = null;
                 return;
@@ -412,21 +413,21 @@ namespace Workflow
         }
 
         /// <summary>
-        /// The numeric ids of a list such as "7,9" or "'7','9'", comma separated; empty when none.
+        /// The numeric ids of a list such as "7,9" or "'7','9'"; empty when none.
         /// </summary>
-        private static string IdList(string sList)
+        private static List<int> IdList(string sList)
         {
-            List<string> lstIds = new List<string>();
+            List<int> lstIds = new List<int>();
             if (!string.IsNullOrEmpty(sList))
             {
                 foreach (string sPart in sList.Split(','))
                 {
                     int iId;
                     if (int.TryParse(sPart.Trim().Trim('\'').Trim(), out iId))
-                        lstIds.Add(iId.ToString());
+                        lstIds.Add(iId);
                 }
             }
-            return string.Join(",", lstIds.ToArray());
+            return lstIds;
         }
 
         private void ShowError(Exception ex, string sFunction)
