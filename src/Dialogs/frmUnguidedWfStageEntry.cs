@@ -123,9 +123,9 @@ namespace Workflow
                 // Stage names are unique.
                 DataSet oDs = new DataSet();
                 string[] saCheck = new string[] {
-                    "*,SELECT COUNT(*) AS CNT FROM WF_UNGUIDED_STAGE_MSTR WHERE UPPER(STAGE_NAME) = N'" + oTools.CompileSQL(sName.ToUpperInvariant()) + "' AND STAGE_ID <> " + iStageId,
-                    "*,SELECT ISNULL(MAX(STAGE_ID),0) + 1 AS NEXT_ID FROM WF_UNGUIDED_STAGE_MSTR" };
-                if (oTools.GetData(oTools.Native, saCheck, ref oDs, ref sErr) != 1)
+                    "SELECT COUNT(*) AS CNT FROM WF_UNGUIDED_STAGE_MSTR WHERE UPPER(STAGE_NAME) = $1 AND STAGE_ID <> $2",
+                    "SELECT ISNULL(MAX(STAGE_ID),0) + 1 AS NEXT_ID FROM WF_UNGUIDED_STAGE_MSTR" };
+                if (oTools.QueryParams(saCheck, ref oDs, ref sErr, sName.ToUpperInvariant(), iStageId) != 1)
                     throw new Exception(sErr);
                 if (oTools.ConvertToInt(oDs.Tables[0].Rows[0]["CNT"].ToString()) > 0)
                 {
@@ -133,20 +133,17 @@ namespace Workflow
                     return;
                 }
 
-                string[] saSql = new string[1];
-                string[] saResult = null;
+                string sSql;
                 if (bNew)
                 {
                     iStageId = oTools.ConvertToInt(oDs.Tables[1].Rows[0]["NEXT_ID"].ToString());
-                    saSql[0] = "INSERT INTO WF_UNGUIDED_STAGE_MSTR (STAGE_ID, STAGE_NAME, APPROVAL_OF_STAGE, STAGE_TYPE) VALUES (" +
-                        iStageId + ", N'" + oTools.CompileSQL(sName) + "', " + iApproval + ", 0)";
+                    sSql = "INSERT INTO WF_UNGUIDED_STAGE_MSTR (STAGE_ID, STAGE_NAME, APPROVAL_OF_STAGE, STAGE_TYPE) VALUES ($1, $2, $3, 0)";
                 }
                 else
                 {
-                    saSql[0] = "UPDATE WF_UNGUIDED_STAGE_MSTR SET STAGE_NAME = N'" + oTools.CompileSQL(sName) + "', APPROVAL_OF_STAGE = " + iApproval +
-                        " WHERE STAGE_ID = " + iStageId;
+                    sSql = "UPDATE WF_UNGUIDED_STAGE_MSTR SET STAGE_NAME = $2, APPROVAL_OF_STAGE = $3 WHERE STAGE_ID = $1";
                 }
-                if (oTools.ExecuteSQL(oTools.Native, saSql, ref saResult, ref sErr) != 1)
+                if (oTools.ExecuteParams(sSql, ref sErr, iStageId, sName, iApproval) < 0)
                     throw new Exception(sErr);
 
                 if (bNew)
