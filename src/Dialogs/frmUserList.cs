@@ -165,11 +165,11 @@ namespace Workflow
                 if (sCaption.Trim().Length > 0)
                     Text = sCaption;
 
-                string sSql = "*,SELECT U.LOGIN_NAME, U.USER_NAME FROM USER_MSTR U WHERE ISNULL(U.USERDISABLED,0) = 0";
+                string sSql = "SELECT U.LOGIN_NAME, U.USER_NAME FROM USER_MSTR U WHERE ISNULL(U.USERDISABLED,0) = 0";
                 if (iOrderId > 0)
-                    sSql += " AND U.LOGIN_NAME IN (SELECT R.LOGIN_NAME FROM ORDER_RESOURCES R WHERE R.ORDER_ID = " + iOrderId + ")";
+                    sSql += " AND U.LOGIN_NAME IN (SELECT R.LOGIN_NAME FROM ORDER_RESOURCES R WHERE R.ORDER_ID = $1)";
                 sSql += " ORDER BY U.USER_NAME";
-                if (oTools.GetData(oTools.Native, new string[] { sSql }, ref oDs, ref sErr) != 1)
+                if (oTools.QueryParams(new string[] { sSql }, ref oDs, ref sErr, iOrderId) != 1)
                 {
                     MessageBox.Show(sErr, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return;
