@@ -110,9 +110,9 @@ namespace Workflow
             string sErr = string.Empty;
             try
             {
-                string[] saSql = new string[] { "*,SELECT DESTINATION_STAGE_ID, SUBJECT, MESSAGE FROM WF_TEAM_MAIL_MAPPING_DTLS WHERE WF_TEAM_ID = " +
-                    iUNGUIDED_TEAM + " AND SOURCE_STAGE_ID = 0 AND RESPONSE = 0" };
-                if (oTools.GetData(oTools.Native, saSql, ref oDs, ref sErr) != 1)
+                string[] saSql = new string[] { "SELECT DESTINATION_STAGE_ID, SUBJECT, MESSAGE FROM WF_TEAM_MAIL_MAPPING_DTLS WHERE WF_TEAM_ID = $1" +
+                    " AND SOURCE_STAGE_ID = 0 AND RESPONSE = 0" };
+                if (oTools.QueryParams(saSql, ref oDs, ref sErr, iUNGUIDED_TEAM) != 1)
                     throw new Exception(sErr);
                 oDtMails = oDs.Tables[0];
                 if (!oDtMails.Columns.Contains("ROW_STATUS"))
@@ -166,27 +166,25 @@ namespace Workflow
         private void btnSave_Click(object sender, EventArgs e)
         {
             string sErr = string.Empty;
-            string[] saResult = null;
             try
             {
                 KeepCurrent();
-                List<string> lstSql = new List<string>();
+                List<KeyValuePair<string, object[]>> lstSql = new List<KeyValuePair<string, object[]>>();
                 foreach (DataRow oDr in oDtMails.Rows)
                 {
                     string sStatus = oDr["ROW_STATUS"].ToString();
                     if (sStatus == "O")
                         continue;
                     int iStageId = oTools.ConvertToInt(oDr["DESTINATION_STAGE_ID"].ToString());
-                    lstSql.Add("DELETE FROM WF_TEAM_MAIL_MAPPING_DTLS WHERE WF_TEAM_ID = " + iUNGUIDED_TEAM +
-                        " AND SOURCE_STAGE_ID = 0 AND RESPONSE = 0 AND DESTINATION_STAGE_ID = " + iStageId);
+                    lstSql.Add(new KeyValuePair<string, object[]>("DELETE FROM WF_TEAM_MAIL_MAPPING_DTLS WHERE WF_TEAM_ID = $1" +
+                        " AND SOURCE_STAGE_ID = 0 AND RESPONSE = 0 AND DESTINATION_STAGE_ID = $2", new object[] { iUNGUIDED_TEAM, iStageId }));
                     if (oDr["SUBJECT"].ToString().Trim().Length > 0 || oDr["MESSAGE"].ToString().Trim().Length > 0)
-                        lstSql.Add("INSERT INTO WF_TEAM_MAIL_MAPPING_DTLS (WF_TEAM_ID, SOURCE_STAGE_ID, DESTINATION_STAGE_ID, RESPONSE, SUBJECT, MESSAGE) VALUES (" +
-                            iUNGUIDED_TEAM + ", 0, " + iStageId + ", 0, N'" + oTools.CompileSQL(oDr["SUBJECT"].ToString()) + "', N'" +
-                            oTools.CompileSQL(oDr["MESSAGE"].ToString()) + "')");
+                        lstSql.Add(new KeyValuePair<string, object[]>("INSERT INTO WF_TEAM_MAIL_MAPPING_DTLS (WF_TEAM_ID, SOURCE_STAGE_ID, DESTINATION_STAGE_ID, RESPONSE, SUBJECT, MESSAGE) VALUES (" +
+                            "$1, 0, $2, 0, $3, $4)", new object[] { iUNGUIDED_TEAM, iStageId, oDr["SUBJECT"].ToString(), oDr["MESSAGE"].ToString() }));
                 }
                 if (lstSql.Count == 0)
                     return;
-                if (oTools.ExecuteSQL(oTools.Native, lstSql.ToArray(), ref saResult, ref sErr) != 1)
+                if (oTools.ExecuteParams(lstSql, ref sErr) < 0)
                     throw new Exception(sErr);
                 foreach (DataRow oDr in oDtMails.Rows)
                     oDr["ROW_STATUS"] = "O";
