@@ -289,9 +289,8 @@ namespace Workflow
                     txtTeamName.Focus();
                     return;
                 }
-                string[] saSql = new string[] { "*,SELECT COUNT(*) AS CNT FROM WF_TEAM_MST WHERE UPPER(WF_TEAM_NAME) = N'" +
-                    oTools.CompileSQL(sTeamName.ToUpperInvariant()) + "' AND WF_TEAM_ID <> " + iWfTeamId };
-                if (oTools.GetData(oTools.Native, saSql, ref oDs, ref sErr) != 1)
+                string[] saSql = new string[] { "SELECT COUNT(*) AS CNT FROM WF_TEAM_MST WHERE UPPER(WF_TEAM_NAME) = $1 AND WF_TEAM_ID <> $2" };
+                if (oTools.QueryParams(saSql, ref oDs, ref sErr, sTeamName.ToUpperInvariant(), iWfTeamId) != 1)
                     throw new Exception(sErr);
                 if (oTools.ConvertToInt(oDs.Tables[0].Rows[0]["CNT"].ToString()) > 0)
                 {
@@ -354,9 +353,9 @@ namespace Workflow
         {
             DataSet oDs = new DataSet();
             string sErr = string.Empty;
-            string[] saSql = new string[] { "*,SELECT WF_TEAM_ID, WF_TEAM_NAME FROM WF_TEAM_MST WHERE WF_ID = " + iWfId +
+            string[] saSql = new string[] { "SELECT WF_TEAM_ID, WF_TEAM_NAME FROM WF_TEAM_MST WHERE WF_ID = $1" +
                 " AND ISNULL(STATUS,0) <> 2 AND WF_TEAM_ID <> 1 ORDER BY WF_TEAM_NAME" };
-            if (oTools.GetData(oTools.Native, saSql, ref oDs, ref sErr) != 1)
+            if (oTools.QueryParams(saSql, ref oDs, ref sErr, iWfId) != 1)
                 throw new Exception(sErr);
             bLoading = true;
             try
@@ -406,14 +405,14 @@ namespace Workflow
             else
             {
                 string[] saSql = new string[] {
-                    "*,SELECT WF_TEAM_NAME, BYPASS_FIRST_STAGE_ON_START, ALL_STAGE_RES_MANDATORY, SHOW_ONLY_ASSIGNED_ORIGINS FROM WF_TEAM_MST WHERE WF_TEAM_ID = " + iTeamId,
-                    "*,SELECT S.*, 'O' AS ROW_STATUS FROM WF_TEAM_STAGE_DET S WHERE S.WF_TEAM_ID = " + iTeamId + " ORDER BY S.STAGE_ID",
-                    "*,SELECT L.WF_TEAM_ID, L.LINK_ID, L.SOURCE_STAGE_ID, L.DESTINATION_STAGE_ID, L.LINK_TYPE, 'O' AS ROW_STATUS FROM WF_TEAM_LINK_DET L WHERE L.WF_TEAM_ID = " + iTeamId,
-                    "*,SELECT R.WF_TEAM_ID, R.STAGE_ID, R.LOGIN_NAME, U.USER_NAME, R.SEQUENCE, R.SEND_MAIL, R.LOCK_SEQUENCE, 'O' AS ROW_STATUS FROM WF_TEAM_RES_DET R " +
-                        "LEFT OUTER JOIN USER_MSTR U ON U.LOGIN_NAME = R.LOGIN_NAME WHERE R.WF_TEAM_ID = " + iTeamId + " AND R.LOGIN_NAME IS NOT NULL",
-                    "*,SELECT C.WF_TEAM_ID, C.STAGE_ID, C.LOGIN_NAME, U.USER_NAME, 'O' AS ROW_STATUS FROM WF_TEAM_CC_RES_DET C " +
-                        "LEFT OUTER JOIN USER_MSTR U ON U.LOGIN_NAME = C.LOGIN_NAME WHERE C.WF_TEAM_ID = " + iTeamId };
-                if (oTools.GetData(oTools.Native, saSql, ref oDs, ref sErr) != 1)
+                    "SELECT WF_TEAM_NAME, BYPASS_FIRST_STAGE_ON_START, ALL_STAGE_RES_MANDATORY, SHOW_ONLY_ASSIGNED_ORIGINS FROM WF_TEAM_MST WHERE WF_TEAM_ID = $1",
+                    "SELECT S.*, 'O' AS ROW_STATUS FROM WF_TEAM_STAGE_DET S WHERE S.WF_TEAM_ID = $1 ORDER BY S.STAGE_ID",
+                    "SELECT L.WF_TEAM_ID, L.LINK_ID, L.SOURCE_STAGE_ID, L.DESTINATION_STAGE_ID, L.LINK_TYPE, 'O' AS ROW_STATUS FROM WF_TEAM_LINK_DET L WHERE L.WF_TEAM_ID = $1",
+                    "SELECT R.WF_TEAM_ID, R.STAGE_ID, R.LOGIN_NAME, U.USER_NAME, R.SEQUENCE, R.SEND_MAIL, R.LOCK_SEQUENCE, 'O' AS ROW_STATUS FROM WF_TEAM_RES_DET R " +
+                        "LEFT OUTER JOIN USER_MSTR U ON U.LOGIN_NAME = R.LOGIN_NAME WHERE R.WF_TEAM_ID = $1 AND R.LOGIN_NAME IS NOT NULL",
+                    "SELECT C.WF_TEAM_ID, C.STAGE_ID, C.LOGIN_NAME, U.USER_NAME, 'O' AS ROW_STATUS FROM WF_TEAM_CC_RES_DET C " +
+                        "LEFT OUTER JOIN USER_MSTR U ON U.LOGIN_NAME = C.LOGIN_NAME WHERE C.WF_TEAM_ID = $1" };
+                if (oTools.QueryParams(saSql, ref oDs, ref sErr, iTeamId) != 1)
                     throw new Exception(sErr);
                 if (oDs.Tables[0].Rows.Count == 0)
                     throw new Exception("The team is not found.");
