@@ -240,12 +240,12 @@ namespace Workflow
                 {
                     DataSet oDs = new DataSet();
                     string[] saSql = new string[] {
-                        "*,SELECT WF_ID FROM WF_TEAM_MST WHERE WF_TEAM_ID = " + WFTeamId,
-                        "*,SELECT R.STAGE_ID, S.STAGE_NAME, R.LOGIN_NAME, U.USER_NAME, R.SEQUENCE " +
+                        "SELECT WF_ID FROM WF_TEAM_MST WHERE WF_TEAM_ID = $1",
+                        "SELECT R.STAGE_ID, S.STAGE_NAME, R.LOGIN_NAME, U.USER_NAME, R.SEQUENCE " +
                         "FROM WF_TEAM_RES_DET R INNER JOIN WF_TEAM_STAGE_DET S ON S.WF_TEAM_ID = R.WF_TEAM_ID AND S.STAGE_ID = R.STAGE_ID " +
                         "LEFT OUTER JOIN USER_MSTR U ON U.LOGIN_NAME = R.LOGIN_NAME " +
-                        "WHERE R.WF_TEAM_ID = " + WFTeamId + " AND R.LOGIN_NAME IS NOT NULL ORDER BY R.STAGE_ID, R.SEQUENCE" };
-                    if (oTools.GetData(oTools.Native, saSql, ref oDs, ref sErr) != 1)
+                        "WHERE R.WF_TEAM_ID = $1 AND R.LOGIN_NAME IS NOT NULL ORDER BY R.STAGE_ID, R.SEQUENCE" };
+                    if (oTools.QueryParams(saSql, ref oDs, ref sErr, WFTeamId) != 1)
                         throw new Exception(sErr);
                     if (oDs.Tables[0].Rows.Count == 0)
                         throw new Exception("The workflow of the team is not found.");
@@ -348,10 +348,10 @@ namespace Workflow
             {
                 if (afWorkFlow.Nodes.Count == 0)
                     HandleLoad();
-                string[] saSql = new string[] { "*,SELECT S.STAGE_ID, S.STAGE_NAME, C.CHK_ID, M.DESCR FROM WF_TEAM_STAGE_CHK_LST_DET C " +
+                string[] saSql = new string[] { "SELECT S.STAGE_ID, S.STAGE_NAME, C.CHK_ID, M.DESCR FROM WF_TEAM_STAGE_CHK_LST_DET C " +
                     "INNER JOIN WF_TEAM_STAGE_DET S ON S.WF_TEAM_ID = C.WF_TEAM_ID AND S.STAGE_ID = C.STAGE_ID " +
-                    "LEFT OUTER JOIN CHKL_MSTR M ON M.CHKL_ID = C.CHK_ID WHERE C.WF_TEAM_ID = " + WFTeamId + " ORDER BY S.STAGE_ID" };
-                if (oTools.GetData(oTools.Native, saSql, ref oDs, ref sErr) != 1)
+                    "LEFT OUTER JOIN CHKL_MSTR M ON M.CHKL_ID = C.CHK_ID WHERE C.WF_TEAM_ID = $1 ORDER BY S.STAGE_ID" };
+                if (oTools.QueryParams(saSql, ref oDs, ref sErr, WFTeamId) != 1)
                     throw new Exception(sErr);
                 dgvCheckList.DataSource = oDs.Tables[0];
                 spcMain.Panel2Collapsed = false;
@@ -436,8 +436,8 @@ namespace Workflow
                 // The stage with its link type, type and approval rule; the second table holds
                 // the team's stage row (STAGE_TYPE, APPROVAL_OF_STAGE).
                 DataSet oDsStage = new DataSet();
-                string[] saSql = new string[] { "*,SELECT STAGE_TYPE, APPROVAL_OF_STAGE FROM WF_TEAM_STAGE_DET WHERE WF_TEAM_ID = " + WFTeamId + " AND STAGE_ID = " + iStageId };
-                if (oTools.GetData(oTools.Native, saSql, ref oDsStage, ref rsErr) != 1)
+                string[] saSql = new string[] { "SELECT STAGE_TYPE, APPROVAL_OF_STAGE FROM WF_TEAM_STAGE_DET WHERE WF_TEAM_ID = $1 AND STAGE_ID = $2" };
+                if (oTools.QueryParams(saSql, ref oDsStage, ref rsErr, WFTeamId, iStageId) != 1)
                     return -1;
                 DataTable oDt = new DataTable("SELECTED_STAGE");
                 oDt.Columns.Add("STAGE_ID", typeof(int));
