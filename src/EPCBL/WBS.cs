@@ -35,10 +35,10 @@ namespace EPCBL
             try
             {
                 string[] saSql = new string[1];
-                saSql[0] = "*,SELECT WO.TASK_ID, WO.OBJECT_ID, WO.OBJECT_TYPE, WO.LINK_TYPE, D.IDOC_ID AS DOC_ID, D.DOC_NO, D.SHEET_NO"
+                saSql[0] = "SELECT WO.TASK_ID, WO.OBJECT_ID, WO.OBJECT_TYPE, WO.LINK_TYPE, D.IDOC_ID AS DOC_ID, D.DOC_NO, D.SHEET_NO"
                     + " FROM WBS_OBJECTS WO LEFT OUTER JOIN DOC_INFO D ON D.IDOC_ID = WO.OBJECT_ID AND WO.OBJECT_TYPE = 0"
-                    + " WHERE WO.TASK_ID = " + iTaskId;
-                iRetVal = oTools.GetData(oTools.Native, saSql, ref roDs, ref rsErr);
+                    + " WHERE WO.TASK_ID = $1";
+                iRetVal = oTools.QueryParams(saSql, ref roDs, ref rsErr, iTaskId);
             }
             catch (Exception ex)
             {
