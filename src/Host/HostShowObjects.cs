@@ -38,8 +38,8 @@ namespace Workflow
             DataSet oDs = new DataSet();
             try
             {
-                string[] saSql = new string[] { "*, SELECT * FROM " + sTable + " WHERE " + sKeyColumn + " = " + iId.ToString() };
-                if (oTools.GetData(oTools.Native, saSql, ref oDs, ref rsErr) != 1)
+                string[] saSql = new string[] { "SELECT * FROM " + sTable + " WHERE " + sKeyColumn + " = $1" };
+                if (oTools.QueryParams(saSql, ref oDs, ref rsErr, iId) != 1)
                     return -1;
                 if (oDs.Tables.Count == 0 || oDs.Tables[0].Rows.Count == 0)
                 {
@@ -324,18 +324,18 @@ namespace Workflow
             try
             {
                 DataTable oDtIds = (oDsDocIds != null && oDsDocIds.Tables.Count > 0) ? oDsDocIds.Tables[0] : null;
-                List<string> lIds = new List<string>();
+                List<int> lIds = new List<int>();
                 if (oDtIds != null)
                     foreach (DataRow oDr in oDtIds.Rows)
-                        lIds.Add(oTools.ConvertToInt((oDtIds.Columns.Contains("IDOC_ID") ? oDr["IDOC_ID"] : oDr[0]).ToString()).ToString());
+                        lIds.Add(oTools.ConvertToInt((oDtIds.Columns.Contains("IDOC_ID") ? oDr["IDOC_ID"] : oDr[0]).ToString()));
                 if (lIds.Count == 0)
                 {
                     rsErr = "No document was given.";
                     return -1;
                 }
                 roDs = new DataSet();
-                string[] saSql = new string[] { "*, SELECT DI.*, FI.COUT_BY FROM DOC_INFO DI LEFT OUTER JOIN FILE_INDEX FI ON FI.FILE_ID = DI.FILE_ID WHERE DI.IDOC_ID IN (" + string.Join(",", lIds.ToArray()) + ")" };
-                riReturn = oTools.GetData(oTools.Native, saSql, ref roDs, ref rsErr);
+                string[] saSql = new string[] { "SELECT DI.*, FI.COUT_BY FROM DOC_INFO DI LEFT OUTER JOIN FILE_INDEX FI ON FI.FILE_ID = DI.FILE_ID WHERE DI.IDOC_ID = ANY($1)" };
+                riReturn = oTools.QueryParams(saSql, ref roDs, ref rsErr, lIds.ToArray());
                 if (riReturn == 1 && oDtIds.Columns.Contains("TASK_ID") && oDtIds.Columns.Contains("IDOC_ID"))
                 {
                     DataTable oDtDocs = roDs.Tables[0];
