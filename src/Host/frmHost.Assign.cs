@@ -98,11 +98,11 @@ namespace Workflow
         public frmByPass CreateByPass(int iObjectId, string sObjectType)
         {
             DataSet oDsParams = null;
-            if (ReadAssignRows("*,SELECT WR.RUN_ID, WR.OBJECT_ID, WR.OBJECT_TYPE, WR.WF_TEAM_ID, WR.GUIDED_UNGUIDED, SS.ROUTING_ID, SS.STAGE_ID, " +
+            if (ReadAssignRows("SELECT WR.RUN_ID, WR.OBJECT_ID, WR.OBJECT_TYPE, WR.WF_TEAM_ID, WR.GUIDED_UNGUIDED, SS.ROUTING_ID, SS.STAGE_ID, " +
                 " SS.STAGE_ID AS SENT_TO_STAGE_ID, SD.STAGE_NAME, SD.STAGE_TYPE, SS.IS_EXTERNAL FROM WF_RUN WR " +
                 " INNER JOIN WF_RUN_STAGE_STATUS SS ON SS.RUN_ID = WR.RUN_ID AND SS.STATUS = 0 " +
                 " INNER JOIN WF_TEAM_STAGE_DET SD ON SD.WF_TEAM_ID = WR.WF_TEAM_ID AND SD.STAGE_ID = SS.STAGE_ID " +
-                " WHERE WR.STATUS = 0 AND WR.OBJECT_ID = " + iObjectId + " AND WR.OBJECT_TYPE = N'" + oTools.CompileSQL(sObjectType) + "'", ref oDsParams) != 1)
+                " WHERE WR.STATUS = 0 AND WR.OBJECT_ID = $1 AND WR.OBJECT_TYPE = $2", ref oDsParams, iObjectId, sObjectType) != 1)
                 return null;
             return new frmByPass(ref oTools, ref oDsParams);
         }
@@ -120,13 +120,13 @@ namespace Workflow
         public frmSelectActiveState CreateSelectActiveState(int iObjectId, string sObjectType)
         {
             DataSet oDsUser = null;
-            if (ReadAssignRows("*,SELECT RH.SENT_TO_STAGE_ID AS STAGE_ID, SD.STAGE_NAME, RH.SENT_TO AS LOGIN_NAME, UM.USER_NAME, " +
+            if (ReadAssignRows("SELECT RH.SENT_TO_STAGE_ID AS STAGE_ID, SD.STAGE_NAME, RH.SENT_TO AS LOGIN_NAME, UM.USER_NAME, " +
                 " RH.RUN_ID, RH.ROUTING_ID, RH.ROUTING_SUB_ID FROM WF_RUN WR " +
                 " INNER JOIN WF_RUN_ROUTING_HISTORY RH ON RH.RUN_ID = WR.RUN_ID AND RH.STATUS = 0 " +
                 " INNER JOIN WF_TEAM_STAGE_DET SD ON SD.WF_TEAM_ID = WR.WF_TEAM_ID AND SD.STAGE_ID = RH.SENT_TO_STAGE_ID " +
                 " LEFT JOIN USER_MSTR UM ON UM.LOGIN_NAME = RH.SENT_TO " +
-                " WHERE WR.STATUS = 0 AND WR.OBJECT_ID = " + iObjectId + " AND WR.OBJECT_TYPE = N'" + oTools.CompileSQL(sObjectType) + "' " +
-                " ORDER BY RH.SENT_TO_STAGE_ID, RH.ROUTING_SUB_ID", ref oDsUser) != 1)
+                " WHERE WR.STATUS = 0 AND WR.OBJECT_ID = $1 AND WR.OBJECT_TYPE = $2 " +
+                " ORDER BY RH.SENT_TO_STAGE_ID, RH.ROUTING_SUB_ID", ref oDsUser, iObjectId, sObjectType) != 1)
                 return null;
             return new frmSelectActiveState(ref oTools, ref oDsUser, iObjectId, sObjectType);
         }
@@ -138,10 +138,10 @@ namespace Workflow
         public frmNextStageSelection CreateNextStageSelection(int iObjectId, string sObjectType)
         {
             DataSet oDsStage = null;
-            if (ReadAssignRows("*,SELECT SS.STAGE_ID, WR.WF_TEAM_ID, COALESCE(SD.IS_COND, 0) AS IS_COND FROM WF_RUN WR " +
+            if (ReadAssignRows("SELECT SS.STAGE_ID, WR.WF_TEAM_ID, COALESCE(SD.IS_COND, 0) AS IS_COND FROM WF_RUN WR " +
                 " INNER JOIN WF_RUN_STAGE_STATUS SS ON SS.RUN_ID = WR.RUN_ID AND SS.STATUS = 0 " +
                 " LEFT JOIN WF_TEAM_STAGE_DET SD ON SD.WF_TEAM_ID = WR.WF_TEAM_ID AND SD.STAGE_ID = SS.STAGE_ID " +
-                " WHERE WR.STATUS = 0 AND WR.OBJECT_ID = " + iObjectId + " AND WR.OBJECT_TYPE = N'" + oTools.CompileSQL(sObjectType) + "'", ref oDsStage) != 1)
+                " WHERE WR.STATUS = 0 AND WR.OBJECT_ID = $1 AND WR.OBJECT_TYPE = $2", ref oDsStage, iObjectId, sObjectType) != 1)
                 return null;
             DataRow oDrStage = oDsStage.Tables[0].Rows[0];
             int iCurrentStage = Convert.ToInt32(oDrStage["STAGE_ID"]);
@@ -175,10 +175,10 @@ namespace Workflow
         /// Runs sSql into roDs. 1 when it returned rows; -1 after a message (error, or M_4245 when
         /// the object has no running workflow).
         /// </summary>
-        private int ReadAssignRows(string sSql, ref DataSet roDs)
+        private int ReadAssignRows(string sSql, ref DataSet roDs, params object[] aoParams)
         {
             string sErr = string.Empty;
-            if (oTools.GetData(oTools.Native, new string[] { sSql }, ref roDs, ref sErr) != 1)
+            if (oTools.QueryParams(new string[] { sSql }, ref roDs, ref sErr, aoParams) != 1)
             {
                 MessageBox.Show(sErr, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return -1;
@@ -192,14 +192,15 @@ namespace Workflow
         }
 
         /// <summary>A number read for the object (0 when there is none).</summary>
-        private int ObjectValue(string sSql)
+        private int ObjectValue(string sSql, params object[] aoParams)
         {
-            string sValue = string.Empty;
+            DataTable oDt = null;
             string sErr = string.Empty;
             int iValue = 0;
-            if (oTools.GetFieldValue(sSql, ref sValue, ref sErr) != 1)
+            if (oTools.QueryParams(sSql, ref oDt, ref sErr, aoParams) != 1)
                 oTools.ErrorLog(sErr, sErr, "ObjectValue", this.Name, "Workflow");
-            int.TryParse(sValue, out iValue);
+            else if (oDt.Rows.Count > 0)
+                int.TryParse(Convert.ToString(oDt.Rows[0][0]), out iValue);
             return iValue;
         }
 
@@ -207,9 +208,9 @@ namespace Workflow
         private int ObjectOrderId(int iObjectId, string sObjectType)
         {
             if (sObjectType == "DOC")
-                return ObjectValue("*,SELECT ORDER_ID FROM DOC_INFO WHERE IDOC_ID = " + iObjectId);
+                return ObjectValue("SELECT ORDER_ID FROM DOC_INFO WHERE IDOC_ID = $1", iObjectId);
             if (sObjectType == "TSK")
-                return ObjectValue("*,SELECT WH.ORDER_ID FROM WBS_DETAILS WD INNER JOIN WBS_HEADER WH ON WH.WBS_ID = WD.WBS_ID WHERE WD.TASK_ID = " + iObjectId);
+                return ObjectValue("SELECT WH.ORDER_ID FROM WBS_DETAILS WD INNER JOIN WBS_HEADER WH ON WH.WBS_ID = WD.WBS_ID WHERE WD.TASK_ID = $1", iObjectId);
             return 0;
         }
 
@@ -217,17 +218,16 @@ namespace Workflow
         private int ObjectGenoKey(int iObjectId, string sObjectType)
         {
             if (sObjectType == "DOC")
-                return ObjectValue("*,SELECT GENO_KEY FROM DOC_INFO WHERE IDOC_ID = " + iObjectId);
+                return ObjectValue("SELECT GENO_KEY FROM DOC_INFO WHERE IDOC_ID = $1", iObjectId);
             if (sObjectType == "TSK")
-                return ObjectValue("*,SELECT GENO_KEY FROM WBS_DETAILS WHERE TASK_ID = " + iObjectId);
+                return ObjectValue("SELECT GENO_KEY FROM WBS_DETAILS WHERE TASK_ID = $1", iObjectId);
             return 0;
         }
 
         /// <summary>The team of the object's latest workflow run (0 when it has none).</summary>
         private int ObjectTeamId(int iObjectId, string sObjectType)
         {
-            return ObjectValue("*,SELECT WF_TEAM_ID FROM WF_RUN WHERE OBJECT_ID = " + iObjectId + " AND OBJECT_TYPE = N'" +
-                oTools.CompileSQL(sObjectType) + "' ORDER BY RUN_ID DESC");
+            return ObjectValue("SELECT WF_TEAM_ID FROM WF_RUN WHERE OBJECT_ID = $1 AND OBJECT_TYPE = $2 ORDER BY RUN_ID DESC", iObjectId, sObjectType);
         }
 
         /// <summary>Lets the user pick a workflow team. 1 when one was picked.</summary>
