@@ -126,12 +126,12 @@ namespace Workflow
         /// </summary>
         public frmBulkRouteSelection CreateBulkRouteSelection(string sObjectIds, string sObjectType, ref string rsErr)
         {
-            DataSet oDs = ReadRows("*,SELECT DI.IDOC_ID AS OBJECT_ID, DI.IDOC_ID, DI.DOC_NO, DI.DOC_DESCRIPTION, DI.SHEET_NO, DI.REV_NO_VALUE, " +
+            DataSet oDs = ReadRows("SELECT DI.IDOC_ID AS OBJECT_ID, DI.IDOC_ID, DI.DOC_NO, DI.DOC_DESCRIPTION, DI.SHEET_NO, DI.REV_NO_VALUE, " +
                 "ISNULL(SS.ROUTING_ID, 0) AS ROUTING_ID, WT.WF_TEAM_NAME, 1 AS ROUTE_ON_RELEASE FROM DOC_INFO DI " +
                 "LEFT OUTER JOIN WF_RUN WR ON WR.OBJECT_ID = DI.IDOC_ID AND WR.OBJECT_TYPE = 'DOC' AND WR.STATUS = 0 " +
                 "LEFT OUTER JOIN WF_RUN_STAGE_STATUS SS ON SS.RUN_ID = WR.RUN_ID AND SS.STATUS = 0 " +
                 "LEFT OUTER JOIN WF_TEAM_MST WT ON WT.WF_TEAM_ID = WR.WF_TEAM_ID " +
-                "WHERE DI.IDOC_ID IN (" + IdList(sObjectIds) + ") ORDER BY DI.IDOC_ID", ref rsErr);
+                "WHERE DI.IDOC_ID = ANY($1) ORDER BY DI.IDOC_ID", ref rsErr, IdArray(sObjectIds));
             if (oDs == null)
                 return null;
             oDs.Tables[0].Columns["WF_TEAM_NAME"].ColumnName = "Workflow Team";
@@ -169,14 +169,14 @@ namespace Workflow
         {
             DataSet oDs;
             if (sObjectType == "TSK")
-                oDs = ReadRows("*,SELECT WD.TASK_ID, WD.TASK_NAME, WD.TASK_REVNO, ISNULL(WD.STATUS, 0) AS STATUS, G.GENEALOGY_STRING, " +
+                oDs = ReadRows("SELECT WD.TASK_ID, WD.TASK_NAME, WD.TASK_REVNO, ISNULL(WD.STATUS, 0) AS STATUS, G.GENEALOGY_STRING, " +
                     "0 AS IS_DOCUMENTTASK, (SELECT COUNT(*) FROM WBS_OBJECTS WO WHERE WO.TASK_ID = WD.TASK_ID AND WO.OBJECT_TYPE = 0) AS HAS_DOCUMENT, " +
                     "ROW_NUMBER() OVER (ORDER BY WD.TASK_ID) AS SLNO FROM WBS_DETAILS WD LEFT OUTER JOIN GENEALOGY G ON G.GENO_KEY = WD.GENO_KEY " +
-                    "WHERE WD.TASK_ID IN (" + IdList(sObjectIds) + ") ORDER BY WD.TASK_ID", ref rsErr);
+                    "WHERE WD.TASK_ID = ANY($1) ORDER BY WD.TASK_ID", ref rsErr, IdArray(sObjectIds));
             else
-                oDs = ReadRows("*,SELECT DI.IDOC_ID, DI.DOC_NO, DI.DOC_DESCRIPTION, DI.REV_NO_VALUE, DI.SHEET_NO, ISNULL(DI.DOC_STATUS, 0) AS DOC_STATUS, " +
+                oDs = ReadRows("SELECT DI.IDOC_ID, DI.DOC_NO, DI.DOC_DESCRIPTION, DI.REV_NO_VALUE, DI.SHEET_NO, ISNULL(DI.DOC_STATUS, 0) AS DOC_STATUS, " +
                     "G.GENEALOGY_STRING, FI.COUT_BY FROM DOC_INFO DI LEFT OUTER JOIN GENEALOGY G ON G.GENO_KEY = DI.GENO_KEY " +
-                    "LEFT OUTER JOIN FILE_INDEX FI ON FI.FILE_ID = DI.FILE_ID WHERE DI.IDOC_ID IN (" + IdList(sObjectIds) + ") ORDER BY DI.IDOC_ID", ref rsErr);
+                    "LEFT OUTER JOIN FILE_INDEX FI ON FI.FILE_ID = DI.FILE_ID WHERE DI.IDOC_ID = ANY($1) ORDER BY DI.IDOC_ID", ref rsErr, IdArray(sObjectIds));
             if (oDs == null)
                 return null;
             int iNoDocs = oDs.Tables[0].Rows.Count;
@@ -210,8 +210,7 @@ namespace Workflow
         /// </summary>
         public DataSet ReadBulkRouteRows(string sObjectIds, string sObjectType, ref string rsErr)
         {
-            string sType = oTools.CompileSQL(string.IsNullOrEmpty(sObjectType) ? "DOC" : sObjectType);
-            DataSet oDs = ReadRows("*,SELECT WS.*, WTSD.STAGE_NAME, WTM.WF_ID, WTSD.APPROVAL_OF_STAGE, WTSD.APPROVAL_OF_PARALLEL_STAGES, WTSD.ACCEPTED, " +
+            DataSet oDs = ReadRows("SELECT WS.*, WTSD.STAGE_NAME, WTM.WF_ID, WTSD.APPROVAL_OF_STAGE, WTSD.APPROVAL_OF_PARALLEL_STAGES, WTSD.ACCEPTED, " +
                 "WTSD.REJECTED, WTSD.MOREINFO, WTSD.TIME_ALLOT, WTSD.STAGE_TYPE, WTSD.IS_COND, DI.IDOC_ID, DI.DOC_NO, DI.DOC_DESCRIPTION, DI.SHEET_NO, " +
                 "DI.ORDER_ID, WD.TASK_ID, WD.TASK_NAME " +
                 "FROM (SELECT WR.OBJECT_TYPE, WR.OBJECT_ID, WFRH.ROUTING_ID, WFRH.ROUTING_SUB_ID, WFRH.ROUTE_SUB_TYPE, WFRH.RUN_ID, " +
@@ -220,12 +219,13 @@ namespace Workflow
                 "WR.GUIDED_UNGUIDED AS OBJECT_GUID_UNGUIDED, WFRH.DUE_DATE, WFRH.SEQUENCE " +
                 "FROM WF_RUN_ROUTING_HISTORY WFRH INNER JOIN WF_RUN_STAGE_STATUS WRSS ON WFRH.ROUTING_ID = WRSS.ROUTING_ID " +
                 "INNER JOIN WF_RUN WR ON WFRH.RUN_ID = WR.RUN_ID " +
-                "WHERE WFRH.SENT_TO = N'" + oTools.CompileSQL(oTools.LoginName) + "' AND WFRH.STATUS = 0 AND WR.STATUS = 0 " +
-                "AND WR.OBJECT_TYPE = N'" + sType + "' AND WR.OBJECT_ID IN (" + IdList(sObjectIds) + ")) WS " +
+                "WHERE WFRH.SENT_TO = $1 AND WFRH.STATUS = 0 AND WR.STATUS = 0 " +
+                "AND WR.OBJECT_TYPE = $2 AND WR.OBJECT_ID = ANY($3)) WS " +
                 "LEFT OUTER JOIN DOC_INFO DI ON WS.OBJECT_TYPE = 'DOC' AND DI.IDOC_ID = WS.OBJECT_ID " +
                 "LEFT OUTER JOIN WBS_DETAILS WD ON WS.OBJECT_TYPE = 'TSK' AND WD.TASK_ID = WS.OBJECT_ID " +
                 "LEFT OUTER JOIN WF_TEAM_STAGE_DET WTSD ON WS.WF_TEAM_ID = WTSD.WF_TEAM_ID AND WS.STAGE_ID = WTSD.STAGE_ID " +
-                "LEFT OUTER JOIN WF_TEAM_MST WTM ON WS.WF_TEAM_ID = WTM.WF_TEAM_ID ORDER BY WS.OBJECT_ID", ref rsErr);
+                "LEFT OUTER JOIN WF_TEAM_MST WTM ON WS.WF_TEAM_ID = WTM.WF_TEAM_ID ORDER BY WS.OBJECT_ID", ref rsErr,
+                oTools.LoginName, string.IsNullOrEmpty(sObjectType) ? "DOC" : sObjectType, IdArray(sObjectIds));
             if (oDs == null)
                 return null;
             oDs.Tables[0].Columns.Add("IS_TRANS", typeof(int));
@@ -257,13 +257,13 @@ namespace Workflow
         {
             string sObject = sObjectType == "TSK"
                 ? "SELECT WD.TASK_ID AS OBJECT_ID, WD.TASK_NAME AS OBJECT_NAME, '' AS SHEET_NO, WH.ORDER_ID FROM WBS_DETAILS WD " +
-                  "LEFT OUTER JOIN WBS_HEADER WH ON WH.WBS_ID = WD.WBS_ID WHERE WD.TASK_ID IN (" + IdList(sObjectIds) + ")"
-                : "SELECT DI.IDOC_ID AS OBJECT_ID, DI.DOC_NO AS OBJECT_NAME, DI.SHEET_NO, DI.ORDER_ID FROM DOC_INFO DI WHERE DI.IDOC_ID IN (" + IdList(sObjectIds) + ")";
-            DataSet oDs = ReadRows("*,SELECT O.OBJECT_ID, O.OBJECT_NAME, O.SHEET_NO, O.ORDER_ID, WR.WF_TEAM_ID, WR.RUN_ID, SS.STAGE_ID, " +
+                  "LEFT OUTER JOIN WBS_HEADER WH ON WH.WBS_ID = WD.WBS_ID WHERE WD.TASK_ID = ANY($1)"
+                : "SELECT DI.IDOC_ID AS OBJECT_ID, DI.DOC_NO AS OBJECT_NAME, DI.SHEET_NO, DI.ORDER_ID FROM DOC_INFO DI WHERE DI.IDOC_ID = ANY($1)";
+            DataSet oDs = ReadRows("SELECT O.OBJECT_ID, O.OBJECT_NAME, O.SHEET_NO, O.ORDER_ID, WR.WF_TEAM_ID, WR.RUN_ID, SS.STAGE_ID, " +
                 "SS.STAGE_ID AS SENT_TO_STAGE_ID, SS.APPROVAL_OF_STAGE, " +
                 "(SELECT MAX(RH.SEQUENCE) FROM WF_RUN_ROUTING_HISTORY RH WHERE RH.RUN_ID = WR.RUN_ID AND RH.STATUS = 0 AND RH.SEQUENCE > 0) AS SEQUENCE " +
-                "FROM (" + sObject + ") O LEFT OUTER JOIN WF_RUN WR ON WR.OBJECT_ID = O.OBJECT_ID AND WR.OBJECT_TYPE = N'" + oTools.CompileSQL(sObjectType) + "' AND WR.STATUS = 0 " +
-                "LEFT OUTER JOIN WF_RUN_STAGE_STATUS SS ON SS.RUN_ID = WR.RUN_ID AND SS.STATUS = 0 ORDER BY O.OBJECT_ID", ref rsErr);
+                "FROM (" + sObject + ") O LEFT OUTER JOIN WF_RUN WR ON WR.OBJECT_ID = O.OBJECT_ID AND WR.OBJECT_TYPE = $2 AND WR.STATUS = 0 " +
+                "LEFT OUTER JOIN WF_RUN_STAGE_STATUS SS ON SS.RUN_ID = WR.RUN_ID AND SS.STATUS = 0 ORDER BY O.OBJECT_ID", ref rsErr, IdArray(sObjectIds), sObjectType);
             return oDs == null ? null : oDs.Tables[0];
         }
 
@@ -341,11 +341,17 @@ namespace Workflow
             return lstIds.Count == 0 ? "0" : string.Join(",", lstIds.ToArray());
         }
 
+        /// <summary>The numbers of a comma separated list ({ 0 } when none).</summary>
+        private static int[] IdArray(string sObjectIds)
+        {
+            return Array.ConvertAll(IdList(sObjectIds).Split(','), int.Parse);
+        }
+
         /// <summary>The rows of one query, or null with the error in rsErr.</summary>
-        private DataSet ReadRows(string sSql, ref string rsErr)
+        private DataSet ReadRows(string sSql, ref string rsErr, params object[] aoParams)
         {
             DataSet oDs = new DataSet();
-            if (oTools.GetData(oTools.Native, new string[] { sSql }, ref oDs, ref rsErr) != 1 || oDs.Tables.Count == 0)
+            if (oTools.QueryParams(new string[] { sSql }, ref oDs, ref rsErr, aoParams) != 1 || oDs.Tables.Count == 0)
                 return null;
             return oDs;
         }
