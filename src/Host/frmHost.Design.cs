@@ -124,9 +124,9 @@ namespace Workflow
                     " INNER JOIN WF_RUN R ON R.WF_TEAM_ID = M.WF_TEAM_ID AND R.STATUS = 0 " +
                     " INNER JOIN WF_TEAM_MST T ON T.WF_TEAM_ID = M.WF_TEAM_ID INNER JOIN WF_MST W ON W.WF_ID = T.WF_ID " +
                     " INNER JOIN WF_STAGE_DET S ON S.WF_ID = T.WF_ID AND S.STAGE_ID = M.WF_STAGE_ID " +
-                    " WHERE A.STATUS = 0 AND R.OBJECT_ID = " + iObjectId + " AND R.OBJECT_TYPE = N'" + oTools.CompileSQL(sObjectType) + "'";
-                string[] saSql = new string[] { "*,SELECT A.CONFIG_ACTIVATE_ID, M.CONFIG_MAP_ID, M.CAN_FORWARD, W.WF_NAME, S.STAGE_NAME" + sActive + " ORDER BY A.CONFIG_ACTIVATE_ID" };
-                if (oTools.GetData(oTools.Native, saSql, ref oDs, ref rsErr) != 1)
+                    " WHERE A.STATUS = 0 AND R.OBJECT_ID = $1 AND R.OBJECT_TYPE = $2";
+                string[] saSql = new string[] { "SELECT A.CONFIG_ACTIVATE_ID, M.CONFIG_MAP_ID, M.CAN_FORWARD, W.WF_NAME, S.STAGE_NAME" + sActive + " ORDER BY A.CONFIG_ACTIVATE_ID" };
+                if (oTools.QueryParams(saSql, ref oDs, ref rsErr, iObjectId, sObjectType) != 1)
                     return null;
                 if (oDs.Tables[0].Rows.Count == 0)
                 {
@@ -136,11 +136,11 @@ namespace Workflow
                 DataRow oDrActive = oDs.Tables[0].Rows[0];
 
                 DataSet oDsParams = new DataSet();
-                saSql = new string[] { "*,SELECT P.SP_PARAM_DET_ID, P.PARAM_ID, P.PARAM_NAME, P.FIELD_NAME, P.SQL, P.DATA_TYPE, P.SELECTION_TYPE, " +
+                saSql = new string[] { "SELECT P.SP_PARAM_DET_ID, P.PARAM_ID, P.PARAM_NAME, P.FIELD_NAME, P.SQL, P.DATA_TYPE, P.SELECTION_TYPE, " +
                     " V.PARAM_TYPE, V.PARAM_VAL, V.PARAM_VAL_DISP, D.SP_NAME FROM WF_CONFIG_MAP_PARAM_VAL V " +
                     " INNER JOIN WF_CONFIG_SP_PARAM_DET P ON P.SP_PARAM_DET_ID = V.SP_PARAM_DET_ID " +
-                    " INNER JOIN WF_CONFIG_SP_DET D ON D.SP_ID = P.SP_ID WHERE V.CONFIG_MAP_ID = " + oDrActive["CONFIG_MAP_ID"] + " ORDER BY P.SP_PARAM_DET_ID" };
-                if (oTools.GetData(oTools.Native, saSql, ref oDsParams, ref rsErr) != 1)
+                    " INNER JOIN WF_CONFIG_SP_DET D ON D.SP_ID = P.SP_ID WHERE V.CONFIG_MAP_ID = $1 ORDER BY P.SP_PARAM_DET_ID" };
+                if (oTools.QueryParams(saSql, ref oDsParams, ref rsErr, oDrActive["CONFIG_MAP_ID"]) != 1)
                     return null;
 
                 DataTable oDtResult = new DataTable("CONFIG_REQUEST");
@@ -177,14 +177,14 @@ namespace Workflow
             try
             {
                 string[] saSql = new string[] {
-                    "*,SELECT WF_ID FROM WF_TEAM_MST WHERE WF_TEAM_ID = " + iTeamId,
-                    "*,SELECT R.WF_TEAM_ID, R.STAGE_ID, R.LOGIN_NAME, U.USER_NAME, 'O' AS ROW_STATUS FROM WF_TEAM_RES_DET R " +
-                        " LEFT OUTER JOIN USER_MSTR U ON U.LOGIN_NAME = R.LOGIN_NAME WHERE R.WF_TEAM_ID = " + iTeamId + " AND R.LOGIN_NAME IS NOT NULL",
-                    "*,SELECT G.WF_TEAM_ID, G.STAGE_ID, G.GROUP_CODE, M.GROUP_DESC, 'O' AS ROW_STATUS FROM WF_TEAM_STAGE_RES_GROUP G " +
-                        " LEFT OUTER JOIN USER_GROUP_MSTR M ON M.GROUP_CODE = G.GROUP_CODE WHERE G.WF_TEAM_ID = " + iTeamId,
-                    "*,SELECT S.*, 'O' AS ROW_STATUS FROM WF_TEAM_STAGE_DET S WHERE S.WF_TEAM_ID = " + iTeamId + " ORDER BY S.STAGE_ID",
-                    "*,SELECT L.*, 'O' AS ROW_STATUS FROM WF_TEAM_LINK_DET L WHERE L.WF_TEAM_ID = " + iTeamId };
-                if (oTools.GetData(oTools.Native, saSql, ref oDs, ref rsErr) != 1)
+                    "SELECT WF_ID FROM WF_TEAM_MST WHERE WF_TEAM_ID = $1",
+                    "SELECT R.WF_TEAM_ID, R.STAGE_ID, R.LOGIN_NAME, U.USER_NAME, 'O' AS ROW_STATUS FROM WF_TEAM_RES_DET R " +
+                        " LEFT OUTER JOIN USER_MSTR U ON U.LOGIN_NAME = R.LOGIN_NAME WHERE R.WF_TEAM_ID = $1 AND R.LOGIN_NAME IS NOT NULL",
+                    "SELECT G.WF_TEAM_ID, G.STAGE_ID, G.GROUP_CODE, M.GROUP_DESC, 'O' AS ROW_STATUS FROM WF_TEAM_STAGE_RES_GROUP G " +
+                        " LEFT OUTER JOIN USER_GROUP_MSTR M ON M.GROUP_CODE = G.GROUP_CODE WHERE G.WF_TEAM_ID = $1",
+                    "SELECT S.*, 'O' AS ROW_STATUS FROM WF_TEAM_STAGE_DET S WHERE S.WF_TEAM_ID = $1 ORDER BY S.STAGE_ID",
+                    "SELECT L.*, 'O' AS ROW_STATUS FROM WF_TEAM_LINK_DET L WHERE L.WF_TEAM_ID = $1" };
+                if (oTools.QueryParams(saSql, ref oDs, ref rsErr, iTeamId) != 1)
                     return null;
                 if (oDs.Tables[0].Rows.Count == 0)
                 {
@@ -249,8 +249,8 @@ namespace Workflow
             DataSet oDs = new DataSet();
             try
             {
-                string[] saSql = new string[] { "*,SELECT ORDER_ID, GENO_KEY FROM DOC_INFO WHERE IDOC_ID = " + iDocId };
-                if (oTools.GetData(oTools.Native, saSql, ref oDs, ref rsErr) != 1)
+                string[] saSql = new string[] { "SELECT ORDER_ID, GENO_KEY FROM DOC_INFO WHERE IDOC_ID = $1" };
+                if (oTools.QueryParams(saSql, ref oDs, ref rsErr, iDocId) != 1)
                     return -1;
                 if (oDs.Tables[0].Rows.Count == 0)
                 {
