@@ -76,14 +76,14 @@ namespace Workflow
                 // The workspace row of the item: the user's open routing steps, with the
                 // document's numbers and who sent it (USER_NAME).
                 DataSet oDsRouting = new DataSet();
-                string[] saSql = new string[] { "*, SELECT WR.OBJECT_ID, WR.OBJECT_TYPE, WR.RUN_ID, WR.WF_TEAM_ID, RH.ROUTING_ID, RH.ROUTING_SUB_ID, RH.SEQUENCE, RH.STATUS, " +
+                string[] saSql = new string[] { "SELECT WR.OBJECT_ID, WR.OBJECT_TYPE, WR.RUN_ID, WR.WF_TEAM_ID, RH.ROUTING_ID, RH.ROUTING_SUB_ID, RH.SEQUENCE, RH.STATUS, " +
                     " RH.ROUTING_COMMENTS, CASE WHEN RH.ROUTE_SUB_TYPE = 0 THEN 'Forwarded' ELSE 'Routed' END AS OPERATION_TYPE, RH.SENT_BY AS USER_NAME, " +
                     " DI.DOC_NO, DI.SHEET_NO, DI.ORDER_ID, DI.GENO_KEY AS DOC_GENO_KEY, '' AS CLIENT_DOC_NO, '' AS VENDOR_DOC_NO, 0 AS MIN_VALUE " +
                     " FROM WF_RUN WR INNER JOIN WF_RUN_ROUTING_HISTORY RH ON RH.RUN_ID = WR.RUN_ID " +
                     " LEFT OUTER JOIN DOC_INFO DI ON DI.IDOC_ID = WR.OBJECT_ID AND WR.OBJECT_TYPE = 'DOC' " +
-                    " WHERE WR.OBJECT_ID = " + iObjectId + " AND WR.OBJECT_TYPE = '" + oTools.CompileSQL(sObjectType) + "' AND WR.STATUS = 0 AND RH.STATUS = 0 " +
-                    " AND RH.SENT_TO = '" + oTools.CompileSQL(oTools.LoginName) + "' ORDER BY RH.ROUTING_ID, RH.ROUTING_SUB_ID" };
-                if (oTools.GetData(oTools.Native, saSql, ref oDsRouting, ref sErr) != 1)
+                    " WHERE WR.OBJECT_ID = $1 AND WR.OBJECT_TYPE = $2 AND WR.STATUS = 0 AND RH.STATUS = 0 " +
+                    " AND RH.SENT_TO = $3 ORDER BY RH.ROUTING_ID, RH.ROUTING_SUB_ID" };
+                if (oTools.QueryParams(saSql, ref oDsRouting, ref sErr, iObjectId, sObjectType, oTools.LoginName) != 1)
                     throw new Exception(sErr);
                 frmWorkspacePreview ofPreview = new frmWorkspacePreview(ref oTools);
                 ofPreview.iObjId = iObjectId;
@@ -92,7 +92,7 @@ namespace Workflow
                 if (sObjectType == "DOC")
                 {
                     DataSet oDsDoc = new DataSet();
-                    if (oTools.GetData(oTools.Native, new string[] { "*, SELECT INT_REV_NO, VERSION_NO FROM DOC_INFO WHERE IDOC_ID = " + iObjectId }, ref oDsDoc, ref sErr) != 1)
+                    if (oTools.QueryParams(new string[] { "SELECT INT_REV_NO, VERSION_NO FROM DOC_INFO WHERE IDOC_ID = $1" }, ref oDsDoc, ref sErr, iObjectId) != 1)
                         throw new Exception(sErr);
                     if (oDsDoc.Tables.Count > 0 && oDsDoc.Tables[0].Rows.Count > 0)
                     {
