@@ -172,8 +172,8 @@ namespace Workflow
         #region Object details
 
         /// <summary>
-        /// Runs sSql into roDs. 1 when it returned rows; -1 after a message (error, or M_4245 when
-        /// the object has no running workflow).
+        /// Runs sSql with its values aoParams ($1, $2 ...) into roDs. 1 when it returned rows; -1 after
+        /// a message (error, or M_4245 when the object has no running workflow).
         /// </summary>
         private int ReadAssignRows(string sSql, ref DataSet roDs, params object[] aoParams)
         {

@@ -347,7 +347,7 @@ namespace Workflow
             return Array.ConvertAll(IdList(sObjectIds).Split(','), int.Parse);
         }
 
-        /// <summary>The rows of one query, or null with the error in rsErr.</summary>
+        /// <summary>The rows of one query with its values aoParams ($1, $2 ...), or null with the error in rsErr.</summary>
         private DataSet ReadRows(string sSql, ref string rsErr, params object[] aoParams)
         {
             DataSet oDs = new DataSet();
