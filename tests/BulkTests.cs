@@ -319,6 +319,7 @@ namespace Workflow.Tests
         {
             using (frmHost oHost = StartHost())
             {
+                oHost.Show();
                 Tools oTools = oHost.oTools;
                 MakeUser(oTools, "BULKU51");
                 MakeTeam(oTools, 4051, "ADMIN", "ADMIN");
@@ -347,6 +348,7 @@ namespace Workflow.Tests
                     var oView = Field<DevExpress.XtraGrid.Views.Grid.GridView>(f, "gridView1");
                     for (int i = 0; i < oView.RowCount; i++)
                         if (oView.GetDataRow(i)["STAGE_NAME"].ToString() == "Approve") oView.FocusedRowHandle = i;
+                    Application.RaiseIdle(EventArgs.Empty);   // the program waits for the user before OK
                     Click(f, "btnOk");
                 }))
                     iRet = oHost.PickStages(4051, ref oDs, ref sErr);
@@ -354,6 +356,7 @@ namespace Workflow.Tests
                 Assert.Single(oDs.Tables[0].Rows.Cast<DataRow>());
                 Assert.Equal(2, Convert.ToInt32(oDs.Tables[0].Rows[0]["STAGE_ID"]));
                 Assert.Equal(4051, Convert.ToInt32(oDs.Tables[0].Rows[0]["WF_TEAM_ID"]));
+                Assert.True(oHost.Enabled, "the host stays disabled after the stage picker hid itself");
 
                 // Get_SelectUsers: the user added, marked as added.
                 oDs = null;

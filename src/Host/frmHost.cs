@@ -25,6 +25,36 @@ namespace Workflow
         public Tools oTools;
         #endregion
 
+        #region Dialogs
+
+        /// <summary>
+        /// The module's dialogs end themselves with Hide(). Mono re-enables the windows a ShowDialog
+        /// disabled only when the dialog closes with a DialogResult, so a hidden one would leave the
+        /// window that opened it disabled: each open form, once the program waits for the user, gives
+        /// a dialog that ends hidden without a result Cancel, the result ShowDialog returns then anyway.
+        /// </summary>
+        static frmHost()
+        {
+            Application.Idle += (s, e) =>
+            {
+                foreach (Form oForm in Application.OpenForms)
+                {
+                    oForm.FormClosing -= DialogClosing;
+                    oForm.FormClosing += DialogClosing;
+                }
+            };
+        }
+
+        /// <summary>Gives a hidden modal form that no handler keeps open Cancel as its result.</summary>
+        private static void DialogClosing(object sender, FormClosingEventArgs e)
+        {
+            Form oForm = (Form)sender;
+            if (!e.Cancel && oForm.Modal && !oForm.Visible && oForm.DialogResult == DialogResult.None)
+                oForm.DialogResult = DialogResult.Cancel;
+        }
+
+        #endregion
+
         public frmHost()
         {
             this.Text = ApplicationName;
