@@ -66,7 +66,7 @@ namespace Workflow
             dgvTimeLog.Columns.Add(TextColumn("TIME_SPENT_HH_MM", "Time spent (hh:mm)"));
 
             pnlBottom.Dock = DockStyle.Bottom;
-            pnlBottom.Height = 40;
+            pnlBottom.Size = new Size(600, 40);
             lblTotal.Location = new Point(10, 12);
             lblTotal.AutoSize = true;
             btnClose.Text = "Close";

@@ -144,7 +144,7 @@ namespace Workflow
             pnlRight.Controls.AddRange(new Control[] { lblStages, lstStages, lblUsers, lstUsers, btnUsers, lblCCUsers, lstCCUsers, btnCCUsers });
 
             pnlBottom.Dock = DockStyle.Bottom;
-            pnlBottom.Height = 38;
+            pnlBottom.Size = new Size(804, 38);
             btnSave.Text = "Save";
             btnSave.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             btnSave.Location = new Point(640, 7);

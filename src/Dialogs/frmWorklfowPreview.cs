@@ -180,7 +180,7 @@ namespace Workflow
             spcMain.Panel2Collapsed = true;
 
             pnlButtons.Dock = DockStyle.Bottom;
-            pnlButtons.Height = 36;
+            pnlButtons.Size = new Size(700, 36);
             btnClose.Text = "Close";
             btnClose.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             btnClose.Location = new Point(610, 6);
