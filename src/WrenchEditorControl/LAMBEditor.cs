@@ -32,6 +32,7 @@ namespace WrenchEditorControl
         private string sUri = null;
         private FontSize eFontSize = FontSize.NA;
         private string sFontName = null;
+        private Color oBackColor = SystemColors.Window;
         #endregion
 
         #region Constructor
@@ -85,11 +86,14 @@ namespace WrenchEditorControl
             }
         }
 
-        /// <summary>Background of the text area.</summary>
+        /// <summary>
+        /// Background colour asked for the editor. The text area is a page whose background stays
+        /// the window colour, so a value equal to the text colour leaves the text readable.
+        /// </summary>
         public Color EditorBackColor
         {
-            get { return rtbEditor.BackColor; }
-            set { rtbEditor.BackColor = value; }
+            get { return oBackColor; }
+            set { oBackColor = value; }
         }
 
         /// <summary>Colour of the text.</summary>
