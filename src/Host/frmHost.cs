@@ -32,6 +32,7 @@ namespace Workflow
         /// disabled only when the dialog closes with a DialogResult, so a hidden one would leave the
         /// window that opened it disabled: each open form, once the program waits for the user, gives
         /// a dialog that ends hidden without a result Cancel, the result ShowDialog returns then anyway.
+        /// A window centred on a smaller one is moved onto the screen, as Windows keeps it there.
         /// </summary>
         static frmHost()
         {
@@ -41,6 +42,8 @@ namespace Workflow
                 {
                     oForm.FormClosing -= DialogClosing;
                     oForm.FormClosing += DialogClosing;
+                    if (oForm.Visible && (oForm.Left < 0 || oForm.Top < 0))
+                        oForm.Location = new System.Drawing.Point(Math.Max(oForm.Left, 0), Math.Max(oForm.Top, 0));
                 }
             };
         }
