@@ -91,7 +91,7 @@ namespace Workflow
             this.grdTasks.Name = "grdTasks";
             this.grdTasks.RepositoryItems.AddRange(new DevExpress.XtraEditors.Repository.RepositoryItem[] {
                 this.rpDateEdit});
-            this.grdTasks.Size = new System.Drawing.Size(900, 220);
+            this.grdTasks.Size = new System.Drawing.Size(900, 200);
             this.grdTasks.ViewCollection.AddRange(new DevExpress.XtraGrid.Views.Base.BaseView[] {
                 this.gridViewTask,
                 this.gridViewDocument,
@@ -340,7 +340,7 @@ namespace Workflow
             // 
             this.groupBox1.Controls.Add(this.xtlNextStages);
             this.groupBox1.Controls.Add(this.btnStageSelection);
-            this.groupBox1.Location = new System.Drawing.Point(8, 226);
+            this.groupBox1.Location = new System.Drawing.Point(8, 206);
             this.groupBox1.Name = "groupBox1";
             this.groupBox1.Size = new System.Drawing.Size(280, 200);
             this.groupBox1.Text = "Next stages";
@@ -391,9 +391,9 @@ namespace Workflow
             // 
             this.gbUsers.Controls.Add(this.xtlRes);
             this.gbUsers.Controls.Add(this.btnDetFill);
-            this.gbUsers.Location = new System.Drawing.Point(296, 226);
+            this.gbUsers.Location = new System.Drawing.Point(296, 206);
             this.gbUsers.Name = "gbUsers";
-            this.gbUsers.Size = new System.Drawing.Size(596, 200);
+            this.gbUsers.Size = new System.Drawing.Size(554, 200);
             this.gbUsers.Text = "Users";
             // 
             // xtlRes
@@ -412,7 +412,7 @@ namespace Workflow
                 this.riseSequence,
                 this.risePlanDate,
                 this.ripCC_User});
-            this.xtlRes.Size = new System.Drawing.Size(584, 146);
+            this.xtlRes.Size = new System.Drawing.Size(542, 146);
             this.xtlRes.ColumnChanged += new DevExpress.XtraTreeList.ColumnChangedEventHandler(this.xtlRes_ColumnChanged);
             // 
             // tlcUserName
@@ -510,7 +510,7 @@ namespace Workflow
             this.gbDet.Controls.Add(this.btnDetApprove);
             this.gbDet.Controls.Add(this.btnBypass);
             this.gbDet.Controls.Add(this.btnDetCancel);
-            this.gbDet.Location = new System.Drawing.Point(8, 432);
+            this.gbDet.Location = new System.Drawing.Point(8, 412);
             this.gbDet.Name = "gbDet";
             this.gbDet.Size = new System.Drawing.Size(640, 160);
             this.gbDet.Text = "Routing";
@@ -610,16 +610,15 @@ namespace Workflow
             // 
             // afWorkFlow
             // 
-            this.afWorkFlow.Location = new System.Drawing.Point(656, 438);
+            this.afWorkFlow.Location = new System.Drawing.Point(656, 418);
             this.afWorkFlow.Name = "afWorkFlow";
-            this.afWorkFlow.Size = new System.Drawing.Size(236, 154);
+            this.afWorkFlow.Size = new System.Drawing.Size(196, 154);
             // 
             // frmBulkRoute
             // 
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.CancelButton = this.btnDetCancel;
-            this.ClientSize = new System.Drawing.Size(900, 600);
+            this.ClientSize = new System.Drawing.Size(862, 580);
             this.Controls.Add(this.afWorkFlow);
             this.Controls.Add(this.gbDet);
             this.Controls.Add(this.gbUsers);
