@@ -1262,10 +1262,16 @@ namespace Workflow
                         return -1;
                     }
                     iFirstStage = ToInt(oDtFirst.Rows[0]["STAGE_ID"]);
-                    oDtUsers = GetTable("SELECT STAGE_ID, LOGIN_NAME, COALESCE(SEQUENCE, 0) AS SEQUENCE, 0 AS CC_USER FROM WF_TEAM_RES_DET " +
+                    // Users chosen for the object before the start (TEMP_WF_START_RES, CC users with
+                    // RESOURCE_TYPE 1) replace the team's users of their stages.
+                    oDtUsers = GetTable("WITH T AS (SELECT STAGE_ID, LOGIN_NAME, COALESCE(SEQUENCE, 0) AS SEQUENCE, CASE WHEN RESOURCE_TYPE = 1 THEN 1 ELSE 0 END AS CC_USER " +
+                        " FROM TEMP_WF_START_RES WHERE OBJECT_ID = $2 AND OBJECT_TYPE = $3 AND COALESCE(LOGIN_NAME, '') <> '' " +
+                        " AND STAGE_ID IN (SELECT STAGE_ID FROM WF_TEAM_STAGE_DET WHERE WF_TEAM_ID = $1)), " +
+                        " D AS (SELECT STAGE_ID, LOGIN_NAME, COALESCE(SEQUENCE, 0) AS SEQUENCE, 0 AS CC_USER FROM WF_TEAM_RES_DET " +
                         " WHERE WF_TEAM_ID = $1 AND COALESCE(LOGIN_NAME, '') <> '' " +
-                        " UNION ALL SELECT STAGE_ID, LOGIN_NAME, 0, 1 FROM WF_TEAM_CC_RES_DET WHERE WF_TEAM_ID = $1 AND COALESCE(LOGIN_NAME, '') <> '' " +
-                        " ORDER BY 1, 4, 3", ref rsErr, iWFTeamID);
+                        " UNION ALL SELECT STAGE_ID, LOGIN_NAME, 0, 1 FROM WF_TEAM_CC_RES_DET WHERE WF_TEAM_ID = $1 AND COALESCE(LOGIN_NAME, '') <> '') " +
+                        " SELECT * FROM T UNION ALL SELECT * FROM D WHERE NOT EXISTS (SELECT 1 FROM T WHERE T.STAGE_ID = D.STAGE_ID AND T.CC_USER = D.CC_USER) " +
+                        " ORDER BY 1, 4, 3", ref rsErr, iWFTeamID, iObjectId, sObjectType);
                     if (oDtUsers == null) return -1;
                 }
 
@@ -1322,6 +1328,7 @@ namespace Workflow
                     " VALUES ($1, $2, $3, $4, 0, $5, $6, $7, LOCALTIMESTAMP)", iRunId, sObjectType, iObjectId, iWFTeamID, iGuided, iSubId, oTools.LoginName));
                 oSql.Insert(1, Sql("INSERT INTO WF_RUN_STAGE_STATUS (ROUTING_ID, RUN_ID, STAGE_ID, STATUS, IS_HELD, ACTIVATED_ON, APPROVAL_OF_STAGE, STAGE_TYPE, IS_EXTERNAL) " +
                     " VALUES ($1, $2, $3, 0, 0, LOCALTIMESTAMP, $4, $5, $6)", iRouteId, iRunId, iFirstStage, iApproval, iStageType, iIsExternal));
+                oSql.Add(Sql("DELETE FROM TEMP_WF_START_RES WHERE OBJECT_ID = $1 AND OBJECT_TYPE = $2", iObjectId, sObjectType));
                 if (Execute(oSql, ref rsErr) != 1)
                     return -1;
                 return iRunId;

@@ -252,7 +252,7 @@ namespace Workflow.Tests
         #region frmRunAssignUsers
 
         [Fact]
-        public void RunAssignUsers_ListsTheTeamsStageUsersAndSavesThemForTheObject()
+        public void RunAssignUsers_ListsTheTeamsStageUsersAndTheRunStartedTakesTheChosen()
         {
             using (frmHost oHost = StartHost())
             using (FormDriver oDrv = new FormDriver())
@@ -278,6 +278,9 @@ namespace Workflow.Tests
                 Assert.Equal(3, oDtSaved.Rows.Count);
                 Assert.Equal("AS3010_1", oDtSaved.Rows[0]["LOGIN_NAME"].ToString());
                 Assert.Equal("AS3010_3", oDtSaved.Rows[1]["LOGIN_NAME"].ToString());
+
+                // The run started then gives the steps to the users chosen.
+                Assert.Equal("1:AS3010_1", OpenSteps(oHost.oTools, StartRun(oHost.oTools, 3010, "DOC", 3010)));
             }
         }
 
