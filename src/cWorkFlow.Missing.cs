@@ -170,12 +170,13 @@ namespace Workflow
         }
 
         /// <summary>
-        /// STAGE_TYPE of a workflow stage.
+        /// STAGE_TYPE of a workflow stage; Hold is the stage that holds the object at the end of
+        /// its run (Release, 4, as the stage properties save it), approved without recipients.
         /// </summary>
         public enum WFStageType
         {
             AsIs = 0,
-            Hold = 2
+            Hold = 4
         }
 
         /// <summary>
@@ -1513,7 +1514,8 @@ namespace Workflow
 
         /// <summary>
         /// Releases the object of a routed step: the step is closed with the mail subject as its
-        /// comment and a transmittal is queued when the step needs one (iTransmittalType &gt; 0).
+        /// comment, a transmittal is queued when the step needs one (iTransmittalType &gt; 0) and
+        /// the run ends when its last stage is done.
         /// </summary>
         public int ReleaseObject(int iRunId, int iRoutingId, int iRoutingSubId, string sEmailSubject, int iPrecedingStageUser, int iTransmittalType, ref string rsErr)
         {
@@ -1530,6 +1532,12 @@ namespace Workflow
                     oSql.Add(Sql("INSERT INTO TRANS_QUEUE (QUEUE_ID, RUN_ID, OBJECT_ID, OBJECT_TYPE, NEXT_ROUTING_ID, NEXT_ROUTING_SUB_ID, NEXT_STAGE_USER_COUNT, STATUS) " +
                         " SELECT $1, RUN_ID, OBJECT_ID, OBJECT_TYPE, $2, $3, $4, 0 FROM WF_RUN WHERE RUN_ID = $5", iQueueId, iRoutingId, iRoutingSubId, iPrecedingStageUser, iRunId));
                 }
+                // The stage closes once its approval rule is met (any user, or no open step of
+                // its users left); with no stage of the run active, the run ends.
+                oSql.Add(Sql("UPDATE WF_RUN_STAGE_STATUS SET STATUS = 1, CLOSED_ON = LOCALTIMESTAMP WHERE RUN_ID = $1 AND ROUTING_ID = $2 AND STATUS = 0 AND " +
+                    " (COALESCE(APPROVAL_OF_STAGE, 0) = 0 OR NOT EXISTS (SELECT 1 FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = $1 AND ROUTING_ID = $2 AND STATUS = 0 AND ROUTE_SUB_TYPE = 2))", iRunId, iRoutingId));
+                oSql.Add(Sql("UPDATE WF_RUN_ROUTING_HISTORY SET STATUS = 1 WHERE RUN_ID = $1 AND STATUS = 0 AND NOT EXISTS (SELECT 1 FROM WF_RUN_STAGE_STATUS WHERE RUN_ID = $1 AND STATUS = 0)", iRunId));
+                oSql.Add(Sql("UPDATE WF_RUN SET STATUS = 1, LAST_EDITED_BY = $2, LAST_EDITED_ON = LOCALTIMESTAMP WHERE RUN_ID = $1 AND NOT EXISTS (SELECT 1 FROM WF_RUN_STAGE_STATUS WHERE RUN_ID = $1 AND STATUS = 0)", iRunId, oTools.LoginName));
                 return Execute(oSql, ref rsErr);
             }
             catch (Exception ex)

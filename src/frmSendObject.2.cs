@@ -472,6 +472,12 @@ namespace Workflow
                   * ex: Actual dataset will be displayed only when user selects progress to next stage
                  */
                     oDsNextStagesOriginal = oDsNextStages.Copy();
+                    // A guided stage with no following stage ends the run, as a Release stage does.
+                    if (eWFType == cWorkFlow.WorkflowType.SendGuided && (oDsNextStages.Tables.Count == 0 || oDsNextStages.Tables[0].Rows.Count == 0))
+                    {
+                        iStageType = 4;
+                        eSendOption = cWorkFlow.SendOption.Approve;
+                    }
 
                     if (eSendOption != cWorkFlow.SendOption.Approve)
                     {
@@ -668,8 +674,8 @@ namespace Workflow
                         {
                             // iStageId -1 means no single stage was chosen. All stages for the
                             // response's LINK_TYPE are joined into a comma list, e.g. "10,11", for
-                            // the IN filter below. If no row matches, sStageIds stays empty and
-                            // the IN () filter would be malformed.
+                            // the IN filter below. If no row matches (the last stage), no stage
+                            // id -1 gives empty To and Cc lists.
                             foreach (DataRow oDr in oDsNextStages.Tables[0].Select("LINK_TYPE =" + viResponse))
                             {
                                 if (sStageIds.Length == 0)
@@ -686,6 +692,7 @@ namespace Workflow
                         {
                             sStageIds = iStageId.ToString();
                         }
+                        if (sStageIds.Length == 0) sStageIds = "-1";
                         // The filter excludes rows marked 'D' (deleted) and splits the rows by
                         // CC_USER: 0 goes to the To list, 1 to the Cc list.
                         oDsStageUsers.Tables[0].DefaultView.RowFilter = " CC_USER =0  AND ROW_STATUS <> 'D' AND STAGE_ID IN( " + sStageIds + ")";

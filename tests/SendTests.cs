@@ -280,7 +280,7 @@ namespace Workflow.Tests
         #region Approve, reject, hold
 
         [Fact]
-        public void TheNextStageUserApprovesAndTheDocumentMovesOn()
+        public void TheNextStageUserApprovesAndTheDocumentMovesOnToTheLastStageWhoseApprovalEndsTheRun()
         {
             Tools oAdmin = oDb.Login();
             string sUser2;
@@ -294,6 +294,12 @@ namespace Workflow.Tests
             Assert.Single(oDt.Rows);
             Assert.Equal("3", oDt.Rows[0]["SENT_TO_STAGE_ID"].ToString());
             Assert.Equal("ADMIN", oDt.Rows[0]["SENT_TO"].ToString());
+
+            // Stage 3 has no following stage: its approval ends the run.
+            using (frmHost oHost = StartHost())
+                Assert.Empty(Drive<frmSendObject>(f => Press(f, "Released"), () => oHost.ShowWorkFlow(2010, "DOC", cWorkFlow.DefaultWorkflowTab.Send)));
+            Assert.Empty(OpenSteps(oAdmin, iRunId).Rows);
+            Assert.Equal("1", Table(oAdmin, "SELECT STATUS FROM WF_RUN WHERE RUN_ID = " + iRunId).Rows[0]["STATUS"].ToString());
         }
 
         [Fact]
