@@ -206,7 +206,7 @@ namespace Workflow.Tests
         }
 
         [Fact]
-        public void WorkspacePreviewShowsTheItemAndItsSendButtonOpensTheSendForm()
+        public void WorkspacePreviewShowsTheItemItsSendOpensTheSendFormItsCompleteAndCloseActOnTheStep()
         {
             Tools oAdmin = oDb.Login();
             MakeTeamAndDoc(oAdmin, 2003);
@@ -227,6 +227,13 @@ namespace Workflow.Tests
                 List<string> oMessages = Drive<frmSendObject>(f => bOpened = true,
                     () => iRet = oHost.PreviewShowWorkflow(2003, "DOC", Shared.Enumerators.Workflow.Send));
                 Assert.True(bOpened && iRet == 1, string.Join(" | ", oMessages));
+
+                // Complete refuses the step of an ordinary stage and says why; Close closes it.
+                oMessages = Drive<Form>(f => { }, () => iRet = oHost.PreviewShowWorkflow(2003, "DOC", 3));
+                Assert.True(iRet == -1 && oMessages.Count == 1, string.Join(" | ", oMessages));
+                oMessages = Drive<Form>(f => { }, () => iRet = oHost.PreviewShowWorkflow(2003, "DOC", 4));
+                Assert.True(iRet == 1 && oMessages.Count == 0, string.Join(" | ", oMessages));
+                Assert.Empty(OpenSteps(oAdmin, iRunId).Rows);
                 ofPreview.Close();
             }
         }

@@ -65,8 +65,8 @@ namespace Workflow
 
         /// <summary>
         /// The preview of a workspace item: the object, its revision and the logged-in user's
-        /// pending routing rows, with the send/forward/complete/close buttons answered by the
-        /// send form.
+        /// pending routing rows, with the send/forward buttons answered by the send form and
+        /// complete/close by CompleteOrClose.
         /// </summary>
         public frmWorkspacePreview CreateWorkspacePreview(int iObjectId, string sObjectType)
         {
@@ -123,12 +123,42 @@ namespace Workflow
                 case Enumerators.Workflow.Forward:
                     return SendOption(iObjectId, sObjectType, cWorkFlow.SendOption.Forward);
                 case 3:
-                    return SendOption(iObjectId, sObjectType, cWorkFlow.SendOption.Complete);
+                    return CompleteOrClose(iObjectId, sObjectType, false);
                 case 4:
-                    return SendOption(iObjectId, sObjectType, cWorkFlow.SendOption.Close);
+                    return CompleteOrClose(iObjectId, sObjectType, true);
                 default:
                     return -1;
             }
+        }
+
+        /// <summary>
+        /// The preview's Complete (cSendObjects.ValidateOnComplete, then CompleteObject) or Close
+        /// (cWorkFlow.CloseRoute) on the logged-in user's workspace rows of the item. 1 / -1 with
+        /// the refusal shown.
+        /// </summary>
+        public int CompleteOrClose(int iObjectId, string sObjectType, bool bClose)
+        {
+            string sErr = string.Empty;
+            DataSet oDsWS = new DataSet();
+            cWorkFlow oWF = new cWorkFlow(ref oTools);
+            int iRetVal = oWF.GetWorkSpaceObj(ref oDsWS, sObjectType, iObjectId, ref sErr);
+            if (iRetVal == 1)
+                iRetVal = oWF.CheckEntryStillThere(oDsWS, ref sErr);
+            if (iRetVal == 1 && bClose)
+                iRetVal = oWF.CloseRoute(oDsWS.Tables[0], ref sErr);
+            else if (iRetVal == 1)
+            {
+                cSendObjects oSend = new cSendObjects(ref oTools);
+                DataRow oDr = oDsWS.Tables[0].Rows[0];
+                iRetVal = oSend.ValidateOnComplete(oDsWS, sObjectType + " " + iObjectId, sObjectType, ref sErr);
+                if (iRetVal == 1)
+                    iRetVal = oSend.CompleteObject(oTools.ConvertToInt(oDr["RUN_ID"].ToString()), oTools.ConvertToInt(oDr["ROUTING_ID"].ToString()),
+                        oDr["GUIDED_UNGUIDED"].ToString() == "1" ? cWorkFlow.WorkflowType.SendGuided : cWorkFlow.WorkflowType.SendUnguided,
+                        oDsWS, new DataTable(), new DataTable(), null, ref sErr);
+            }
+            if (iRetVal != 1 && sErr.Length > 0)
+                MessageBox.Show(sErr, ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            return iRetVal;
         }
 
         #endregion
