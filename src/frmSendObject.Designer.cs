@@ -417,6 +417,8 @@ namespace Workflow
                 this.rpAttachmentDetails,
                 this.rpLogDetails});
             this.rcMain.Dock = System.Windows.Forms.DockStyle.Top;
+            this.rcMain.Toolbar.ItemLinks.Add(this.barStaticItem1);
+            this.rcMain.Toolbar.ItemLinks.Add(this.barSubItem1);
             this.rcMain.SelectedPageChanged += new System.EventHandler(this.rcMain_SelectedPageChanged);
             // 
             // rpSend
@@ -492,8 +494,6 @@ namespace Workflow
             this.rpgConfigure.ItemLinks.Add(this.bbcYes);
             this.rpgConfigure.ItemLinks.Add(this.bbcNo);
             this.rpgConfigure.ItemLinks.Add(this.bbiCheckList);
-            this.rpgConfigure.ItemLinks.Add(this.barStaticItem1);
-            this.rpgConfigure.ItemLinks.Add(this.barSubItem1);
             this.rpgConfigure.Name = "rpgConfigure";
             this.rpgConfigure.Text = "Configure";
             // 
@@ -525,6 +525,7 @@ namespace Workflow
             this.rpgWFOptions.ItemLinks.Add(this.barEditStageLegends);
             this.rpgWFOptions.ItemLinks.Add(this.barEditViewStageUser);
             this.rpgWFOptions.ItemLinks.Add(this.bbiZoom);
+            this.rpgWFOptions.ItemLinks.Add(this.bbiRecall);
             this.rpgWFOptions.Name = "rpgWFOptions";
             this.rpgWFOptions.Text = "View";
             // 

@@ -341,11 +341,10 @@ namespace Workflow.Tests
             {
                 List<string> oMessages = Drive<frmSendObject>(f =>
                 {
-                    // The sender has no open step: the form offers the workflow preview, where
-                    // the stage to recall to is picked.
-                    DevExpress.XtraBars.Ribbon.RibbonControl rcMain = Field<DevExpress.XtraBars.Ribbon.RibbonControl>(f, "rcMain");
-                    rcMain.SelectedPage = Field<DevExpress.XtraBars.Ribbon.RibbonPage>(f, "rpLogDetails");
-                    rcMain.SelectedPage = Field<DevExpress.XtraBars.Ribbon.RibbonPage>(f, "rpWorkfow");
+                    // The sender has no open step: the form opens on the workflow preview, where
+                    // the stage to recall to is picked, its Recall beside the preview's options.
+                    Assert.Equal(Field<DevExpress.XtraBars.Ribbon.RibbonPage>(f, "rpWorkfow"), Field<DevExpress.XtraBars.Ribbon.RibbonControl>(f, "rcMain").SelectedPage);
+                    Assert.True(Field<DevExpress.XtraBars.Ribbon.RibbonPageGroup>(f, "rpgWFOptions").Visible);
                     frmWorklfowPreview ofPreview = Field<frmWorklfowPreview>(f, "ofWfPreview");
                     Lassalle.Flow.AddFlow afFlow = Field<Lassalle.Flow.AddFlow>(ofPreview, "afWorkFlow");
                     afFlow.SelectedItem = afFlow.Nodes.Cast<Lassalle.Flow.Node>().First(n => n.Url == "1" || (n.Tag != null && n.Tag.ToString() == "1"));
@@ -396,8 +395,17 @@ namespace Workflow.Tests
             int iRunId = AtStage2(oAdmin, 2012, out sUser2);
             using (frmHost oHost = StartHost(sUser2))
             {
-                List<string> oMessages = Drive<frmSendObject>(f => Field<DevExpress.XtraBars.BarButtonItem>(f, "bbiHold").PerformClick(),
-                    () => oHost.ShowWorkFlow(2012, "DOC", cWorkFlow.DefaultWorkflowTab.Send),
+                List<string> oMessages = Drive<frmSendObject>(f =>
+                {
+                    // Hold shows once an option is ticked in the quick-access toolbar's Customize.
+                    DevExpress.XtraBars.Ribbon.RibbonPageGroup rpgOptions = Field<DevExpress.XtraBars.Ribbon.RibbonPageGroup>(f, "rpgOptions");
+                    Assert.False(rpgOptions.Visible);
+                    Assert.Contains(Field<DevExpress.XtraBars.Ribbon.RibbonControl>(f, "rcMain").Toolbar.ItemLinks.Cast<DevExpress.XtraBars.BarItemLink>(), l => l.Item.Caption == "Customize");
+                    Field<DevExpress.XtraBars.BarCheckItem>(f, "rbcClose").PerformClick();
+                    Assert.True(rpgOptions.Visible);
+                    Field<DevExpress.XtraBars.BarButtonItem>(f, "bbiHold").PerformClick();
+                    Field<DevExpress.XtraBars.BarCheckItem>(f, "rbcClose").PerformClick();
+                }, () => oHost.ShowWorkFlow(2012, "DOC", cWorkFlow.DefaultWorkflowTab.Send),
                     d => d.On<frmHoldingComment>(h => { Field<TextBox>(h, "txtComment").Text = "Waiting for input"; Field<Button>(h, "btnOK").PerformClick(); }));
                 Assert.True(oMessages.Count == 0, string.Join(" | ", oMessages));
                 Assert.Equal("1", Table(oAdmin, "SELECT IS_HELD FROM WF_RUN_STAGE_STATUS WHERE RUN_ID = " + iRunId + " AND STATUS = 0").Rows[0]["IS_HELD"].ToString());

@@ -20,6 +20,7 @@ namespace DevExpress.XtraBars.Ribbon
     public class RibbonControl : Control, ISupportInitialize
     {
         private readonly TabControl oTabs = new TabControl();
+        private readonly ToolStrip oToolbarStrip = new ToolStrip { Dock = DockStyle.Top, GripStyle = ToolStripGripStyle.Hidden, Visible = false };
         private readonly BarManager oManager = new BarManager();
         private RibbonPage oSelectedPage;
         private bool bInit;
@@ -28,10 +29,12 @@ namespace DevExpress.XtraBars.Ribbon
         public RibbonControl()
         {
             Pages = new RibbonPageCollection(this);
+            Toolbar = new RibbonQuickAccessToolbar(this);
             Dock = DockStyle.Top;
             Height = 130;
             oTabs.Dock = DockStyle.Fill;
             Controls.Add(oTabs);
+            Controls.Add(oToolbarStrip);
             oTabs.SelectedIndexChanged += (s, e) =>
             {
                 if (bRebuilding) return;
@@ -47,6 +50,7 @@ namespace DevExpress.XtraBars.Ribbon
         public BarManager Manager { get { return oManager; } }
         public BarItems Items { get { return oManager.Items; } }
         public RibbonPageCollection Pages { get; private set; }
+        public RibbonQuickAccessToolbar Toolbar { get; private set; }
         public object Images { get { return oManager.Images; } set { oManager.Images = value; } }
         public object LargeImages { get { return oManager.LargeImages; } set { oManager.LargeImages = value; } }
         public int MaxItemId { get { return oManager.MaxItemId; } set { oManager.MaxItemId = value; } }
@@ -74,9 +78,13 @@ namespace DevExpress.XtraBars.Ribbon
         internal void Rebuild()
         {
             if (bInit) return;
+            RibbonPage oBefore = oSelectedPage;
             bRebuilding = true;
             try
             {
+                ToolStripItemsHelper.Clear(oToolbarStrip.Items);
+                Toolbar.FillToolStripItems(oToolbarStrip.Items, false);
+                oToolbarStrip.Visible = oToolbarStrip.Items.Count > 0;
                 List<TabPage> arrOld = new List<TabPage>();
                 foreach (TabPage oOld in oTabs.TabPages) arrOld.Add(oOld);
                 oTabs.TabPages.Clear();
@@ -115,7 +123,19 @@ namespace DevExpress.XtraBars.Ribbon
                 else if (oTabs.TabPages.Count > 0) oSelectedPage = (RibbonPage)oTabs.TabPages[0].Tag;
             }
             finally { bRebuilding = false; }
+            if (oSelectedPage != oBefore)
+                SelectedPageChanged?.Invoke(this, EventArgs.Empty);
         }
+    }
+
+    /// <summary>The ribbon's quick-access toolbar: its item links in a strip above the tabs.</summary>
+    public class RibbonQuickAccessToolbar : BarLinksHolder
+    {
+        private readonly RibbonControl oRibbon;
+        internal RibbonQuickAccessToolbar(RibbonControl ribbon) { oRibbon = ribbon; }
+        internal override BarManager HolderManager { get { return oRibbon.Manager; } }
+        internal override void LinksChanged() { oRibbon.Rebuild(); }
+        public BarItemLinkCollection ItemLinks { get { return new BarItemLinkCollection(this); } }
     }
 
     public class RibbonPageCollection : IEnumerable
