@@ -881,7 +881,7 @@ namespace Workflow
         /// <summary>
         /// Stage users of a run, one row per user and stage (CC users with CC_USER 1), and the
         /// colours of the diagram. With a diagram, the run's workflow is drawn in it and the
-        /// stages are coloured completed, current or default.
+        /// stages are coloured completed, current, on hold or default.
         /// </summary>
         public int ShowRunTime(int iObjId, string sObjType, ref DataTable roDtRunUsers, ref DataTable roDtColors, ref string rsErr)
         {
@@ -914,7 +914,7 @@ namespace Workflow
                     " FROM WF_DEFAULTS WHERE SERVER_ID = $1", ref rsErr, ToInt(oTools.ServerID));
                 if (roDtColors == null)
                     return -1;
-                DataTable oDtStatus = GetTable("SELECT STAGE_ID, STATUS FROM WF_RUN_STAGE_STATUS WHERE RUN_ID = $1", ref rsErr, iRunId);
+                DataTable oDtStatus = GetTable("SELECT STAGE_ID, STATUS, COALESCE(IS_HELD, 0) AS IS_HELD FROM WF_RUN_STAGE_STATUS WHERE RUN_ID = $1", ref rsErr, iRunId);
                 if (oDtStatus == null)
                     return -1;
 
@@ -943,13 +943,14 @@ namespace Workflow
                             System.Drawing.Color oCompleted = System.Drawing.ColorTranslator.FromOle(ToInt(roDtColors.Rows[0]["COMPLETED_STAGE_FILLCOLOR"]));
                             System.Drawing.Color oCurrent = System.Drawing.ColorTranslator.FromOle(ToInt(roDtColors.Rows[0]["CURRENT_STAGE_FILLCOLOR"]));
                             System.Drawing.Color oDefault = System.Drawing.ColorTranslator.FromOle(ToInt(roDtColors.Rows[0]["DEFAULT_STAGE_FILLCOLOR"]));
+                            System.Drawing.Color oHeld = System.Drawing.ColorTranslator.FromOle(ToInt(roDtColors.Rows[0]["HOLDED_STAGE_FILLCOLOR"]));
                             foreach (Node oNode in afWorkFlow.Nodes)
                             {
                                 oNode.FillColor = oDefault;
                                 if (string.IsNullOrEmpty(oNode.Url)) continue;
                                 foreach (DataRow oDr in oDtStatus.Select("STAGE_ID = " + ToInt(oNode.Url)))
                                 {
-                                    oNode.FillColor = (ToInt(oDr["STATUS"]) == (int)ActivityStatus.Current) ? oCurrent : oCompleted;
+                                    oNode.FillColor = (ToInt(oDr["STATUS"]) != (int)ActivityStatus.Current) ? oCompleted : (ToInt(oDr["IS_HELD"]) == 1 ? oHeld : oCurrent);
                                     if (ToInt(oDr["STATUS"]) == (int)ActivityStatus.Current) break;
                                 }
                             }

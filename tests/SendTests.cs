@@ -410,6 +410,15 @@ namespace Workflow.Tests
                 Assert.True(oMessages.Count == 0, string.Join(" | ", oMessages));
                 Assert.Equal("1", Table(oAdmin, "SELECT IS_HELD FROM WF_RUN_STAGE_STATUS WHERE RUN_ID = " + iRunId + " AND STATUS = 0").Rows[0]["IS_HELD"].ToString());
 
+                // The run's diagram shows the held stage in the on-hold colour.
+                SaveDiagram(oAdmin, 2012);
+                Lassalle.Flow.AddFlow afFlow = new Lassalle.Flow.AddFlow();
+                DataTable oDtUsers = null, oDtColors = null;
+                string sErr = string.Empty;
+                Assert.True(new cWorkFlow(ref afFlow, ref oAdmin).ShowRunTime(2012, "DOC", ref oDtUsers, ref oDtColors, ref sErr) == 1, sErr);
+                Assert.Equal(System.Drawing.ColorTranslator.FromOle(Convert.ToInt32(oDtColors.Rows[0]["HOLDED_STAGE_FILLCOLOR"])).ToArgb(),
+                    afFlow.Nodes.Cast<Lassalle.Flow.Node>().First(n => n.Url == "2").FillColor.ToArgb());
+
                 oMessages = Drive<frmSendObject>(f => Press(f, "Approved"), () => oHost.ShowWorkFlow(2012, "DOC", cWorkFlow.DefaultWorkflowTab.Send));
                 Assert.NotEmpty(oMessages);
                 Assert.Equal("2", OpenSteps(oAdmin, iRunId).Rows[0]["SENT_TO_STAGE_ID"].ToString());

@@ -170,7 +170,6 @@ namespace Workflow
 
             pnlLegend.Dock = DockStyle.Top;
             pnlLegend.Height = 26;
-            pnlLegend.Visible = false;
 
             spcMain.Dock = DockStyle.Fill;
             spcMain.Orientation = Orientation.Horizontal;
