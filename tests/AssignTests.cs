@@ -310,6 +310,35 @@ namespace Workflow.Tests
         }
 
         [Fact]
+        public void ByPass_SeveralObjectsMoveTogetherAndTheRecallEntryTakesOneBack()
+        {
+            using (frmHost oHost = StartHost())
+            using (FormDriver oDrv = new FormDriver())
+            {
+                MakeTeam(oHost.oTools, 3022);
+                MakeDocument(oHost.oTools, 3022);
+                MakeDocument(oHost.oTools, 3023);
+                int iRunId = StartRun(oHost.oTools, 3022, "DOC", 3022);
+                int iRunId2 = StartRun(oHost.oTools, 3023, "DOC", 3022);
+                Action<frmByPass, int> ByPassTo = (oForm, iNode) =>
+                {
+                    oForm.iTargetStage = iNode;
+                    oForm.Show();
+                    Click(oForm, "btnByPass_Click");
+                    oForm.Close();
+                    Assert.True(oForm.bByPassed, string.Join(" | ", oDrv.Messages));
+                };
+                ByPassTo(oHost.CreateMultipleByPass("3022, 3023", "DOC"), 2);  // the node of stage 3
+                Assert.Equal("3:AS3022_4", OpenSteps(oHost.oTools, iRunId));
+                Assert.Equal("3:AS3022_4", OpenSteps(oHost.oTools, iRunId2));
+
+                Tools oTools = oHost.oTools;
+                ByPassTo(new frmByPass(ref oTools, 3022, "DOC"), 1);  // the node of stage 2
+                Assert.Equal("2:AS3022_3", OpenSteps(oHost.oTools, iRunId));
+            }
+        }
+
+        [Fact]
         public void ByPass_RefusesAStageOutsideTheTeamAStageOfType3AndAStageWithoutUsers()
         {
             using (frmHost oHost = StartHost())

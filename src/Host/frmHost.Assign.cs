@@ -36,6 +36,23 @@ namespace Workflow
                 oForm.ShowDialog(this);
                 return oForm.bByPassed ? 1 : -1;
             });
+            AddJob(mnuScreens, "frmByPassRecall", true, (iObjectId, sObjectType) =>
+            {
+                frmByPass oForm = new frmByPass(ref oTools, iObjectId, sObjectType);
+                oForm.ShowDialog(this);
+                return oForm.bByPassed ? 1 : -1;
+            });
+            AddJob(mnuScreens, "frmByPassMultiple", false, (iObjectId, sObjectType) =>
+            {
+                string sObjectIds = string.Empty;
+                if (AskObjectIds("frmByPassMultiple", iObjectId, ref sObjectIds, ref sObjectType) != 1)
+                    return -1;
+                frmByPass oForm = CreateMultipleByPass(sObjectIds, sObjectType);
+                if (oForm == null)
+                    return -1;
+                oForm.ShowDialog(this);
+                return oForm.bByPassed ? 1 : -1;
+            });
             AddJob(mnuScreens, "frmReassignResource", true, (iObjectId, sObjectType) =>
             {
                 frmReassignResource oForm = CreateReassignResource(iObjectId, sObjectType);
@@ -105,6 +122,30 @@ namespace Workflow
                 " WHERE WR.STATUS = 0 AND WR.OBJECT_ID = $1 AND WR.OBJECT_TYPE = $2", ref oDsParams, iObjectId, sObjectType) != 1)
                 return null;
             return new frmByPass(ref oTools, ref oDsParams);
+        }
+
+        /// <summary>
+        /// frmByPass on the running workflows of several objects (sObjectIds, a comma separated
+        /// list) of one team, bypassed together to the stage picked. Null with a message when none
+        /// of them has a running workflow.
+        /// </summary>
+        public frmByPass CreateMultipleByPass(string sObjectIds, string sObjectType)
+        {
+            string sErr = string.Empty;
+            DataTable oDt = null;
+            if (oTools.QueryParams("SELECT WR.RUN_ID, WR.OBJECT_ID, WR.OBJECT_TYPE, WR.WF_TEAM_ID, WR.GUIDED_UNGUIDED, SS.ROUTING_ID, SS.STAGE_ID, " +
+                " SS.STAGE_ID AS SENT_TO_STAGE_ID, SD.STAGE_NAME, SD.STAGE_TYPE, SS.IS_EXTERNAL FROM WF_RUN WR " +
+                " INNER JOIN WF_RUN_STAGE_STATUS SS ON SS.RUN_ID = WR.RUN_ID AND SS.STATUS = 0 " +
+                " INNER JOIN WF_TEAM_STAGE_DET SD ON SD.WF_TEAM_ID = WR.WF_TEAM_ID AND SD.STAGE_ID = SS.STAGE_ID " +
+                " WHERE WR.STATUS = 0 AND WR.OBJECT_ID = ANY($1) AND WR.OBJECT_TYPE = $2 ORDER BY WR.OBJECT_ID",
+                ref oDt, ref sErr, Array.ConvertAll(IdList(sObjectIds).Split(','), int.Parse), sObjectType) != 1 || oDt.Rows.Count == 0)
+            {
+                MessageBox.Show(sErr.Length > 0 ? sErr : WMsg.MsgManager.GetMessage("M_4245"), oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return null;
+            }
+            DataSet oDsParams = new DataSet();
+            oDsParams.Tables.Add(oDt);
+            return new frmByPass(ref oTools, ref oDsParams, 1);
         }
 
         /// <summary>frmReassignResource on the running workflow of the object.</summary>
