@@ -114,14 +114,8 @@ namespace Workflow
         /// </summary>
         public frmByPass CreateByPass(int iObjectId, string sObjectType)
         {
-            DataSet oDsParams = null;
-            if (ReadAssignRows("SELECT WR.RUN_ID, WR.OBJECT_ID, WR.OBJECT_TYPE, WR.WF_TEAM_ID, WR.GUIDED_UNGUIDED, SS.ROUTING_ID, SS.STAGE_ID, " +
-                " SS.STAGE_ID AS SENT_TO_STAGE_ID, SD.STAGE_NAME, SD.STAGE_TYPE, SS.IS_EXTERNAL FROM WF_RUN WR " +
-                " INNER JOIN WF_RUN_STAGE_STATUS SS ON SS.RUN_ID = WR.RUN_ID AND SS.STATUS = 0 " +
-                " INNER JOIN WF_TEAM_STAGE_DET SD ON SD.WF_TEAM_ID = WR.WF_TEAM_ID AND SD.STAGE_ID = SS.STAGE_ID " +
-                " WHERE WR.STATUS = 0 AND WR.OBJECT_ID = $1 AND WR.OBJECT_TYPE = $2", ref oDsParams, iObjectId, sObjectType) != 1)
-                return null;
-            return new frmByPass(ref oTools, ref oDsParams);
+            DataSet oDsParams = ByPassRows(new int[] { iObjectId }, sObjectType);
+            return oDsParams == null ? null : new frmByPass(ref oTools, ref oDsParams);
         }
 
         /// <summary>
@@ -131,21 +125,22 @@ namespace Workflow
         /// </summary>
         public frmByPass CreateMultipleByPass(string sObjectIds, string sObjectType)
         {
-            string sErr = string.Empty;
-            DataTable oDt = null;
-            if (oTools.QueryParams("SELECT WR.RUN_ID, WR.OBJECT_ID, WR.OBJECT_TYPE, WR.WF_TEAM_ID, WR.GUIDED_UNGUIDED, SS.ROUTING_ID, SS.STAGE_ID, " +
+            DataSet oDsParams = ByPassRows(Array.ConvertAll(IdList(sObjectIds).Split(','), int.Parse), sObjectType);
+            return oDsParams == null ? null : new frmByPass(ref oTools, ref oDsParams, 1);
+        }
+
+        /// <summary>
+        /// One row per open stage of the running workflows of the objects (run, team, stage), as
+        /// frmByPass takes them. Null after a message when none of them has a running workflow.
+        /// </summary>
+        private DataSet ByPassRows(int[] aiObjectIds, string sObjectType)
+        {
+            DataSet oDsParams = null;
+            return ReadAssignRows("SELECT WR.RUN_ID, WR.OBJECT_ID, WR.OBJECT_TYPE, WR.WF_TEAM_ID, WR.GUIDED_UNGUIDED, SS.ROUTING_ID, SS.STAGE_ID, " +
                 " SS.STAGE_ID AS SENT_TO_STAGE_ID, SD.STAGE_NAME, SD.STAGE_TYPE, SS.IS_EXTERNAL FROM WF_RUN WR " +
                 " INNER JOIN WF_RUN_STAGE_STATUS SS ON SS.RUN_ID = WR.RUN_ID AND SS.STATUS = 0 " +
                 " INNER JOIN WF_TEAM_STAGE_DET SD ON SD.WF_TEAM_ID = WR.WF_TEAM_ID AND SD.STAGE_ID = SS.STAGE_ID " +
-                " WHERE WR.STATUS = 0 AND WR.OBJECT_ID = ANY($1) AND WR.OBJECT_TYPE = $2 ORDER BY WR.OBJECT_ID",
-                ref oDt, ref sErr, Array.ConvertAll(IdList(sObjectIds).Split(','), int.Parse), sObjectType) != 1 || oDt.Rows.Count == 0)
-            {
-                MessageBox.Show(sErr.Length > 0 ? sErr : WMsg.MsgManager.GetMessage("M_4245"), oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                return null;
-            }
-            DataSet oDsParams = new DataSet();
-            oDsParams.Tables.Add(oDt);
-            return new frmByPass(ref oTools, ref oDsParams, 1);
+                " WHERE WR.STATUS = 0 AND WR.OBJECT_ID = ANY($1) AND WR.OBJECT_TYPE = $2 ORDER BY WR.OBJECT_ID", ref oDsParams, aiObjectIds, sObjectType) == 1 ? oDsParams : null;
         }
 
         /// <summary>frmReassignResource on the running workflow of the object.</summary>
