@@ -686,7 +686,7 @@ namespace Workflow
                     sOldMessageinfo += "PROJECT DESCRIPTION     :     <<Project Description>> \r\n";
                     sOldMessageinfo += "SEND BY                 :     " + oTools.UserName + " \r\n";
                     oMail = new string[2];
-                    oMail[0] = oTools.CompileSQL(sOldMessage);
+                    oMail[0] = sOldMessage;
                     oMail[1] = oTools.CompileSQL(sOldMessageinfo);
                     string sInterpreter = string.Empty;
                     // Here only Success is accepted, unlike the OK button, which also accepts

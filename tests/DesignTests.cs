@@ -473,9 +473,21 @@ namespace Workflow.Tests
                 {
                     List<string> oTexts = AnswerYes(() => oForm.Show());
                     Assert.Empty(oTexts);
-                    Assert.Contains("DSG-1701", ((Control)Field(oForm, "txtSubject")).Text);
+                    Assert.Equal("Document 'DSG-1701' is send for your perusal.", ((Control)Field(oForm, "txtSubject")).Text);
                     AnswerYes(() => oForm.Close());
                 }
+                DatabaseFixture.Exec(oHost.oTools, "INSERT INTO USER_MSTR (LOGIN_ID, LOGIN_NAME, USER_NAME, USERDISABLED) VALUES (1701, 'DSG_N1701', 'Notified 1701', 0)");
+                using (new FormDriver().On<FrmNotifications>(f =>
+                {
+                    ((Control)Field(f, "txtToUser")).Text = "Notified 1701; ";
+                    ((CheckBox)Field(f, "chkRemember")).Checked = true;
+                    Call(f, "btnOK_Click", f, EventArgs.Empty);
+                }))
+                    Assert.Equal(1, oHost.RunJob("FrmNotifications", 1701, "DOC"));
+                DataTable oDt = Rows(oHost.oTools, "SELECT MAIL_TO, SUBJECT, MAIL_ORIGIN FROM MAIL_BOX WHERE OBJECT_ID = 1701");
+                Assert.Single(oDt.Rows);
+                Assert.Equal("DSG_N1701;", oDt.Rows[0]["MAIL_TO"]);
+                Assert.Equal("Document 'DSG-1701' is send for your perusal.", oDt.Rows[0]["SUBJECT"]);
             }
         }
 

@@ -60,9 +60,12 @@ namespace Workflow
             AddJob(mnuScreens, "FrmNotifications", true, (iObjectId, sObjectType) =>
             {
                 FrmNotifications oForm = CreateNotifications(iObjectId, sObjectType);
-                oForm.ShowDialog(this);
+                string sErr = string.Empty;
+                int iRetVal = oForm.ShowDialog(this) == DialogResult.OK ? SendNotifications(oForm.oDsResourcePoolNotifiy, iObjectId, sObjectType, ref sErr) : 0;
                 oForm.Dispose();
-                return 1;
+                if (iRetVal == -1)
+                    MessageBox.Show(sErr, ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return iRetVal;
             });
             AddJob(mnuCalls, "SendNotificationMultiple", true, (iObjectId, sObjectType) =>
             {
@@ -266,6 +269,42 @@ namespace Workflow
             {
                 rsErr = ex.Message;
                 oTools.ErrorLog(ex.ToString(), ex.Message, "SendNotificationMultiple", this.Name, "Workflow");
+                return -1;
+            }
+        }
+
+        /// <summary>
+        /// Sends what FrmNotifications built (recipients not marked 'D', with the first row's
+        /// SUBJECT and MESSGE) as SendNotificationMultiple does: one notification mail in MAIL_BOX.
+        /// 1 sent, 0 nothing to send, -1 with the reason.
+        /// </summary>
+        public int SendNotifications(DataSet oDsNotify, int iObjectId, string sObjectType, ref string rsErr)
+        {
+            try
+            {
+                if (oDsNotify == null || oDsNotify.Tables.Count == 0 || !oDsNotify.Tables[0].Columns.Contains("SUBJECT"))
+                    return 0;
+                DataRow[] oDrs = oDsNotify.Tables[0].Select("ROW_STATUS <> 'D'");
+                if (oDrs.Length == 0)
+                    return 0;
+                string sLogins = string.Empty;
+                foreach (DataRow oDr in oDrs)
+                    sLogins += oDr["LOGIN_NAME"] + ";";
+                DataSet oDsRecipient = new DataSet();
+                Utilities.MailTools oMailTool = new Utilities.MailTools(ref oTools);
+                if (oMailTool.ValidateLoginAndMailId(ref oDsRecipient, sLogins, "", "", true, true, ref rsErr) != 1)
+                    return -1;
+                if (oMailTool.SendMail(oTools.LoginName, oDsRecipient, oDrs[0]["SUBJECT"].ToString(), oDrs[0]["MESSGE"].ToString(), new DataSet(),
+                    (int)DesignNucleusObject(sObjectType), NucleusEnumerators.Nucleus_Objects.PART.ToString(), iObjectId, Shared.Enumerators.Mail.ExternalMailList.External_Notification, ref rsErr) != 1)
+                    return -1;
+                if (oTools.ExecuteParams("UPDATE MAIL_BOX SET MAIL_ORIGIN = 1 WHERE MAIL_ID = $1", ref rsErr, oMailTool.iMail_ID) < 0)
+                    return -1;
+                return 1;
+            }
+            catch (Exception ex)
+            {
+                rsErr = ex.Message;
+                oTools.ErrorLog(ex.ToString(), ex.Message, "SendNotifications", this.Name, "Workflow");
                 return -1;
             }
         }

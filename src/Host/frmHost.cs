@@ -123,6 +123,8 @@ namespace Workflow
             if (oSession.Login(sConnectionString, sLoginName, ref rsErr) != 1)
                 return -1;
             oTools = oSession;
+            // The program's folder of kept templates (FrmNotifications' Remember), which the installation held.
+            System.IO.Directory.CreateDirectory(Application.LocalUserAppDataPath + "\\Cache");
             this.lblStatus.Text = "User: " + oTools.UserName + " (" + oTools.LoginName + ")";
             RegisterJobs();
             return 1;
