@@ -967,7 +967,7 @@ namespace Workflow
 
         /// <summary>
         /// The open stage users of the given objects (ids separated by commas), with the stage and
-        /// run they belong to, for the bulk reassignment.
+        /// run they belong to, for the bulk reassignment; afWorkFlow shows their team's diagram.
         /// </summary>
         public int ShowWFresources(string sObjectIds, string sObjectType, ref DataSet roDs, ref string rsErr)
         {
@@ -995,7 +995,8 @@ namespace Workflow
                     if (int.TryParse(sId.Trim(), out iId)) oIds.Add(iId);
                 }
                 string sSql = "SELECT WR.OBJECT_ID, WR.OBJECT_TYPE, WR.RUN_ID, WR.WF_TEAM_ID, R.STAGE_ID, TS.STAGE_NAME, R.LOGIN_NAME, U.USER_NAME, " +
-                    " R.SEQUENCE, R.PLAN_DATE, TS.APPROVAL_OF_STAGE, 0 AS CC_USER " +
+                    " R.SEQUENCE, R.PLAN_DATE, TS.APPROVAL_OF_STAGE, 0 AS CC_USER, TS.STAGE_TYPE, R.LOCK_SEQUENCE, " +
+                    " (SELECT MAX(RH.ROUTING_SUB_ID) FROM WF_RUN_ROUTING_HISTORY RH WHERE RH.RUN_ID = WR.RUN_ID AND RH.SENT_TO_STAGE_ID = R.STAGE_ID AND RH.SENT_TO = R.LOGIN_NAME AND RH.STATUS = 0) AS ROUTING_SUB_ID " +
                     " FROM WF_RUN WR INNER JOIN WF_RUN_STAGE_RES_LIST R ON R.RUN_ID = WR.RUN_ID " +
                     " INNER JOIN WF_RUN_STAGE_STATUS SS ON SS.RUN_ID = WR.RUN_ID AND SS.STAGE_ID = R.STAGE_ID AND SS.STATUS = 0 " +
                     " LEFT JOIN USER_MSTR U ON U.LOGIN_NAME = R.LOGIN_NAME " +
@@ -1003,7 +1004,19 @@ namespace Workflow
                     " WHERE WR.STATUS = 0 AND WR.OBJECT_TYPE = $1 AND WR.OBJECT_ID = ANY($2) " +
                     " ORDER BY WR.OBJECT_ID, R.STAGE_ID, R.SEQUENCE";
                 roDt = GetTable(sSql, ref rsErr, sObjectType, oIds.ToArray());
-                return (roDt == null) ? -1 : 1;
+                if (roDt == null)
+                    return -1;
+                // The stages are picked on the diagram of the runs' team; it is read once, so a
+                // clicked stage stays selected when the users are read again.
+                if (afWorkFlow != null && afWorkFlow.Items.Count == 0 && roDt.Rows.Count > 0)
+                {
+                    string sErr = string.Empty;
+                    int iNextObjId = 0;
+                    DataTable oDtWf = GetTable("SELECT WF_ID FROM WF_TEAM_MST WHERE WF_TEAM_ID = $1", ref sErr, ToInt(roDt.Rows[0]["WF_TEAM_ID"]));
+                    if (oDtWf != null && oDtWf.Rows.Count > 0)
+                        ReadDiagram(ToInt(oDtWf.Rows[0]["WF_ID"]), null, ref iNextObjId, ref sErr);
+                }
+                return 1;
             }
             catch (Exception ex)
             {

@@ -267,6 +267,8 @@ namespace Workflow.Tests
                 MakeTeam(oTools, 4031, "ADMIN,BULKU31", "ADMIN");
                 MakeDoc(oTools, 4031);
                 MakeDoc(oTools, 4032);
+                MakeUser(oTools, "BULKU32");
+                SendTests.SaveDiagram(oTools, 4031);
                 StartRun(oTools, 4031, 4031);
                 StartRun(oTools, 4032, 4031);
 
@@ -281,6 +283,24 @@ namespace Workflow.Tests
                 Assert.Equal(4, oDsUsers.Tables[0].Select("STAGE_ID = 1").Length);
                 Assert.Equal(2, oDsUsers.Tables[0].Select("STAGE_ID = 1 AND LOGIN_NAME = 'BULKU31'").Length);
                 Assert.Equal(4031, Field<int>(oForm, "iWFTEAMid"));
+
+                // Stage "Review" clicked on the team's diagram, BULKU31 replaced by BULKU32.
+                Lassalle.Flow.AddFlow afWorkFlow = Field<Lassalle.Flow.AddFlow>(oForm, "afWorkFlow");
+                afWorkFlow.Nodes.Cast<Lassalle.Flow.Node>().First(n => n.Url == "1").Selected = true;
+                Call(oForm, "afWorkFlow_Click");
+                DevExpress.XtraGrid.Views.Grid.GridView gvUsers = (DevExpress.XtraGrid.Views.Grid.GridView)Field<DevExpress.XtraGrid.GridControl>(oForm, "gcResources").FocusedView;
+                int iRow = Enumerable.Range(0, gvUsers.RowCount).First(i => gvUsers.GetDataRow(i)["LOGIN_NAME"].ToString() == "BULKU31");
+                gvUsers.FocusedRowHandle = iRow;
+                gvUsers.SelectRow(iRow);
+                FormDriver oDrv;
+                using (oDrv = new FormDriver().On<Search.frmSearchList>(f =>
+                {
+                    Field<DataTable>(f, "oDtList").Select("LOGIN_NAME = 'BULKU32'")[0]["IS_SELECTED"] = true;
+                    Call(f, "btnOk_Click");
+                }))
+                    Call(oForm, "btnReplace_Click");
+                Assert.True(OpenUsers(oTools, 4031) == "ADMIN,BULKU32", string.Join("|", oDrv.Messages));
+                Assert.Equal("ADMIN,BULKU32", OpenUsers(oTools, 4032));
                 oForm.Close();
             }
         }

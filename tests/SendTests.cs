@@ -61,7 +61,7 @@ namespace Workflow.Tests
         /// Stores the diagram of workflow iId (a node per stage, its stage id in Url) where the
         /// screens read it, as the designer does.
         /// </summary>
-        private static void SaveDiagram(Tools oTools, int iId)
+        internal static void SaveDiagram(Tools oTools, int iId)
         {
             Lassalle.Flow.AddFlow afFlow = new Lassalle.Flow.AddFlow();
             string[] asNames = { "Review", "Approve", "Release" };

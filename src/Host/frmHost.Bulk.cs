@@ -157,7 +157,7 @@ namespace Workflow
                 }
             }
             DataSet oDs = new DataSet();
-            oDs.Tables.Add(new DataView(oDt).ToTable(true, "OBJECT_ID", "OBJECT_NAME", "APPROVAL_OF_STAGE"));
+            oDs.Tables.Add(new DataView(oDt).ToTable(true, "OBJECT_ID", "OBJECT_NAME", "APPROVAL_OF_STAGE", "RUN_ID"));
             return new frmBulkReassignResource(ref oTools, oDs, sObjectType, iWfTeamId, IdList(sObjectIds));
         }
 
