@@ -476,6 +476,17 @@ namespace Workflow.Tests
                 Assert.Null(oHost.CreateSelectActiveState(3041, "DOC"));
                 Application.DoEvents();
                 Assert.Equal(new[] { MsgManager.GetMessage("M_4245") }, oDrv.Messages.ToArray());
+
+                // From the host: the step picked is shown.
+                oDrv.On<frmSelectActiveState>(f =>
+                {
+                    DevExpress.XtraTreeList.TreeList xtlSteps = Field<DevExpress.XtraTreeList.TreeList>(f, "xtlSelectedActiveState");
+                    xtlSteps.FocusedNode = xtlSteps.Nodes[1];
+                    Click(f, "btnOk_Click");
+                    Click(f, "btnExit_Click_1");
+                });
+                Assert.Equal(1, oHost.RunJob("frmSelectActiveState", 3040, "DOC"));
+                Assert.EndsWith("1 row(s) Prepare AS3040_2", Field<Label>(oHost, "lblStatus").Text);
             }
         }
 
@@ -488,12 +499,12 @@ namespace Workflow.Tests
                 MakeTeam(oHost.oTools, 3050);
                 MakeDocument(oHost.oTools, 3050);
                 StartRun(oHost.oTools, 3050, "DOC", 3050);
-                frmNextStageSelection oForm = oHost.CreateNextStageSelection(3050, "DOC");
+                DataTable oDtStages = null;
+                frmNextStageSelection oForm = oHost.CreateNextStageSelection(3050, "DOC", ref oDtStages);
                 Assert.Equal(1, oForm.CurrentStageID);
                 Assert.Equal(3050, oForm.WorkflowTeamID);
                 oForm.IsConditionalStage = 0;
                 oForm.Show();
-                DataTable oDtStages = Field<DataTable>(oForm, "oDtStages");
                 Assert.Equal(2, oDtStages.Rows.Count);
                 Assert.Equal(2, Convert.ToInt32(oDtStages.Rows[0]["STAGE_ID"]));
                 Assert.Equal("Approve", oDtStages.Rows[1]["STAGE_NAME"].ToString());
@@ -509,6 +520,15 @@ namespace Workflow.Tests
                 Click(oForm, "btnSelect_Click");
                 Assert.Equal(DialogResult.OK, oForm.DialogResult);
                 oForm.Close();
+
+                // From the host: the stage picked is shown.
+                oDrv.On<frmNextStageSelection>(f =>
+                {
+                    Field<DataTable>(f, "oDtStages").Rows[1]["IS_SELECTED"] = 1;
+                    Click(f, "btnSelect_Click");
+                });
+                Assert.Equal(1, oHost.RunJob("frmNextStageSelection", 3050, "DOC"));
+                Assert.EndsWith("1 row(s) Approve", Field<Label>(oHost, "lblStatus").Text);
             }
         }
 

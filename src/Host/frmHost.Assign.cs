@@ -48,14 +48,26 @@ namespace Workflow
                 if (oForm == null)
                     return -1;
                 oForm.ShowDialog(this);
-                return oForm.bOkClicked ? 1 : -1;
+                // Ok keeps the step picked (SELECTED_STATE) and leaves the screen open; Exit closes it.
+                int iRetVal = oForm.oDs.Tables.Contains("SELECTED_STATE") ? 1 : -1;
+                DataSet oDsPicked = new DataSet();
+                if (iRetVal == 1)
+                    oDsPicked.Tables.Add(oForm.oDs.Tables["SELECTED_STATE"].Copy());
+                ShowResult("frmSelectActiveState returned " + iRetVal + ": " + Describe(oDsPicked));
+                return iRetVal;
             });
             AddJob(mnuScreens, "frmNextStageSelection", true, (iObjectId, sObjectType) =>
             {
-                frmNextStageSelection oForm = CreateNextStageSelection(iObjectId, sObjectType);
+                DataTable oDtStages = null;
+                frmNextStageSelection oForm = CreateNextStageSelection(iObjectId, sObjectType, ref oDtStages);
                 if (oForm == null)
                     return -1;
-                return oForm.ShowDialog(this) == DialogResult.OK ? 1 : -1;
+                int iRetVal = oForm.ShowDialog(this) == DialogResult.OK ? 1 : -1;
+                DataSet oDsPicked = new DataSet();
+                if (iRetVal == 1)
+                    oDsPicked.Tables.Add(new DataView(oDtStages, "IS_SELECTED = 1", "STAGE_ID", DataViewRowState.CurrentRows).ToTable());
+                ShowResult("frmNextStageSelection returned " + iRetVal + ": " + Describe(oDsPicked));
+                return iRetVal;
             });
             AddJob(mnuCalls, "ShowReassignResources", true, (iObjectId, sObjectType) =>
             {
@@ -133,9 +145,10 @@ namespace Workflow
 
         /// <summary>
         /// frmNextStageSelection with the stages that follow the current stage of the object's run.
-        /// Null with a message when the object has no running workflow.
+        /// Null with a message when the object has no running workflow. roDtStages: the stages
+        /// listed, whose IS_SELECTED the screen sets.
         /// </summary>
-        public frmNextStageSelection CreateNextStageSelection(int iObjectId, string sObjectType)
+        public frmNextStageSelection CreateNextStageSelection(int iObjectId, string sObjectType, ref DataTable roDtStages)
         {
             DataSet oDsStage = null;
             if (ReadAssignRows("SELECT SS.STAGE_ID, WR.WF_TEAM_ID, COALESCE(SD.IS_COND, 0) AS IS_COND FROM WF_RUN WR " +
@@ -160,6 +173,7 @@ namespace Workflow
                 oDr["IS_SELECTED"] = 0;
             oDtStages.AcceptChanges();
 
+            roDtStages = oDtStages;
             frmNextStageSelection oForm = new frmNextStageSelection(ref oTools, ref oDtStages);
             oForm.WorkflowTeamID = Convert.ToInt32(oDrStage["WF_TEAM_ID"]);
             oForm.CurrentStageID = iCurrentStage;

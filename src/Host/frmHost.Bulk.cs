@@ -367,15 +367,14 @@ namespace Workflow
             {
                 if (oDr.RowState == DataRowState.Deleted)
                     continue;
-                string[] saKeys = { "WF_TEAM_NAME", "STAGE_NAME", "LOGIN_NAME" };
-                foreach (string sKey in saKeys)
-                {
+                // A stage and/or user where the rows name one (a step names both), else the team.
+                string sRow = string.Empty;
+                foreach (string sKey in new string[] { "STAGE_NAME", "LOGIN_NAME" })
                     if (oDt.Columns.Contains(sKey))
-                    {
-                        lstRows.Add(oDr[sKey].ToString());
-                        break;
-                    }
-                }
+                        sRow += (sRow.Length > 0 ? " " : string.Empty) + oDr[sKey];
+                if (sRow.Length == 0 && oDt.Columns.Contains("WF_TEAM_NAME"))
+                    sRow = oDr["WF_TEAM_NAME"].ToString();
+                lstRows.Add(sRow);
             }
             return oDt.Rows.Count + " row(s) " + string.Join(", ", lstRows.ToArray());
         }
