@@ -266,7 +266,7 @@ namespace Workflow.Tests
                 oTexts = AnswerYes(() => Call(oForm, "btnSave_ButtonClick", oForm, EventArgs.Empty));
                 Assert.Empty(oTexts);
                 int iWfId = Convert.ToInt32(afWorkFlow.Tag.ToString());
-                Assert.True(iWfId > 0);
+                Assert.True(iWfId > 1, "workflow 1 is kept back: Search WF leaves it out");
                 DataTable oDtStages = Rows(oHost.oTools, "SELECT STAGE_ID, STAGE_NAME, STAGE_TYPE FROM WF_STAGE_DET WHERE WF_ID = " + iWfId + " ORDER BY STAGE_ID");
                 Assert.Equal(new[] { "Start", "Review", "Approve" }, new[] { oDtStages.Rows[0]["STAGE_NAME"], oDtStages.Rows[1]["STAGE_NAME"], oDtStages.Rows[2]["STAGE_NAME"] });
                 Assert.Equal(1, Convert.ToInt32(oDtStages.Rows[0]["STAGE_TYPE"]));
