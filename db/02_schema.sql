@@ -1121,9 +1121,9 @@ CREATE VIEW view_dp_level_doc_resource_pool AS
       FROM dp_level_doc_notification_group_pool g
       JOIN users_in_group u ON u.group_code = g.group_code;
 
--- Document rows with the project (order) they belong to.
+-- Document rows with the project (order) they belong to, their number and description.
 CREATE VIEW docdetails_view AS
-    SELECT idoc_id, order_id FROM doc_info;
+    SELECT idoc_id, order_id, doc_no, doc_description FROM doc_info;
 
 -- Masters read by the pickers and the check lists.
 CREATE TABLE chkl_mstr (chkl_id integer PRIMARY KEY, descr text NOT NULL, status integer DEFAULT 0);

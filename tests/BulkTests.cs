@@ -216,7 +216,8 @@ namespace Workflow.Tests
                 oForm.Show();
                 DataView oView = (DataView)Field<DevExpress.XtraGrid.GridControl>(oForm, "gcBulkRoute").DataSource;
                 Assert.Equal(2, oView.Count);
-                Assert.True(oView.Cast<DataRowView>().All(r => Convert.ToInt32(r["ROUTING_ID"]) > 0 && r["Workflow Team"].ToString() == "BULK TEAM 4011"));
+                Assert.True(oView.Cast<DataRowView>().All(r => Convert.ToInt32(r["ROUTING_ID"]) > 0 && r["Workflow Team"].ToString() == "BULK TEAM 4011"
+                    && r["DOC_NO"].ToString().StartsWith("BULK-") && r["DOC_DESCRIPTION"].ToString().StartsWith("Bulk document")));
 
                 Field<DevExpress.XtraGrid.Views.Grid.GridView>(oForm, "gvBulkRoute").SelectAll();
                 FormDriver oDrv;
