@@ -488,6 +488,7 @@ namespace Workflow.Tests
                 Assert.Single(oDt.Rows);
                 Assert.Equal("DSG_N1701;", oDt.Rows[0]["MAIL_TO"]);
                 Assert.Equal("Document 'DSG-1701' is send for your perusal.", oDt.Rows[0]["SUBJECT"]);
+                Assert.True(System.IO.File.Exists(Application.LocalUserAppDataPath + "\\Cache\\NotificationMailing.xml"));
             }
         }
 
