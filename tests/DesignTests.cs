@@ -266,7 +266,7 @@ namespace Workflow.Tests
                 oTexts = AnswerYes(() => Call(oForm, "btnSave_ButtonClick", oForm, EventArgs.Empty));
                 Assert.Empty(oTexts);
                 int iWfId = Convert.ToInt32(afWorkFlow.Tag.ToString());
-                Assert.True(iWfId > 0);
+                Assert.True(iWfId > 1, "workflow 1 is kept back: Search WF leaves it out");
                 DataTable oDtStages = Rows(oHost.oTools, "SELECT STAGE_ID, STAGE_NAME, STAGE_TYPE FROM WF_STAGE_DET WHERE WF_ID = " + iWfId + " ORDER BY STAGE_ID");
                 Assert.Equal(new[] { "Start", "Review", "Approve" }, new[] { oDtStages.Rows[0]["STAGE_NAME"], oDtStages.Rows[1]["STAGE_NAME"], oDtStages.Rows[2]["STAGE_NAME"] });
                 Assert.Equal(1, Convert.ToInt32(oDtStages.Rows[0]["STAGE_TYPE"]));
@@ -473,9 +473,22 @@ namespace Workflow.Tests
                 {
                     List<string> oTexts = AnswerYes(() => oForm.Show());
                     Assert.Empty(oTexts);
-                    Assert.Contains("DSG-1701", ((Control)Field(oForm, "txtSubject")).Text);
+                    Assert.Equal("Document 'DSG-1701' is send for your perusal.", ((Control)Field(oForm, "txtSubject")).Text);
                     AnswerYes(() => oForm.Close());
                 }
+                DatabaseFixture.Exec(oHost.oTools, "INSERT INTO USER_MSTR (LOGIN_ID, LOGIN_NAME, USER_NAME, USERDISABLED) VALUES (1701, 'DSG_N1701', 'Notified 1701', 0)");
+                using (new FormDriver().On<FrmNotifications>(f =>
+                {
+                    ((Control)Field(f, "txtToUser")).Text = "Notified 1701; ";
+                    ((CheckBox)Field(f, "chkRemember")).Checked = true;
+                    Call(f, "btnOK_Click", f, EventArgs.Empty);
+                }))
+                    Assert.Equal(1, oHost.RunJob("FrmNotifications", 1701, "DOC"));
+                DataTable oDt = Rows(oHost.oTools, "SELECT MAIL_TO, SUBJECT, MAIL_ORIGIN FROM MAIL_BOX WHERE OBJECT_ID = 1701");
+                Assert.Single(oDt.Rows);
+                Assert.Equal("DSG_N1701;", oDt.Rows[0]["MAIL_TO"]);
+                Assert.Equal("Document 'DSG-1701' is send for your perusal.", oDt.Rows[0]["SUBJECT"]);
+                Assert.True(System.IO.File.Exists(Application.LocalUserAppDataPath + "\\Cache\\NotificationMailing.xml"));
             }
         }
 
