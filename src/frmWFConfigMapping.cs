@@ -1049,8 +1049,8 @@ namespace Workflow
 						cboStageName.DataSource=oDsStages.Tables[0];
 						cboStageName.ValueMember="STAGE_ID";
 						cboStageName.DisplayMember="STAGE_NAME";
-						cboStageName.SelectedValue=oDs.Tables[0].Rows[0]["WF_STAGE_ID"].ToString();
-						cboSP.SelectedValue=oDs.Tables[0].Rows[0]["SP_ID"].ToString();
+						cboStageName.SelectedValue=oDs.Tables[0].Rows[0]["WF_STAGE_ID"];
+						cboSP.SelectedValue=oDs.Tables[0].Rows[0]["SP_ID"];
 						cboAction.SelectedIndex=System.Convert.ToInt32(oDs.Tables[0].Rows[0]["PERFORM_ACTION"].ToString());
 						if(System.Convert.ToInt32(oDs.Tables[0].Rows[0]["ITERATION"]) == 0)
 							numIteration.Text=""; 

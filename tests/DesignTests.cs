@@ -326,7 +326,8 @@ namespace Workflow.Tests
             {
                 MakeTeam(oHost.oTools, 1301);
                 MakeConfigSp(oHost.oTools, 1301);
-                using (frmWFConfigMapping oForm = oHost.CreateWFConfigMapping())
+                string sErr = string.Empty;
+                using (frmWFConfigMapping oForm = oHost.CreateWFConfigMapping(0, ref sErr))
                 {
                     List<string> oTexts = AnswerYes(() => oForm.Show());
                     Assert.Empty(oTexts);
@@ -365,6 +366,22 @@ namespace Workflow.Tests
                     DataTable oDtVal = Rows(oHost.oTools, "SELECT PARAM_TYPE, PARAM_VAL_DISP FROM WF_CONFIG_MAP_PARAM_VAL WHERE CONFIG_MAP_ID = " + oDtMap.Rows[0]["CONFIG_MAP_ID"] + " ORDER BY SP_PARAM_DET_ID");
                     Assert.Equal("1|P1301|0|", oDtVal.Rows[0]["PARAM_TYPE"] + "|" + oDtVal.Rows[0]["PARAM_VAL_DISP"] + "|" + oDtVal.Rows[1]["PARAM_TYPE"] + "|" + oDtVal.Rows[1]["PARAM_VAL_DISP"]);
                 }
+
+                // The saved rule opens again with its stage, procedure and values, and saves again.
+                int iConfigMapId = Convert.ToInt32(Rows(oHost.oTools, "SELECT CONFIG_MAP_ID FROM WF_CONFIG_MAP_MSTR WHERE WF_TEAM_ID = 1301").Rows[0]["CONFIG_MAP_ID"]);
+                using (frmWFConfigMapping oForm = oHost.CreateWFConfigMapping(iConfigMapId, ref sErr))
+                {
+                    Assert.Empty(AnswerYes(() => oForm.Show()));
+                    Assert.Equal(2, ((ComboBox)Field(oForm, "cboStageName")).SelectedValue);
+                    Assert.Equal(1301, ((ComboBox)Field(oForm, "cboSP")).SelectedValue);
+                    Assert.Equal(2, ((DevExpress.XtraTreeList.TreeList)Field(oForm, "xtlInputCriteria")).Nodes.Count);
+                    DataSet oDsFixed = (DataSet)Field(oForm, "oDsFixedVal");
+                    Assert.Equal("P1301", oDsFixed.Tables[0].Rows[0]["PARAM_VAL_DISP"]);
+                    oDsFixed.Tables[0].Rows[0]["PARAM_VAL_DISP"] = "P1302";
+                    Assert.Single(AnswerYes(() => Call(oForm, "btnOK_Click", oForm, EventArgs.Empty)));
+                }
+                Assert.Equal("P1302", Rows(oHost.oTools, "SELECT PARAM_VAL_DISP FROM WF_CONFIG_MAP_PARAM_VAL WHERE PARAM_TYPE = 1 AND CONFIG_MAP_ID = " + iConfigMapId).Rows[0]["PARAM_VAL_DISP"]);
+                Assert.Null(oHost.CreateWFConfigMapping(999999, ref sErr));
             }
         }
 
@@ -581,7 +598,8 @@ namespace Workflow.Tests
             {
                 MakeTeam(oHost.oTools, 1921, 2);
                 MakeConfigSp(oHost.oTools, 1921);
-                using (frmWFConfigMapping oForm = oHost.CreateWFConfigMapping())
+                string sErr = string.Empty;
+                using (frmWFConfigMapping oForm = oHost.CreateWFConfigMapping(0, ref sErr))
                 {
                     AnswerYes(() => oForm.Show());
                     Func<string> Validate = () =>

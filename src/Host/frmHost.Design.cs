@@ -20,9 +20,16 @@ namespace Workflow
                 CreateWFDesign().Show();
                 return 1;
             });
-            AddJob(mnuScreens, "frmWFConfigMapping", false, (iObjectId, sObjectType) =>
+            AddJob(mnuScreens, "frmWFConfigMapping", true, (iObjectId, sObjectType) =>
             {
-                CreateWFConfigMapping().Show();
+                string sErr = string.Empty;
+                frmWFConfigMapping oForm = CreateWFConfigMapping(iObjectId, ref sErr);
+                if (oForm == null)
+                {
+                    MessageBox.Show(sErr, ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    return -1;
+                }
+                oForm.Show();
                 return 1;
             });
             AddJob(mnuScreens, "frmWfConfigAlert", true, (iObjectId, sObjectType) =>
@@ -86,10 +93,25 @@ namespace Workflow
             return new frmWFDesign(ref oTools);
         }
 
-        /// <summary>The configuration mapping of workflow stages.</summary>
-        public frmWFConfigMapping CreateWFConfigMapping()
+        /// <summary>
+        /// The configuration mapping of workflow stages: a new alert rule when iConfigMapId is 0,
+        /// else the saved rule iConfigMapId to edit. Null with the reason when that rule is not found.
+        /// </summary>
+        public frmWFConfigMapping CreateWFConfigMapping(int iConfigMapId, ref string rsErr)
         {
-            return new frmWFConfigMapping(ref oTools);
+            if (iConfigMapId == 0)
+                return new frmWFConfigMapping(ref oTools);
+            DataTable oDt = null;
+            if (oTools.QueryParams("SELECT CONFIG_MAP_ID FROM WF_CONFIG_MAP_MSTR WHERE CONFIG_MAP_ID = $1", ref oDt, ref rsErr, iConfigMapId) != 1)
+                return null;
+            if (oDt.Rows.Count == 0)
+            {
+                rsErr = "The alert rule " + iConfigMapId + " is not found.";
+                return null;
+            }
+            frmWFConfigMapping oForm = new frmWFConfigMapping(ref oTools, iConfigMapId.ToString());
+            oForm.bIsEdit = true;
+            return oForm;
         }
 
         /// <summary>The stages of manual (unguided) workflows.</summary>
