@@ -667,7 +667,9 @@ CREATE TABLE wf_config_active_details (
     config_map_id integer,
     last_edited_by text,
     last_edited_on timestamp,
-    status integer
+    status integer,
+    -- the run whose arrival at the rule's stage raised the alert
+    run_id integer
 );
 
 CREATE TABLE wf_config_map_mstr (

@@ -213,7 +213,7 @@ namespace Workflow.Tests
                 "INSERT INTO WF_CONFIG_MAP_MSTR (CONFIG_MAP_ID, WF_TEAM_ID, WF_STAGE_ID, ITERATION, SP_ID, CAN_FORWARD, PERFORM_ACTION, PERFORM_TIME, ID) VALUES (" + iId + ", " + iTeamId + ", 2, 0, " + iId + ", " + iCanForward + ", 0, 0, " + iId + ")",
                 "INSERT INTO WF_CONFIG_MAP_PARAM_VAL (CONFIG_MAP_ID, SP_PARAM_DET_ID, PARAM_ID, PARAM_VAL, PARAM_VAL_DISP, PARAM_TYPE, ID) VALUES (" + iId + ", " + iId + "1, 0, N'P1', N'P1', 1, " + iId + "1)",
                 "INSERT INTO WF_CONFIG_MAP_PARAM_VAL (CONFIG_MAP_ID, SP_PARAM_DET_ID, PARAM_ID, PARAM_VAL, PARAM_VAL_DISP, PARAM_TYPE, ID) VALUES (" + iId + ", " + iId + "2, 0, N'', N'', 0, " + iId + "2)",
-                "INSERT INTO WF_CONFIG_ACTIVE_DETAILS (CONFIG_ACTIVATE_ID, CONFIG_MAP_ID, STATUS) VALUES (" + iId + ", " + iId + ", 0)",
+                "INSERT INTO WF_CONFIG_ACTIVE_DETAILS (CONFIG_ACTIVATE_ID, CONFIG_MAP_ID, STATUS, RUN_ID, ACTIVATE_DATE_TIME) VALUES (" + iId + ", " + iId + ", 0, " + iId + ", getdate())",
                 "INSERT INTO WF_RUN (RUN_ID, OBJECT_ID, OBJECT_TYPE, WF_TEAM_ID, STATUS, GUIDED_UNGUIDED) VALUES (" + iId + ", " + iId + ", N'DOC', " + iTeamId + ", 0, 0)");
         }
 

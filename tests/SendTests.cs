@@ -185,6 +185,53 @@ namespace Workflow.Tests
         }
 
         [Fact]
+        public void ADocumentReachingAConfiguredStageRaisesItsAlertAndOkRunsTheProcedure()
+        {
+            Tools oAdmin = oDb.Login();
+            DatabaseFixture.Exec(oAdmin,
+                "INSERT INTO WF_CONFIG_SP_DET (SP_ID, SP_NAME) VALUES (2031, 'SND_ALERT_2031')",
+                "INSERT INTO WF_CONFIG_SP_PARAM_DET (SP_PARAM_DET_ID, SP_ID, PARAM_ID, PARAM_NAME, FIELD_NAME, DATA_TYPE, SELECTION_TYPE) VALUES (20311, 2031, 0, 'REMARK', 'REMARK', 'VARCHAR', '0')",
+                "INSERT INTO WF_CONFIG_MAP_MSTR (CONFIG_MAP_ID, WF_TEAM_ID, WF_STAGE_ID, ITERATION, SP_ID, CAN_FORWARD, PERFORM_ACTION, PERFORM_TIME, ID) VALUES (2031, 2031, 2, 1, 2031, 0, 0, 0, 2031)",
+                "INSERT INTO WF_CONFIG_MAP_PARAM_VAL (CONFIG_MAP_ID, SP_PARAM_DET_ID, PARAM_ID, PARAM_VAL, PARAM_VAL_DISP, PARAM_TYPE, ID) VALUES (2031, 20311, 0, '', '', 0, 20311)",
+                "INSERT INTO WF_RUN (RUN_ID, OBJECT_ID, OBJECT_TYPE, WF_TEAM_ID, STATUS, GUIDED_UNGUIDED) VALUES (20319, 20319, 'DOC', 2031, 0, 0)",
+                "CREATE TABLE snd_alert_log (remark text)",
+                "CREATE FUNCTION snd_alert_2031(p_remark text) RETURNS TABLE(error_msg text) LANGUAGE sql AS $f$ WITH i AS (INSERT INTO snd_alert_log VALUES (p_remark)) " +
+                    "SELECT CASE WHEN p_remark = '' THEN 'A remark is needed.' ELSE '' END $f$");
+            string sUser2;
+            AtStage2(oAdmin, 2031, out sUser2);
+            using (frmHost oHost = StartHost())
+            {
+                // Ok with the remark typed; the procedure refuses an empty one and the alert stays.
+                Func<string, string> Answer = sRemark =>
+                {
+                    DataSet oDsResult = null;
+                    string sErr = string.Empty;
+                    using (FormDriver oBoxes = new FormDriver())
+                    using (frmWfConfigAlert oForm = oHost.CreateWfConfigAlert(2031, "DOC", ref oDsResult, ref sErr))
+                    {
+                        Assert.True(oForm != null, sErr);
+                        Assert.Equal("Approve", oForm.sStageName);
+                        oForm.Show();
+                        Field<DataSet>(oForm, "oDs").Tables[0].Rows[0]["PARAM_VAL_DISP"] = sRemark;
+                        Field<Button>(oForm, "btnOk").PerformClick();
+                        Assert.Empty(oBoxes.Messages);
+                    }
+                    return oHost.AnswerConfigAlert(oDsResult, ref sErr) == 1 ? "done" : sErr;
+                };
+                Assert.Equal("You cannot forward this item. A remark is needed.", Answer(string.Empty));
+                Assert.Equal("done", Answer("Checked"));
+                Assert.Equal("Checked", Table(oAdmin, "SELECT remark FROM snd_alert_log WHERE remark <> ''").Rows[0][0]);
+                Assert.Equal("1", Table(oAdmin, "SELECT STATUS FROM WF_CONFIG_ACTIVE_DETAILS WHERE CONFIG_MAP_ID = 2031").Rows[0]["STATUS"].ToString());
+
+                // Answered, nothing is pending; another document of the team never had the alert.
+                DataSet oDsNone = null;
+                string sNone = string.Empty;
+                Assert.Null(oHost.CreateWfConfigAlert(2031, "DOC", ref oDsNone, ref sNone));
+                Assert.Null(oHost.CreateWfConfigAlert(20319, "DOC", ref oDsNone, ref sNone));
+            }
+        }
+
+        [Fact]
         public void SendOptionForwardsTheDocumentToAnotherUser()
         {
             Tools oAdmin = oDb.Login();

@@ -44,6 +44,11 @@ namespace Workflow
                 }
                 oForm.ShowDialog(this);
                 oForm.Dispose();
+                if (AnswerConfigAlert(oDsResult, ref sErr) != 1)
+                {
+                    MessageBox.Show(sErr, ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    return -1;
+                }
                 return 1;
             });
             AddJob(mnuScreens, "frmWFMailConfig", true, (iObjectId, sObjectType) =>
@@ -133,32 +138,32 @@ namespace Workflow
         }
 
         /// <summary>
-        /// The configuration alert of the object's pending configurable stage: the parameters of
-        /// the stage's mapping, with an empty request table (roDsResult) that OK fills.
+        /// The configuration alert of the object's pending configurable stage: the first
+        /// activation of the object's running workflow that is due, with the parameters of the
+        /// stage's mapping and an empty request table (roDsResult) that OK fills.
         /// Null with the reason when the object's run has no pending configuration.
         /// </summary>
         public frmWfConfigAlert CreateWfConfigAlert(int iObjectId, string sObjectType, ref DataSet roDsResult, ref string rsErr)
         {
-            DataSet oDs = new DataSet();
+            DataTable oDtActive = null;
             try
             {
-                string sActive = " FROM WF_CONFIG_ACTIVE_DETAILS A INNER JOIN WF_CONFIG_MAP_MSTR M ON M.CONFIG_MAP_ID = A.CONFIG_MAP_ID " +
-                    " INNER JOIN WF_RUN R ON R.WF_TEAM_ID = M.WF_TEAM_ID AND R.STATUS = 0 " +
+                if (oTools.QueryParams("SELECT A.CONFIG_ACTIVATE_ID, M.CONFIG_MAP_ID, M.CAN_FORWARD, W.WF_NAME, S.STAGE_NAME FROM WF_CONFIG_ACTIVE_DETAILS A " +
+                    " INNER JOIN WF_CONFIG_MAP_MSTR M ON M.CONFIG_MAP_ID = A.CONFIG_MAP_ID INNER JOIN WF_RUN R ON R.RUN_ID = A.RUN_ID AND R.STATUS = 0 " +
                     " INNER JOIN WF_TEAM_MST T ON T.WF_TEAM_ID = M.WF_TEAM_ID INNER JOIN WF_MST W ON W.WF_ID = T.WF_ID " +
-                    " INNER JOIN WF_STAGE_DET S ON S.WF_ID = T.WF_ID AND S.STAGE_ID = M.WF_STAGE_ID " +
-                    " WHERE A.STATUS = 0 AND R.OBJECT_ID = $1 AND R.OBJECT_TYPE = $2";
-                string[] saSql = new string[] { "SELECT A.CONFIG_ACTIVATE_ID, M.CONFIG_MAP_ID, M.CAN_FORWARD, W.WF_NAME, S.STAGE_NAME" + sActive + " ORDER BY A.CONFIG_ACTIVATE_ID" };
-                if (oTools.QueryParams(saSql, ref oDs, ref rsErr, iObjectId, sObjectType) != 1)
+                    " INNER JOIN WF_TEAM_STAGE_DET S ON S.WF_TEAM_ID = M.WF_TEAM_ID AND S.STAGE_ID = M.WF_STAGE_ID " +
+                    " WHERE A.STATUS = 0 AND A.ACTIVATE_DATE_TIME <= getdate() AND R.OBJECT_ID = $1 AND R.OBJECT_TYPE = $2 ORDER BY A.CONFIG_ACTIVATE_ID",
+                    ref oDtActive, ref rsErr, iObjectId, sObjectType) != 1)
                     return null;
-                if (oDs.Tables[0].Rows.Count == 0)
+                if (oDtActive.Rows.Count == 0)
                 {
                     rsErr = "The object has no pending stage configuration.";
                     return null;
                 }
-                DataRow oDrActive = oDs.Tables[0].Rows[0];
+                DataRow oDrActive = oDtActive.Rows[0];
 
                 DataSet oDsParams = new DataSet();
-                saSql = new string[] { "SELECT P.SP_PARAM_DET_ID, P.PARAM_ID, P.PARAM_NAME, P.FIELD_NAME, P.SQL, P.DATA_TYPE, P.SELECTION_TYPE, " +
+                string[] saSql = new string[] { "SELECT P.SP_PARAM_DET_ID, P.PARAM_ID, P.PARAM_NAME, P.FIELD_NAME, P.SQL, P.DATA_TYPE, P.SELECTION_TYPE, " +
                     " V.PARAM_TYPE, V.PARAM_VAL, V.PARAM_VAL_DISP, D.SP_NAME FROM WF_CONFIG_MAP_PARAM_VAL V " +
                     " INNER JOIN WF_CONFIG_SP_PARAM_DET P ON P.SP_PARAM_DET_ID = V.SP_PARAM_DET_ID " +
                     " INNER JOIN WF_CONFIG_SP_DET D ON D.SP_ID = P.SP_ID WHERE V.CONFIG_MAP_ID = $1 ORDER BY P.SP_PARAM_DET_ID" };
@@ -186,6 +191,42 @@ namespace Workflow
                 rsErr = ex.Message;
                 oTools.ErrorLog(ex.ToString(), ex.Message, "CreateWfConfigAlert", this.Name, "Workflow");
                 return null;
+            }
+        }
+
+        /// <summary>
+        /// Answers the alerts of the request rows that frmWfConfigAlert's OK built: runs each row's
+        /// procedure call (QUERY) and closes its activation (STATUS 1). A call that fails or gives
+        /// an ERROR_MSG is refused with the reason where the stage may not be forwarded without it
+        /// (CAN_FORWARD 0), and its activation stays pending. 1 when all were taken, else -1.
+        /// </summary>
+        public int AnswerConfigAlert(DataSet oDsResult, ref string rsErr)
+        {
+            try
+            {
+                foreach (DataRow oDr in oDsResult.Tables[0].Rows)
+                {
+                    DataSet oDsOut = new DataSet();
+                    string sErr = string.Empty;
+                    int iRetVal = oTools.GetData(oTools.Native, new string[] { oDr["QUERY"].ToString() }, ref oDsOut, ref sErr);
+                    if (iRetVal == 1 && oDsOut.Tables.Count > 0 && oDsOut.Tables[0].Rows.Count > 0 && oDsOut.Tables[0].Columns.Contains("ERROR_MSG"))
+                        sErr = oDsOut.Tables[0].Rows[0]["ERROR_MSG"].ToString();
+                    if ((iRetVal != 1 || sErr.Length > 0) && oDr["CAN_FORWARD"].ToString() == "0")
+                    {
+                        rsErr = WMsg.MsgManager.GetMessage("M_5487") + sErr;
+                        return -1;
+                    }
+                    if (oTools.ExecuteParams("UPDATE WF_CONFIG_ACTIVE_DETAILS SET STATUS = 1, LAST_EDITED_BY = $1, LAST_EDITED_ON = getdate() WHERE CONFIG_ACTIVATE_ID = $2",
+                        ref rsErr, oTools.LoginName, oTools.ConvertToInt(oDr["CONFIG_ACTIVATE_ID"].ToString())) < 0)
+                        return -1;
+                }
+                return 1;
+            }
+            catch (Exception ex)
+            {
+                rsErr = ex.Message;
+                oTools.ErrorLog(ex.ToString(), ex.Message, "AnswerConfigAlert", this.Name, "Workflow");
+                return -1;
             }
         }
 

@@ -611,6 +611,11 @@ namespace Nucleus_GateWay
 
             oSql.Add(cNucleusData.Sql("INSERT INTO WF_RUN_STAGE_STATUS (ROUTING_ID, RUN_ID, STAGE_ID, STATUS, IS_HELD, ACTIVATED_ON, APPROVAL_OF_STAGE, STAGE_TYPE, IS_EXTERNAL, RESPONSE) VALUES (" +
                 "$1, $2, $3, 0, 0, $4, $5, $6, $7, 0)", iRoutingId, oRun.iRunId, iStageId, dtNow, iApproval, iStageType, iFinal));
+            // The alert of each rule of the configuration mapping on this stage: pending for this run, due PERFORM_TIME hours on.
+            oSql.Add(cNucleusData.Sql("INSERT INTO WF_CONFIG_ACTIVE_DETAILS (CONFIG_ACTIVATE_ID, CONFIG_MAP_ID, RUN_ID, STATUS, ACTIVATE_DATE_TIME, LAST_EDITED_BY, LAST_EDITED_ON) " +
+                "SELECT (SELECT COALESCE(MAX(CONFIG_ACTIVATE_ID), 0) FROM WF_CONFIG_ACTIVE_DETAILS) + ROW_NUMBER() OVER (ORDER BY CONFIG_MAP_ID), CONFIG_MAP_ID, $1, 0, " +
+                "getdate() + COALESCE(PERFORM_TIME, 0) * INTERVAL '1 hour', $4, getdate() FROM WF_CONFIG_MAP_MSTR WHERE WF_TEAM_ID = $2 AND WF_STAGE_ID = $3",
+                oRun.iRunId, oRun.iTeamId, iStageId, oData.Text(oTools.LoginName)));
             if (bReplaceLists)
             {
                 oSql.Add(cNucleusData.Sql("DELETE FROM WF_RUN_STAGE_RES_LIST WHERE RUN_ID = $1 AND STAGE_ID = $2", oRun.iRunId, iStageId));
