@@ -213,7 +213,7 @@ namespace Workflow.Tests
                 "INSERT INTO WF_CONFIG_MAP_MSTR (CONFIG_MAP_ID, WF_TEAM_ID, WF_STAGE_ID, ITERATION, SP_ID, CAN_FORWARD, PERFORM_ACTION, PERFORM_TIME, ID) VALUES (" + iId + ", " + iTeamId + ", 2, 0, " + iId + ", " + iCanForward + ", 0, 0, " + iId + ")",
                 "INSERT INTO WF_CONFIG_MAP_PARAM_VAL (CONFIG_MAP_ID, SP_PARAM_DET_ID, PARAM_ID, PARAM_VAL, PARAM_VAL_DISP, PARAM_TYPE, ID) VALUES (" + iId + ", " + iId + "1, 0, N'P1', N'P1', 1, " + iId + "1)",
                 "INSERT INTO WF_CONFIG_MAP_PARAM_VAL (CONFIG_MAP_ID, SP_PARAM_DET_ID, PARAM_ID, PARAM_VAL, PARAM_VAL_DISP, PARAM_TYPE, ID) VALUES (" + iId + ", " + iId + "2, 0, N'', N'', 0, " + iId + "2)",
-                "INSERT INTO WF_CONFIG_ACTIVE_DETAILS (CONFIG_ACTIVATE_ID, CONFIG_MAP_ID, STATUS) VALUES (" + iId + ", " + iId + ", 0)",
+                "INSERT INTO WF_CONFIG_ACTIVE_DETAILS (CONFIG_ACTIVATE_ID, CONFIG_MAP_ID, STATUS, RUN_ID, ACTIVATE_DATE_TIME) VALUES (" + iId + ", " + iId + ", 0, " + iId + ", getdate())",
                 "INSERT INTO WF_RUN (RUN_ID, OBJECT_ID, OBJECT_TYPE, WF_TEAM_ID, STATUS, GUIDED_UNGUIDED) VALUES (" + iId + ", " + iId + ", N'DOC', " + iTeamId + ", 0, 0)");
         }
 
@@ -326,7 +326,8 @@ namespace Workflow.Tests
             {
                 MakeTeam(oHost.oTools, 1301);
                 MakeConfigSp(oHost.oTools, 1301);
-                using (frmWFConfigMapping oForm = oHost.CreateWFConfigMapping())
+                string sErr = string.Empty;
+                using (frmWFConfigMapping oForm = oHost.CreateWFConfigMapping(0, ref sErr))
                 {
                     List<string> oTexts = AnswerYes(() => oForm.Show());
                     Assert.Empty(oTexts);
@@ -365,6 +366,22 @@ namespace Workflow.Tests
                     DataTable oDtVal = Rows(oHost.oTools, "SELECT PARAM_TYPE, PARAM_VAL_DISP FROM WF_CONFIG_MAP_PARAM_VAL WHERE CONFIG_MAP_ID = " + oDtMap.Rows[0]["CONFIG_MAP_ID"] + " ORDER BY SP_PARAM_DET_ID");
                     Assert.Equal("1|P1301|0|", oDtVal.Rows[0]["PARAM_TYPE"] + "|" + oDtVal.Rows[0]["PARAM_VAL_DISP"] + "|" + oDtVal.Rows[1]["PARAM_TYPE"] + "|" + oDtVal.Rows[1]["PARAM_VAL_DISP"]);
                 }
+
+                // The saved rule opens again with its stage, procedure and values, and saves again.
+                int iConfigMapId = Convert.ToInt32(Rows(oHost.oTools, "SELECT CONFIG_MAP_ID FROM WF_CONFIG_MAP_MSTR WHERE WF_TEAM_ID = 1301").Rows[0]["CONFIG_MAP_ID"]);
+                using (frmWFConfigMapping oForm = oHost.CreateWFConfigMapping(iConfigMapId, ref sErr))
+                {
+                    Assert.Empty(AnswerYes(() => oForm.Show()));
+                    Assert.Equal(2, ((ComboBox)Field(oForm, "cboStageName")).SelectedValue);
+                    Assert.Equal(1301, ((ComboBox)Field(oForm, "cboSP")).SelectedValue);
+                    Assert.Equal(2, ((DevExpress.XtraTreeList.TreeList)Field(oForm, "xtlInputCriteria")).Nodes.Count);
+                    DataSet oDsFixed = (DataSet)Field(oForm, "oDsFixedVal");
+                    Assert.Equal("P1301", oDsFixed.Tables[0].Rows[0]["PARAM_VAL_DISP"]);
+                    oDsFixed.Tables[0].Rows[0]["PARAM_VAL_DISP"] = "P1302";
+                    Assert.Single(AnswerYes(() => Call(oForm, "btnOK_Click", oForm, EventArgs.Empty)));
+                }
+                Assert.Equal("P1302", Rows(oHost.oTools, "SELECT PARAM_VAL_DISP FROM WF_CONFIG_MAP_PARAM_VAL WHERE PARAM_TYPE = 1 AND CONFIG_MAP_ID = " + iConfigMapId).Rows[0]["PARAM_VAL_DISP"]);
+                Assert.Null(oHost.CreateWFConfigMapping(999999, ref sErr));
             }
         }
 
@@ -594,7 +611,8 @@ namespace Workflow.Tests
             {
                 MakeTeam(oHost.oTools, 1921, 2);
                 MakeConfigSp(oHost.oTools, 1921);
-                using (frmWFConfigMapping oForm = oHost.CreateWFConfigMapping())
+                string sErr = string.Empty;
+                using (frmWFConfigMapping oForm = oHost.CreateWFConfigMapping(0, ref sErr))
                 {
                     AnswerYes(() => oForm.Show());
                     Func<string> Validate = () =>
