@@ -258,8 +258,9 @@ namespace Workflow
             Recall,
             Close,
             ActivateDeactivateStage,
-            Complete,
-            Reject,
+            /// <summary>Completion of the step (cSendObjects.CompleteObject), done as Approve is.</summary>
+            Complete = Approve,
+            Reject = 8,
             RejectClose,
             Return
         }

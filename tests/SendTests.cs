@@ -282,6 +282,16 @@ namespace Workflow.Tests
                 Assert.True(iRet == 1 && oMessages.Count == 0, string.Join(" | ", oMessages));
                 Assert.Empty(OpenSteps(oAdmin, iRunId).Rows);
                 ofPreview.Close();
+
+                // At a Release stage Complete completes the step, with its comment, and ends the run.
+                MakeTeamAndDoc(oAdmin, 2013);
+                iRunId = Start(oAdmin, 2013);
+                DatabaseFixture.Exec(oAdmin, "UPDATE WF_TEAM_STAGE_DET SET STAGE_TYPE = 4 WHERE WF_TEAM_ID = 2013 AND STAGE_ID = 1");
+                oMessages = Drive<Form>(f => { }, () => iRet = oHost.PreviewShowWorkflow(2013, "DOC", 3),
+                    d => d.On<frmHoldingComment>(h => { Field<TextBox>(h, "txtComment").Text = "Done"; Field<Button>(h, "btnOK").PerformClick(); }));
+                Assert.True(iRet == 1 && oMessages.Count == 0, string.Join(" | ", oMessages));
+                Assert.Empty(OpenSteps(oAdmin, iRunId).Rows);
+                Assert.Equal("1", Table(oAdmin, "SELECT STATUS FROM WF_RUN WHERE RUN_ID = " + iRunId).Rows[0][0].ToString());
             }
         }
 
