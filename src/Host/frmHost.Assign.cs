@@ -137,7 +137,7 @@ namespace Workflow
         /// </summary>
         public frmByPass CreateMultipleByPass(string sObjectIds, string sObjectType)
         {
-            DataSet oDsParams = ByPassRows(Array.ConvertAll(IdList(sObjectIds).Split(','), int.Parse), sObjectType);
+            DataSet oDsParams = ByPassRows(IdArray(sObjectIds), sObjectType);
             return oDsParams == null ? null : new frmByPass(ref oTools, ref oDsParams, 1);
         }
 
