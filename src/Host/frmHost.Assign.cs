@@ -38,6 +38,8 @@ namespace Workflow
             });
             AddJob(mnuScreens, "frmByPassRecall", true, (iObjectId, sObjectType) =>
             {
+                if (ByPassRows(new int[] { iObjectId }, sObjectType) == null)
+                    return -1;
                 frmByPass oForm = new frmByPass(ref oTools, iObjectId, sObjectType);
                 oForm.ShowDialog(this);
                 return oForm.bByPassed ? 1 : -1;
