@@ -521,6 +521,7 @@ namespace Workflow
             this.optDetOk.Checked = true;
             this.optDetOk.Location = new System.Drawing.Point(10, 20);
             this.optDetOk.Name = "optDetOk";
+            this.optDetOk.Size = new System.Drawing.Size(40, 17);
             this.optDetOk.Text = "OK";
             // 
             // optDetRej
@@ -528,6 +529,7 @@ namespace Workflow
             this.optDetRej.AutoSize = true;
             this.optDetRej.Location = new System.Drawing.Point(70, 20);
             this.optDetRej.Name = "optDetRej";
+            this.optDetRej.Size = new System.Drawing.Size(71, 17);
             this.optDetRej.Text = "Rejected";
             // 
             // optDetMoreInfo
@@ -535,6 +537,7 @@ namespace Workflow
             this.optDetMoreInfo.AutoSize = true;
             this.optDetMoreInfo.Location = new System.Drawing.Point(160, 20);
             this.optDetMoreInfo.Name = "optDetMoreInfo";
+            this.optDetMoreInfo.Size = new System.Drawing.Size(73, 17);
             this.optDetMoreInfo.Text = "More info";
             // 
             // cboResponseCode
