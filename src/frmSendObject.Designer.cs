@@ -1206,7 +1206,7 @@ namespace Workflow
             this.lblCurrentStage.AutoSize = true;
             this.lblCurrentStage.Location = new System.Drawing.Point(8, 8);
             this.lblCurrentStage.Name = "lblCurrentStage";
-            this.lblCurrentStage.Text = "Current stage";
+            this.lblCurrentStage.Text = "Current stage: ";
             // 
             // lnklblNextStage
             // 
