@@ -7,21 +7,21 @@ namespace Workflow
         #region Enumerations
 
         /// <summary>
-        /// PROPERTY_ID of a stage user right in the USERACCESSIBILITY table; the order follows
-        /// cWorkFlow.AttachmentColumnName.
+        /// PROPERTY_ID of a stage user right in the USERACCESSIBILITY table: the ids of
+        /// Enumerators.UserAccessibilitySettings, which SetFields reads by (EPC is its BOM).
         /// </summary>
         private enum StageDetailType
         {
-            Attachment = 0,
-            ClientComment = 1,
-            CommentMarkup = 2,
-            Link = 3,
-            EPC = 4,
+            Attachment = 1,
+            ClientComment = 2,
+            CommentMarkup = 3,
+            Link = 4,
+            EPC = 9,
             Refer = 5,
-            Specter = 6,
-            CheckList = 7,
-            ReferDocument = 8,
-            View = 9,
+            Specter = 7,
+            CheckList = 8,
+            ReferDocument = 6,
+            View = 14,
             CheckInCheckOut = 10,
             EditApprovalStatus = 11,
             EditCommercialPartner = 12,
