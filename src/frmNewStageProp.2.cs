@@ -723,8 +723,8 @@ namespace Workflow
                     this.oDsUsrAcsblty.Tables["USERACCESSIBILITY"].Select("PROPERTY_ID = '" + (int)Enumerators.UserAccessibilitySettings.ClientComments + "'")[0]["MANDATORY"] = this.oDr["USER_ACCESS_CLIENT_COMMENTS_MANDATORY"];
                     this.oDsUsrAcsblty.Tables["USERACCESSIBILITY"].Select("PROPERTY_ID = '" + (int)Enumerators.UserAccessibilitySettings.InternalApprovalCodeSelectionMandatory + "'")[0]["MANDATORY"] = this.oDr["USER_ACCESS_INT_APPR_STATUS_CODE_MANDATORY"];
 
-                    // Convert.ToInt32 on a DBNull value throws InvalidCastException, so a null
-                    // EXTEND_ACCESS_TO_FORWARDED_USERS fails the whole load.
+                    // A new stage's row carries 0 here (frmWFDesign); Convert.ToInt32 on a DBNull
+                    // value would throw InvalidCastException and fail the whole load.
                     iEnableAccessibility = Convert.ToInt32(oDr["EXTEND_ACCESS_TO_FORWARDED_USERS"]);
 
 

@@ -2627,6 +2627,7 @@ ExitHandler:
                         dr["USER_ACCESS_REFER_DOCUMENT_MANDATORY"] = 0;
                         dr["USER_ACCESS_INT_APPR_STATUS_CODE_MANDATORY"] = 0;
                         dr["FILE_UPLOAD_MANDATORY"] = 0;
+                        dr["EXTEND_ACCESS_TO_FORWARDED_USERS"] = 0;
 						dr["ROW_STATUS"]="A";
                         oDsStages.Tables[0].Rows.Add(dr);
                         oDsStages.AcceptChanges();
@@ -3727,6 +3728,7 @@ ExitHandler:
                 oDr["USER_ACCESS_REFER_DOCUMENT_MANDATORY"] = 0;
                 oDr["USER_ACCESS_INT_APPR_STATUS_CODE_MANDATORY"] = 0;
                 oDr["FILE_UPLOAD_MANDATORY"] = 0;
+                oDr["EXTEND_ACCESS_TO_FORWARDED_USERS"] = 0;
                 oDr["ROW_STATUS"] = "A";
                 oDsStages.Tables[0].Rows.Add(oDr);
                 oDsStages.AcceptChanges();
