@@ -942,6 +942,8 @@ CREATE TABLE wf_stage_det (
     user_access_refer_document_mandatory integer,
     user_access_int_appr_status_code_mandatory integer,
     file_upload_mandatory integer,
+    filter_esc_mail_grp_using_prj integer,
+    filter_esc_mail_usr_using_prj integer,
     last_edited_by text,
     last_edited_on timestamp
 );
@@ -1075,6 +1077,8 @@ CREATE TABLE wf_team_stage_det (
     can_override_plan_date integer,
     enforce_sequence_for_stage_activation integer,
     extend_access_to_forwarded_users integer,
+    filter_esc_mail_grp_using_prj integer,
+    filter_esc_mail_usr_using_prj integer,
     is_cond integer,
     moreinfo text,
     receipt_stage integer,
