@@ -379,7 +379,7 @@ namespace Workflow
 		#region Constructor
 		/// <summary>
 		/// This overload copies only the stages DataSet. The other DataSets (oDsChkLst, oDsEscal
-		/// and the rest) are left null.
+		/// and the rest) are left null, but for an empty mail mapping that OK fills.
 		/// </summary>
 		public frmNewStageProp(int iFrom, int iWfId,int iStageId, bool bEditable, ref Tools roTools, ref DataSet roDs)
 		{
@@ -392,6 +392,8 @@ namespace Workflow
 			oDsCopy = roDs.Copy();
 			this.iWfId = iWfId;
 			this.iStageId = iStageId;
+			oDsMailIntimate = new DataSet();
+			oDsMailIntimate.Tables.Add("WF_TEAM_MAIL_INTIMATION_DTL").Columns.AddRange(new DataColumn[] { new DataColumn("SOURCE_STAGE_ID", typeof(int)), new DataColumn("TARGET_STAGE_ID", typeof(int)) });
 
 		}
 		
