@@ -320,6 +320,38 @@ namespace Workflow.Tests
 
 
         [Fact]
+        public void StagePropertiesOfADrawnStageAreKept()
+        {
+            using (frmHost oHost = StartHost())
+            using (frmWFDesign oForm = oHost.CreateWFDesign())
+            {
+                AnswerYes(() => { oForm.Show(); Call(oForm, "btnNew_ButtonClick", oForm, EventArgs.Empty); });
+                AddFlow afWorkFlow = (AddFlow)Field(oForm, "afWorkFlow");
+                AnswerYes(() => DrawLink(oForm, afWorkFlow.Nodes[0], DrawStage(oForm, "Review", 250f)));
+                ((TextBox)Field(oForm, "txtWFname")).Text = "DSG 1002 " + DateTime.Now.Ticks;
+                AnswerYes(() => Call(oForm, "btnSave_ButtonClick", oForm, EventArgs.Empty));
+                AnswerYes(() => Call(oForm, "btnEdit_Click", oForm, EventArgs.Empty));
+                foreach (Node oNode in afWorkFlow.Nodes)
+                    oNode.Selected = oNode.Text == "Review";
+                string sName = null;
+                using (new FormDriver().On<frmNewStageProp>(f =>
+                    {
+                        sName = ((TextBox)Field(f, "txtStageName")).Text;
+                        ((RadioButton)Field(f, "optExternal")).Checked = true;
+                        ((RadioButton)Field(f, "optCond")).Checked = true;
+                        ((NumericUpDown)Field(f, "nudLeadTime")).Value = 5;
+                        ((Button)Field(f, "btnOK")).PerformClick();
+                    }))
+                    Call(oForm, "btnProp_Click", oForm, EventArgs.Empty);
+                Assert.Equal("Review", sName);
+                AnswerYes(() => Call(oForm, "btnSave_ButtonClick", oForm, EventArgs.Empty));
+                DataRow oDr = Rows(oHost.oTools, "SELECT STAGE_TYPE, IS_COND, TIME_ALLOT FROM WF_STAGE_DET WHERE STAGE_NAME = N'Review' AND WF_ID = " + afWorkFlow.Tag).Rows[0];
+                Assert.Equal("3/1/5.00", oDr["STAGE_TYPE"] + "/" + oDr["IS_COND"] + "/" + oDr["TIME_ALLOT"]);
+                AnswerYes(() => oForm.Close());
+            }
+        }
+
+        [Fact]
         public void ConfigMappingSavesTheMappingOfATeamStage()
         {
             using (frmHost oHost = StartHost())
