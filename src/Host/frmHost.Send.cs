@@ -89,13 +89,19 @@ namespace Workflow
                 ofPreview.iObjId = iObjectId;
                 ofPreview.sObjType = sObjectType;
                 ofPreview.oDsWFRouting = oDsRouting;
+                // Guided or manual as the preview's own callers read it: team above 1 guided, 1 manual.
+                int iTeamId = 0;
+                if (new cWorkFlow(ref oTools).GetTeamId(iObjectId, sObjectType, ref iTeamId, ref sErr) != 1)
+                    throw new Exception(sErr);
+                ofPreview.isGuided = iTeamId > 1 ? 1 : (iTeamId == 1 ? 0 : -1);
                 if (sObjectType == "DOC")
                 {
                     DataSet oDsDoc = new DataSet();
-                    if (oTools.QueryParams(new string[] { "SELECT INT_REV_NO, VERSION_NO FROM DOC_INFO WHERE IDOC_ID = $1" }, ref oDsDoc, ref sErr, iObjectId) != 1)
+                    if (oTools.QueryParams(new string[] { "SELECT INT_REV_NO, VERSION_NO, DOC_NO FROM DOC_INFO WHERE IDOC_ID = $1" }, ref oDsDoc, ref sErr, iObjectId) != 1)
                         throw new Exception(sErr);
                     if (oDsDoc.Tables.Count > 0 && oDsDoc.Tables[0].Rows.Count > 0)
                     {
+                        ofPreview.sRefNo = oDsDoc.Tables[0].Rows[0]["DOC_NO"].ToString();
                         ofPreview.iObjRevNo = oTools.ConvertToInt(oDsDoc.Tables[0].Rows[0]["INT_REV_NO"].ToString());
                         ofPreview.iVersionNo = oTools.ConvertToInt(oDsDoc.Tables[0].Rows[0]["VERSION_NO"].ToString());
                     }
