@@ -764,7 +764,7 @@ CREATE TABLE wf_object_config_mail (
     mail_content text,
     mail_subject text,
     object_id integer,
-    object_type integer,
+    object_type text,
     reminder_date timestamp,
     response integer,
     source_stage_id integer
