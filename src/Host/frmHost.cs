@@ -125,6 +125,8 @@ namespace Workflow
             oTools = oSession;
             // The program's folder of kept templates (FrmNotifications' Remember), which the installation held.
             System.IO.Directory.CreateDirectory(Application.LocalUserAppDataPath + "\\Cache");
+            // The file icon tables the screens read (flush, preview, attachments), which the shell filled at login.
+            oTools.LoadFilesIcons(null);
             this.lblStatus.Text = "User: " + oTools.UserName + " (" + oTools.LoginName + ")";
             RegisterJobs();
             return 1;
