@@ -700,6 +700,15 @@ namespace Workflow
         /// </summary>
         public int GetWorkSpaceObj(ref DataSet roDs, string sObjType, int iObjId, ref string rsErr)
         {
+            return GetWorkSpaceObj(ref roDs, sObjType, iObjId, string.Empty, string.Empty, ref rsErr);
+        }
+
+        /// <summary>
+        /// GetWorkSpaceObj with more columns (sColumns, each led by a comma) from more joins
+        /// (sJoins) on WR (WF_RUN) and RH (WF_RUN_ROUTING_HISTORY), as a workspace list shows them.
+        /// </summary>
+        public int GetWorkSpaceObj(ref DataSet roDs, string sObjType, int iObjId, string sColumns, string sJoins, ref string rsErr)
+        {
             try
             {
                 string sSql = "SELECT WR.OBJECT_ID, WR.OBJECT_TYPE, WR.RUN_ID, WR.WF_TEAM_ID, WR.GUIDED_UNGUIDED AS OBJECT_GUID_UNGUIDED, " +
@@ -707,10 +716,10 @@ namespace Workflow
                     " RH.SENT_TO_STAGE_ID, RH.SENT_TO_STAGE_ID AS STAGE_ID, RH.REQUEST, RH.ROUTING_COMMENTS, RH.RESPONSE AS RESPONSE_ID, RH.SEQUENCE, " +
                     " RH.PLAN_DATE, RH.DUE_DATE, RH.GUIDED_UNGUIDED, " +
                     " RH.PROGRESS_MODE, TS.STAGE_NAME, TS.STAGE_NAME AS DISPLAY_STAGE_NAME, TS.STAGE_TYPE, TS.APPROVAL_OF_STAGE, TS.IS_COND, TS.TIME_ALLOT, " +
-                    " TS.ACCEPTED, TS.REJECTED, TS.MOREINFO, COALESCE(SS.IS_EXTERNAL, 0) AS IS_EXTERNAL " +
+                    " TS.ACCEPTED, TS.REJECTED, TS.MOREINFO, COALESCE(SS.IS_EXTERNAL, 0) AS IS_EXTERNAL" + sColumns +
                     " FROM WF_RUN WR INNER JOIN WF_RUN_ROUTING_HISTORY RH ON RH.RUN_ID = WR.RUN_ID " +
                     " LEFT JOIN WF_RUN_STAGE_STATUS SS ON SS.RUN_ID = RH.RUN_ID AND SS.ROUTING_ID = RH.ROUTING_ID " +
-                    " LEFT JOIN WF_TEAM_STAGE_DET TS ON TS.WF_TEAM_ID = WR.WF_TEAM_ID AND TS.STAGE_ID = RH.SENT_TO_STAGE_ID " +
+                    " LEFT JOIN WF_TEAM_STAGE_DET TS ON TS.WF_TEAM_ID = WR.WF_TEAM_ID AND TS.STAGE_ID = RH.SENT_TO_STAGE_ID " + sJoins +
                     " WHERE WR.OBJECT_ID = $1 AND WR.OBJECT_TYPE = $2 AND WR.STATUS = 0 AND RH.STATUS = 0 AND RH.SENT_TO = $3 " +
                     " ORDER BY RH.ROUTING_ID, RH.ROUTING_SUB_ID";
                 return GetDataSet(ref roDs, sSql, ref rsErr, iObjId, sObjType, oTools.LoginName);

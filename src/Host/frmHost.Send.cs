@@ -73,24 +73,14 @@ namespace Workflow
             string sErr = string.Empty;
             try
             {
-                // The workspace row of the item: the user's open routing steps with the run, the
-                // stage and its settings as cWorkFlow.GetWorkSpaceObj gives them (the send form of
-                // Show Workflow reads them), the document's numbers and who sent it (USER_NAME).
+                // The workspace row of the item (cWorkFlow.GetWorkSpaceObj, which the send form of
+                // Show Workflow reads), with the document's numbers and who sent it (USER_NAME).
                 DataSet oDsRouting = new DataSet();
-                string[] saSql = new string[] { "SELECT WR.OBJECT_ID, WR.OBJECT_TYPE, WR.RUN_ID, WR.WF_TEAM_ID, RH.ROUTING_ID, RH.ROUTING_SUB_ID, RH.SEQUENCE, RH.STATUS, " +
-                    " WR.GUIDED_UNGUIDED AS OBJECT_GUID_UNGUIDED, RH.SENT_BY, RH.SENT_DATE, RH.SENT_TO, RH.FROM_STAGE_ID AS SOURCE_STAGE_ID, " +
-                    " RH.SENT_TO_STAGE_ID, RH.SENT_TO_STAGE_ID AS STAGE_ID, RH.REQUEST, RH.RESPONSE AS RESPONSE_ID, RH.PLAN_DATE, RH.DUE_DATE, RH.GUIDED_UNGUIDED, " +
-                    " RH.PROGRESS_MODE, TS.STAGE_NAME, TS.STAGE_NAME AS DISPLAY_STAGE_NAME, TS.STAGE_TYPE, TS.APPROVAL_OF_STAGE, TS.IS_COND, TS.TIME_ALLOT, " +
-                    " TS.ACCEPTED, TS.REJECTED, TS.MOREINFO, COALESCE(SS.IS_EXTERNAL, 0) AS IS_EXTERNAL, " +
-                    " RH.ROUTING_COMMENTS, CASE WHEN RH.ROUTE_SUB_TYPE = 0 THEN 'Forwarded' ELSE 'Routed' END AS OPERATION_TYPE, RH.SENT_BY AS USER_NAME, " +
-                    " DI.DOC_NO, DI.SHEET_NO, DI.ORDER_ID, DI.GENO_KEY AS DOC_GENO_KEY, '' AS CLIENT_DOC_NO, '' AS VENDOR_DOC_NO, 0 AS MIN_VALUE " +
-                    " FROM WF_RUN WR INNER JOIN WF_RUN_ROUTING_HISTORY RH ON RH.RUN_ID = WR.RUN_ID " +
-                    " LEFT JOIN WF_RUN_STAGE_STATUS SS ON SS.RUN_ID = RH.RUN_ID AND SS.ROUTING_ID = RH.ROUTING_ID " +
-                    " LEFT JOIN WF_TEAM_STAGE_DET TS ON TS.WF_TEAM_ID = WR.WF_TEAM_ID AND TS.STAGE_ID = RH.SENT_TO_STAGE_ID " +
-                    " LEFT OUTER JOIN DOC_INFO DI ON DI.IDOC_ID = WR.OBJECT_ID AND WR.OBJECT_TYPE = 'DOC' " +
-                    " WHERE WR.OBJECT_ID = $1 AND WR.OBJECT_TYPE = $2 AND WR.STATUS = 0 AND RH.STATUS = 0 " +
-                    " AND RH.SENT_TO = $3 ORDER BY RH.ROUTING_ID, RH.ROUTING_SUB_ID" };
-                if (oTools.QueryParams(saSql, ref oDsRouting, ref sErr, iObjectId, sObjectType, oTools.LoginName) != 1)
+                cWorkFlow oWF = new cWorkFlow(ref oTools);
+                if (oWF.GetWorkSpaceObj(ref oDsRouting, sObjectType, iObjectId,
+                    ", RH.STATUS, CASE WHEN RH.ROUTE_SUB_TYPE = 0 THEN 'Forwarded' ELSE 'Routed' END AS OPERATION_TYPE, RH.SENT_BY AS USER_NAME, " +
+                    " DI.DOC_NO, DI.SHEET_NO, DI.ORDER_ID, DI.GENO_KEY AS DOC_GENO_KEY, '' AS CLIENT_DOC_NO, '' AS VENDOR_DOC_NO, 0 AS MIN_VALUE",
+                    " LEFT OUTER JOIN DOC_INFO DI ON DI.IDOC_ID = WR.OBJECT_ID AND WR.OBJECT_TYPE = 'DOC' ", ref sErr) != 1)
                     throw new Exception(sErr);
                 frmWorkspacePreview ofPreview = new frmWorkspacePreview(ref oTools);
                 ofPreview.iObjId = iObjectId;
@@ -98,7 +88,7 @@ namespace Workflow
                 ofPreview.oDsWFRouting = oDsRouting;
                 // Guided or manual as the preview's own callers read it: team above 1 guided, 1 manual.
                 int iTeamId = 0;
-                if (new cWorkFlow(ref oTools).GetTeamId(iObjectId, sObjectType, ref iTeamId, ref sErr) != 1)
+                if (oWF.GetTeamId(iObjectId, sObjectType, ref iTeamId, ref sErr) != 1)
                     throw new Exception(sErr);
                 ofPreview.isGuided = iTeamId > 1 ? 1 : (iTeamId == 1 ? 0 : -1);
                 if (sObjectType == "DOC")
