@@ -324,6 +324,7 @@ namespace Workflow
             cWorkFlow oWorkFlow = new cWorkFlow(ref oTools);
             cWorkFlow.SequenceStatus oSeq = cWorkFlow.SequenceStatus.PreviousPending;
             bLastUser = false;
+            bSequenced = false;
             iLastUserCount = 0;
             try
             {
@@ -787,8 +788,8 @@ namespace Workflow
                         }
                         else
                         {
-                            // bSequenced is an instance field and is only ever set to true, never
-                            // reset, so it stays true across later calls on the same instance.
+                            // bSequenced is an instance field; it is reset at the start of each
+                            // check, so it only reflects the current selection.
                             bSequenced = true;
                         }
                     }
