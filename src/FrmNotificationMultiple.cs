@@ -389,6 +389,7 @@ namespace Workflow
 
                         // Each entry must match a DISPLAY_NAME exactly after trimming. Rows whose
                         // USER_NAME is '1' are never picked, and only the first match is used.
+                        dRow = null;
                         objDrs = oDsActiveUsers.Tables[0].Select("DISPLAY_NAME ='" + oTools.CompileSQL(ssData[i].Trim().ToString()) + "' AND USER_NAME <>'1'");
 
                         if (objDrs.Length != 0)
@@ -773,7 +774,7 @@ namespace Workflow
                             // Blank or whitespace-only cells get <br> so the cell is not left
                             // empty.
                             if (oDtDetails.Rows[i][j].ToString().Trim().Length > 0)
-                                sMessage = oDtDetails.Rows[i][j].ToString();
+                                sMessage = System.Net.WebUtility.HtmlEncode(oDtDetails.Rows[i][j].ToString());
                             else
                                 sMessage = "<br>";
                             html = html + "<td style = 'padding:5px 10px; border: 1px solid black'>" + sMessage + "</td>";
