@@ -521,7 +521,7 @@ namespace Workflow
                                     + " INNER JOIN USERS_IN_GROUP UIG ON DPNR.GROUP_CODE = UIG.GROUP_CODE "
                                     + " INNER JOIN ORDER_RES_GROUP ORG ON ORG.USER_GROUP_ID = DPNR.GROUP_CODE AND "
                                     + " ORG.LOGIN_NAME=UIG.LOGIN_NAME "
-                                    + " INNER JOIN USER_MSTR UM ON UM.LOGIN_NAME=ORS.LOGIN_NAME "
+                                    + " INNER JOIN USER_MSTR UM ON UM.LOGIN_NAME=UIG.LOGIN_NAME "
                                     + " WHERE (ORG.ORDER_ID =" + projectID + ") AND (DPNR.GENO_KEY =" + Genoid + ")";
                         }
                         else
@@ -1265,6 +1265,7 @@ namespace Workflow
                         // Entries are matched by DISPLAY_NAME, the text the suggestion box shows,
                         // and users whose USER_NAME is '1' are excluded. Only the first match is
                         // used.
+                        orow = null;
                         oDr = oDsActiveUsers.Tables[0].Select("DISPLAY_NAME ='" + oTools.CompileSQL(alRecipientsList[i].Trim().ToString()) + "' AND USER_NAME <>'1'");
                         if (oDr.Length > 0)
                         {
