@@ -520,10 +520,12 @@ namespace Workflow
                     afWorkFlow.Nodes.Add(nodeCurrent);
                     nodePrevious = nodeCurrent;
                     j = j + 200;
-                    // Distinct NODE_LEVEL, FROM_ROUTING_ID and FROM_ROUTING_SUB_ID tuples drive
-                    // the loop. A level whose rows were all drawn on an earlier pass selects no
-                    // rows and does not advance j.
-                    oDtNodeLevel = new DataView(oDsLogDetails.Tables[0]).ToTable(true, "NODE_LEVEL", "FROM_ROUTING_ID", "FROM_ROUTING_SUB_ID");
+                    // Distinct NODE_LEVEL values, with FROM_ROUTING_ID and FROM_ROUTING_SUB_ID when
+                    // present, drive the loop. A level whose rows were all drawn on an earlier pass
+                    // selects no rows and does not advance j.
+                    oDtNodeLevel = oDsLogDetails.Tables[0].Columns.Contains("FROM_ROUTING_ID")
+                        ? new DataView(oDsLogDetails.Tables[0]).ToTable(true, "NODE_LEVEL", "FROM_ROUTING_ID", "FROM_ROUTING_SUB_ID")
+                        : new DataView(oDsLogDetails.Tables[0]).ToTable(true, "NODE_LEVEL");
                     //draw node and link
                     foreach (DataRow oDr in oDtNodeLevel.Rows)
                     {
@@ -730,12 +732,11 @@ namespace Workflow
                                         }
                                     }
 
-                                    // Tag and Url record where this row came from (its FROM ids),
-                                    // not its own ROUTING_ID and ROUTING_SUB_ID. Children look up
-                                    // their parent by their own FROM ids, so this lookup only
-                                    // succeeds when the ids line up the way the data was shaped.
-                                    nodeCurrent.Tag = iRoutingID;
-                                    nodeCurrent.Url = iRoutingSubID.ToString();
+                                    // Tag and Url record this row's own ROUTING_ID and
+                                    // ROUTING_SUB_ID. Children look up their parent by their own
+                                    // FROM ids.
+                                    nodeCurrent.Tag = iFromRoutingID;
+                                    nodeCurrent.Url = iFromRoutingSubID.ToString();
                                     Lassalle.Flow.Shadow obj2CurrentShadow = new Lassalle.Flow.Shadow(ShadowStyle.BottomRight,
                                         System.Drawing.Color.Gray, new System.Drawing.Size(5, 5));
                                     afWorkFlow.Nodes.Add(nodeCurrent);
@@ -1233,8 +1234,8 @@ namespace Workflow
                                     // For All approval, any disabled user blocks the send and is
                                     // listed in the message. Otherwise at least one active user is
                                     // enough.
-                                    if (voDsNextStages.Tables[0].Rows[0]["APPROVAL_OF_STAGE"].ToString() != "" &&
-                                    Convert.ToInt32(voDsNextStages.Tables[0].Rows[0]["APPROVAL_OF_STAGE"].ToString()) == (int)cWorkFlow.APPROVALSTATE.All)
+                                    if (oDsNextStages.Tables[0].Rows[0]["APPROVAL_OF_STAGE"].ToString() != "" &&
+                                    Convert.ToInt32(oDsNextStages.Tables[0].Rows[0]["APPROVAL_OF_STAGE"].ToString()) == (int)cWorkFlow.APPROVALSTATE.All)
                                     {
                                         oDsFinalStageUsers.Tables[0].DefaultView.RowFilter = "USERDISABLED = " + (int)cWorkFlow.WFActorUserStatus.Disabled + "";
                                         oDtTemp = oDsFinalStageUsers.Tables[0].DefaultView.ToTable();
@@ -1497,7 +1498,7 @@ namespace Workflow
                             oDrNewRow["RESPONSE_ID"] = iResponseId;
                         dsAPI.Tables["INPUT_MAIN"].Rows.Add(oDrNewRow);
 
-                        foreach (DataRow oDr in voDsNextStages.Tables[0].Rows)
+                        foreach (DataRow oDr in oDsNextStages.Tables[0].Rows)
                         {
                             oDrNewRow = dsAPI.Tables["INPUT_STAGES"].NewRow();
                             oDrNewRow["PROCESS_ID"] = 1;
@@ -1563,7 +1564,7 @@ namespace Workflow
                         arrRobosOrder = null;
                         if (iType == cWorkFlow.WorkflowType.SendGuided)
                         {
-                            foreach (DataRow dR in voDsNextStages.Tables[0].Rows)
+                            foreach (DataRow dR in oDsNextStages.Tables[0].Rows)
                             {
                                 if (oNGW.IsRobosAvailable(iRunId, iWFTeamId, Convert.ToInt32(dR["STAGE_ID"].ToString()), RobosActivateOn.OnNext, ref arrRobosOrder, ref strErr) == ReturnCode_Nucleus.Ready)
                                 {
@@ -1729,6 +1730,10 @@ namespace Workflow
                     int.TryParse(oDsWSDetails.Tables[0].Rows[0]["WF_TEAM_ID"].ToString(), out iUserGroupID);
                     int.TryParse(oDsWSDetails.Tables[0].Rows[0]["STAGE_ID"].ToString(), out iStageID);
                     string sStageName = oDsWSDetails.Tables[0].Rows[0]["STAGE_NAME"].ToString();
+                    if (oDsWSDetails.Tables[0].Columns.Contains("OBJECT_ID"))
+                        int.TryParse(oDsWSDetails.Tables[0].Rows[0]["OBJECT_ID"].ToString(), out iObjId);
+                    if (oDsWSDetails.Tables[0].Columns.Contains("OBJECT_TYPE"))
+                        sObjType = oDsWSDetails.Tables[0].Rows[0]["OBJECT_TYPE"].ToString();
                 }
                 Nucleus_GateWay.cWorkFlow oNGW = new Nucleus_GateWay.cWorkFlow(ref oTools);
                 Shared.NucleusEnumerators.ReturnCode_Nucleus objReturnCode = ReturnCode_Nucleus.NotReady;
@@ -1751,8 +1756,7 @@ namespace Workflow
                     ReturnCode_Nucleus.Ready)
                 {
                     DataTable dtAPiRobos = oDs.Tables["INPUT_ROBOS"];
-                    // iObjId and sObjType are still -1 and empty at this point, because they are
-                    // read from oDsWSDetails only further down.
+                    // iObjId and sObjType have been read from oDsWSDetails above.
                     oWorkFlow.CollectRobosInput(iObjId, sObjType, iStageID, arrRobosOrder, ref dtAPiRobos, 1);
                     oDs.AcceptChanges();
                 }
