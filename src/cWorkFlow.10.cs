@@ -136,9 +136,9 @@ namespace Workflow
                                             throw new Exception("");
                                         }
                                     break;
-                                // This label is matched as written, including its "(SF)" suffix. A
-                                // relationship row must carry this exact text to reach this
-                                // branch.
+                                // Both labels are matched as written. A relationship row must
+                                // carry one of these exact texts to reach this branch.
+                                case "Finish-to-Finish (FF)":
                                 case "Finish-to-Finish (SF)":
                                     strQueryArray[0] = "*,SELECT STATUS,TASK_NAME FROM WBS_DETAILS WHERE TASK_ID = " + drRow["RELATE_TASK_ID"].ToString() + " AND IS_DELETED=0";
 
