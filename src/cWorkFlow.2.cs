@@ -128,7 +128,7 @@ namespace Workflow
                     else
                     {
                         WSecurity.CSecurity aoSecurity = new WSecurity.CSecurity(ref oTools);
-                        bAllowedToCheckInOut = aoSecurity.SM_CheckSecurity(NucleusEnumerators.Nucleus_Objects.nucleusWorkflow, -1, oTools.LoginName, CSecurity.SecurityAccess.watch, ref rsErr);
+                        bAllowedToCheckInOut = aoSecurity.SM_CheckSecurity(NucleusEnumerators.Nucleus_Objects.nucleusWorkflow, -1, oTools.LoginName, CSecurity.SecurityAccess.edit, ref rsErr);
                         strSqlCommand = "EDIT";
                     }
 
@@ -421,7 +421,7 @@ namespace Workflow
                             // Only added ('A') and updated ('U') stages get security rows.
                             // Unchanged and deleted stages are left alone.
                             DataRow[] stagesArray = dsTemp1.Tables[0].Select("ROW_STATUS = 'U' OR ROW_STATUS = 'A'");
-                            if (stagesArray != null && stagesArray.Length > 0)
+                            if (nucleusSecurity != null && stagesArray != null && stagesArray.Length > 0)
                             {
                                 for (int i = 0; i < stagesArray.Length; i++)
                                 {
