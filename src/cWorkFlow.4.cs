@@ -347,6 +347,12 @@ namespace Workflow
                             oDRsG = null;
                             oDRsU = dt_users.Select("STAGE_ID = " + stage_id);
                             oDRsG = dt_groups.Select("STAGE_ID = " + stage_id);
+                            if (oDRsU.Length == 0 && oDRsG.Length == 0)
+                            {
+                                iOK = -1;
+                                rsErr = "Please assign users or groups to stage(" + dr_stages["STAGE_NAME"].ToString() + ").";
+                                goto BailOut;
+                            }
                             if (Convert.ToInt32(dr_stages["APPROVAL_OF_STAGE"].ToString()) == (int)NucleusEnumerators.WF_STAGE_APPROVAL.APPROVE_BY_ALL)
                             {
                                 dt_seq = dt_users.Clone();
@@ -400,6 +406,8 @@ namespace Workflow
 
                                 // Sequences are all-or-nothing per table: some null and some set
                                 // fails. Every null, or none null, passes.
+                                rows_seq = null;
+                                rows_seq_gr = null;
                                 if (dt_seq_cl != null && dt_seq_cl.Rows.Count > 0)
                                 {
                                     rows_seq = null;
