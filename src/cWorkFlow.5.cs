@@ -96,15 +96,15 @@ namespace Workflow
 					}
 					else
 					{
-                        // ROUND on hours means a total such as 90 minutes gives "02:30" here,
-                        // while the integer division in the other branch gives "01:30" for the
+                        // TRUNC on hours matches the integer division in the other branch, so a
+                        // total such as 90 minutes gives "01:30" in both for the
                         // same data.
                         sQTime = " (SELECT ROUTING_ID,ROUTING_SUB_ID,RUN_ID, HOURS || ':' || MINS DUR_HH_MM FROM " +
 						" (select ROUTING_ID,ROUTING_SUB_ID,RUN_ID, " +
-						" CASE LENGTH(TO_CHAR(ROUND(SUM(DURATION_IN_MINS)/60),0)) " +
-						" WHEN 1 THEN '0' || TO_CHAR(ROUND(SUM(DURATION_IN_MINS)/60),0) " +
+						" CASE LENGTH(TO_CHAR(TRUNC(SUM(DURATION_IN_MINS)/60),0)) " +
+						" WHEN 1 THEN '0' || TO_CHAR(TRUNC(SUM(DURATION_IN_MINS)/60),0) " +
 						" WHEN 2 THEN " +
-						" TO_CHAR(ROUND(SUM(DURATION_IN_MINS)/60),0) " +
+						" TO_CHAR(TRUNC(SUM(DURATION_IN_MINS)/60),0) " +
 						" END HOURS , " +
 						" CASE LENGTH(TO_CHAR(MOD(SUM(DURATION_IN_MINS),60))) " +
 						" WHEN 1 THEN '0' || TO_CHAR(MOD(SUM(DURATION_IN_MINS),60)) " +
