@@ -618,7 +618,7 @@ namespace Workflow
 							"," + ((sMessage == string.Empty) ? "NULL" : "N'" + oTools.CompileSQL(sMessage.ToString().Trim()) + "'") + "," + FormatSqlNumber(RowResourceToAdd["RESPONSE"]) + "," +
 							FormatSqlNumber(RowResourceToAdd["USR_ACCESS"]) + "," + ((RowResourceToAdd["REQUEST"] == System.DBNull.Value) ? "NULL" : "N'" + oTools.CompileSQL(RowResourceToAdd["REQUEST"].ToString()) + "'") 
 							+ ", N'" + GetDate() + "'," +
-							((RowResourceToAdd["FROM_ROUTING_SUB_ID"] == System.DBNull.Value) ? "NULL" : FormatSqlNumber(RowResourceToAdd["FROM_ROUTING_SUB_ID"])) + "," + ((RowResourceToAdd["DUE_DATE"] == System.DBNull.Value) ? "NULL" : " N'" + oTools.CompileSQL(RowResourceToAdd["DUE_DATE"].ToString()) + "'") + "," +
+							((RowResourceToAdd["FROM_ROUTING_SUB_ID"] == System.DBNull.Value) ? "NULL" : FormatSqlNumber(RowResourceToAdd["FROM_ROUTING_SUB_ID"])) + "," + ((RowResourceToAdd["DUE_DATE"] == System.DBNull.Value) ? "NULL" : " N'" + Convert.ToDateTime(RowResourceToAdd["DUE_DATE"]).ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "'") + "," +
 							((RowResourceToAdd["ALERT_STATUS"] == System.DBNull.Value) ? "NULL" : FormatSqlNumber(RowResourceToAdd["ALERT_STATUS"])) + ",0, NULL ," +
                         ((RowResourceToAdd["SEQUENCE"] == System.DBNull.Value) ? "NULL" : FormatSqlNumber(RowResourceToAdd["SEQUENCE"])) + ",0," +
                         ((RowResourceToAdd["PLAN_DATE"] == System.DBNull.Value) ? "NULL" : " N'" + Convert.ToDateTime(RowResourceToAdd["PLAN_DATE"].ToString().Trim()).ToString("yyyy/MMM/dd", CultureInfo.CreateSpecificCulture("en-US")) + "'") + "," +
