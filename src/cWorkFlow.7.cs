@@ -60,6 +60,7 @@ namespace Workflow
                 // This counts the run's open stages (STATUS 0) that the team marks as receipt
                 // stages. One or more means the item is in a receipt stage.
                 strSqlCmd[0] = "*,SELECT COUNT(*) AS RCNT FROM WF_RUN_STAGE_STATUS LEFT JOIN WF_TEAM_STAGE_DET ON WF_RUN_STAGE_STATUS.STAGE_ID=WF_TEAM_STAGE_DET.STAGE_ID WHERE RUN_ID=" + iRunId + " AND STATUS=0  AND WF_TEAM_STAGE_DET.WF_TEAM_ID=" + iTeamId + "AND WF_TEAM_STAGE_DET.RECEIPT_STAGE=1";
+                dsWorkDetails = new DataSet();
                 if (oTools.GetData(oTools.Native, strSqlCmd, ref dsWorkDetails, ref rsErr) != 1)
                     throw new Exception(rsErr);
                 // If no row comes back, bIsInReceiptStage keeps the caller's value, but the method
@@ -249,6 +250,7 @@ namespace Workflow
                                 OR ROUTE_SUB_TYPE =  CASE WHEN WTSD. EXTEND_ACCESS_TO_FORWARDED_USERS = 0 THEN 2
                                  WHEN WTSD. EXTEND_ACCESS_TO_FORWARDED_USERS = 1 THEN 0 END) AND WRRH.STATUS = 0 AND WRSS.STATUS=0", iObjId, sObjType, EscapeSqlText(oTools.LoginName));
 
+                        dsActors = new DataSet();
                         iRetVal = oTools.GetData(oTools.Native, sqlCmd, ref dsActors, ref rsErr);
                         if (iRetVal != 1 || dsActors == null || dsActors.Tables.Count < 1)
                         {
