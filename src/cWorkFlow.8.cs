@@ -222,7 +222,7 @@ namespace Workflow
                 // Every other case ends with M_4048 and -1.
                 if (bHasWorkFlow == false || iReturn == 1)
                 {
-                    if (eObjectType.ToString() == "Task")
+                    if (eObjectType == Enumerators.ObjectType.TSK)
                     {
                         ds = new DataSet();
                         int iDocId = -1;
