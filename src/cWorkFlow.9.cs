@@ -159,6 +159,8 @@ namespace Workflow
                             if (MessageBox.Show(sMsg, oTools.ApplicationName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                             {
                                 CommentRejectionServer(sReviewedPath, oDsRevInfo, iIDocID, ref sErr);
+                                if (!string.IsNullOrEmpty(sErr))
+                                    iReturn = -1;
                             }
                             else
                                 iReturn = 1;
@@ -301,9 +303,10 @@ namespace Workflow
                 // result of -1 ends the method quietly, without a message or error text.
                 if ((int)oDocMgr.GetSchemaReviewedComments(ref oDSLInput, ref sErr) == -1)
                     return;
+                iReturn = 1;
 
-                // iReturn is still -1 here, so this block never runs; a placeholder row is built
-                // only when iReturn was set to 1 earlier in this method.
+                // iReturn is 1 once the schema is loaded; a placeholder row is built when the
+                // document has no type-4 associations.
                 if (iReturn == 1)
                 {
                     if (oDsFind != null && oDsFind.Tables.Count > 0 && oDsFind.Tables[0].Rows.Count == 0)
@@ -369,7 +372,7 @@ namespace Workflow
                         iFileID = int.Parse(oDsFind.Tables[0].Rows[0]["FILE_ID"].ToString());
                 }
                 // The file must still exist on disk before upload. A missing file raises an error,
-                // which the catch below swallows, so the caller never learns of it.
+                // which the catch below hands back through sErr.
                 if (!File.Exists(sConsolidatedFile))
                 {
                     sErr = WMsg.MsgManager.GetMessage("M_17259");
@@ -443,16 +446,17 @@ namespace Workflow
                 // after ProcessReviewedComments returned success.
                 if (sErr != string.Empty)
                     throw new Exception(sErr);
-                // The wait cursor is reset only on success. The empty catch leaves it set and
-                // discards the error.
+                // The wait cursor is reset here and again in finally. The catch passes the error
+                // back through sErr.
                 Cursor.Current = Cursors.Default;
             }
             catch (Exception ex)
             {   
+                sErr = ex.Message;
             }
             finally
             {
-              
+                Cursor.Current = Cursors.Default;
             }
         }
         #endregion CommentRejectionServer
