@@ -523,8 +523,8 @@ namespace Workflow
 
                     // Rows.Find relies on the primary key set on the query result, with the values
                     // given in key order: OBJECT_ID, STAGE_ID, LOGIN_NAME. A user already on the
-                    // stage for this object is marked as kept (CHECKD_STATUS 1). A user not found
-                    // is queued as an addition with ROW_STATUS 0.
+                    // stage for this object is marked as kept (CHECKD_STATUS 1). A user not found,
+                    // and not removed in the dialog, is queued as an addition with ROW_STATUS 0.
                     dr = oDsObj.Tables[0].Rows.Find(ids);
 
                     if (dr != null)
@@ -542,7 +542,7 @@ namespace Workflow
                             }
                         }
                     }
-                    else
+                    else if (oDtUser.Rows[i]["ROW_STATUS"].ToString() != "D")
                     {
                         oNewRow = oDtDetails.NewRow();
                         oNewRow["OBJECT_ID"] = oDr["OBJECT_ID"].ToString();
