@@ -564,6 +564,9 @@ namespace Workflow
                 // Changes are accepted before the copy so that the copied rows start as Unchanged.
                 oDsMFUsers.Tables[0].AcceptChanges();
                 oDsMRUsers = oDsMFUsers.Copy();
+                if (oDsMRUsers.Tables[0].Columns.Contains("ROW_STATUS"))
+                    foreach (DataRow drRemoved in oDsMRUsers.Tables[0].Select("ROW_STATUS='D'"))
+                        oDsMRUsers.Tables[0].Rows.Remove(drRemoved);
 
                 DataRow[] dRows = null;
                 oDsMRUsers.Tables[0].AcceptChanges();
@@ -589,10 +592,10 @@ namespace Workflow
                         }
 
                         dRows = null;
-                        // Duplicates are looked up in oDsMFUsers, not in the copy, which holds the
-                        // same values. For example, two users both set to 2 give two matches here
+                        // Duplicates are looked up in the copy, which holds only the users still
+                        // listed. For example, two users both set to 2 give two matches here
                         // and are rejected.
-                        dRows = oDsMFUsers.Tables[0].Select("SEQUENCE=" + dd["SEQUENCE"].ToString());
+                        dRows = oDsMRUsers.Tables[0].Select("SEQUENCE=" + dd["SEQUENCE"].ToString());
 
                         if (dRows.Length > 1)
                         {
@@ -1220,6 +1223,8 @@ namespace Workflow
                 if (!oDsMFUsers.Tables[0].Columns.Contains("ROW_STATUS"))
                 {
                     oDsMFUsers.Tables[0].Columns.Add("ROW_STATUS");
+                    foreach (DataRow drRow in oDsMFUsers.Tables[0].Rows)
+                        drRow["ROW_STATUS"] = string.Empty;
                 }
 
                 drFound = oDsMFUsers.Tables[0].Select(" LOGIN_NAME in (" + sLoginNames + ")");
@@ -1230,7 +1235,7 @@ namespace Workflow
                     {
                         // Removed rows are only marked 'D' and hidden by the RowFilter. They
                         // remain in oDsMFUsers until SelectUser rebuilds the table, and
-                        // SetRoutingRule copies the whole table.
+                        // SetRoutingRule leaves them out of its copy.
                         dr["ROW_STATUS"] = "D";
                     }
                 }
