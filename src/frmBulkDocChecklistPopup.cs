@@ -94,6 +94,8 @@ namespace Workflow
                     {
                         odrDocument = objGridView.GetDataRow(selRow[0]);
                         sObjectId = odrDocument["OBJECT_ID"].ToString();
+                        oFrmCheckList = null;
+                        oDsCheckUpdation = null;
                         ShowChecklist();
                     }
                     else if (selRow != null && selRow.Length > 0 && selRow.Length > 1)
