@@ -488,7 +488,7 @@ namespace Workflow
                     {
                         if (sOBJECTtype == "DOC")
                         {
-                            for (int s = 0; s < dtResource.Rows.Count; s++)
+                            for (int s = 0; s < 1; s++)
                             {
                                 if (text.Length > 0)
                                 {
@@ -502,7 +502,7 @@ namespace Workflow
                         }
                         else if (sOBJECTtype == "TSK")
                         {
-                            for (int s = 0; s < dtResource.Rows.Count; s++)
+                            for (int s = 0; s < 1; s++)
                             {
                                 if (text.Length > 0)
                                     text = text + MsgManager.GetMessage("M_17524") + " " + dtResource.Rows[s]["LOGIN_NAME"].ToString() + MsgManager.GetMessage("M_17505") + System.Environment.NewLine;
