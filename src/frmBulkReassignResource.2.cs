@@ -106,9 +106,9 @@ namespace Workflow
 
 
 
-                // The lock check only runs when exactly one reviewer row is selected. With several
-                // rows, a reviewer at LOCK_SEQUENCE 1 passes this check.
-                if (tTempRevisions != null && tTempRevisions.Rows.Count == 1)
+                // The lock check runs over every selected reviewer row, so any reviewer at
+                // LOCK_SEQUENCE 1 stops the reassignment.
+                if (tTempRevisions != null && tTempRevisions.Rows.Count > 0)
                 {
                     DataRow[] foundRow = tTempRevisions.Select("LOCK_SEQUENCE = 1");
                     if (foundRow != null && foundRow.Length > 0)
@@ -267,6 +267,7 @@ namespace Workflow
                         // so the report lists only the submitted items.
                         for (int iRowUpdate = oDs.Tables[0].Rows.Count - 1; iRowUpdate >= 0; iRowUpdate--)
                         {
+                            if (iRowUpdate >= oDs.Tables[0].Rows.Count) continue;
                             DataRow[] dr = null;
                             dr = dsInputWF.Tables[0].Select("RUN_ID=" + oDs.Tables[0].Rows[iRowUpdate]["RUN_ID"] + "");
                             if (dr != null && dr.Length == 0)
