@@ -195,6 +195,7 @@ namespace Workflow
                 }
                 RC = NucleusEnumerators.ReturnCode_Nucleus.GENERAL_ERROR;
                 bool bAsync=false;
+                bool bReported = false;
                 object oret=null;
                 // Above 40 queued items the user is asked how to run. Yes runs WFProcess in the
                 // foreground. No queues WFProcessAsync and treats the result as NO_ERRORS at once.
@@ -342,6 +343,7 @@ namespace Workflow
                         rowsProcessed = dsTemp.Tables[0].Select("_PROCESS_STATUS_ = '1'");
                         if (rowsProcessed != null && rowsProcessed.Length > 0 )
                         {
+                            bReported = true;
                             if (sOBJECTtype == "DOC")
                             {
                                 if (text.Length > 0) text = text + dtResource.Rows[0]["LOGIN_NAME"].ToString() + WMsg.MsgManager.GetMessage("M_17504") + System.Environment.NewLine; else text = dtResource.Rows[0]["LOGIN_NAME"].ToString() + WMsg.MsgManager.GetMessage("M_17504") + System.Environment.NewLine;
@@ -353,22 +355,22 @@ namespace Workflow
                         }
                     }
                 }
-                // On NO_ERRORS, one line per selected resource is added as well. When the report
-                // above already ran, this can repeat the same login in txtComm.
-                if (RC == NucleusEnumerators.ReturnCode_Nucleus.NO_ERRORS)
+                // On NO_ERRORS, a line for the login that was sent is added, unless the report
+                // above already added it.
+                if (RC == NucleusEnumerators.ReturnCode_Nucleus.NO_ERRORS && !bReported)
                 {
                     if (dtResource != null && dtResource.Rows.Count > 0)
                     {
                         if (sOBJECTtype == "DOC")
                         {
-                            for (int i = 0; i < dtResource.Rows.Count; i++)
+                            for (int i = 0; i < 1; i++)
                             {
                                 if (text.Length > 0) text = text + dtResource.Rows[i]["LOGIN_NAME"].ToString() + WMsg.MsgManager.GetMessage("M_17504") + System.Environment.NewLine; else text = dtResource.Rows[i]["LOGIN_NAME"].ToString() + WMsg.MsgManager.GetMessage("M_17504") + System.Environment.NewLine;
                             }
                         }
                         else if (sOBJECTtype == "TSK")
                         {
-                            for (int i = 0; i < dtResource.Rows.Count; i++)
+                            for (int i = 0; i < 1; i++)
                             {
                                 if (text.Length > 0) text = text + dtResource.Rows[i]["LOGIN_NAME"].ToString() + WMsg.MsgManager.GetMessage("M_17505") + System.Environment.NewLine; else text = dtResource.Rows[i]["LOGIN_NAME"].ToString() + WMsg.MsgManager.GetMessage("M_17505") + System.Environment.NewLine;
                             }
@@ -549,8 +551,8 @@ namespace Workflow
 
         /// <summary>
         /// This sets ICHK on every row for select-all, or clears it. When the grid has an active
-        /// filter, only rows whose OBJECT_ID is in the filtered set change. An empty filtered set
-        /// changes every row, including rows hidden by a filter that matched nothing.
+        /// filter, only rows whose OBJECT_ID is in the filtered set change. When ticking, a filter
+        /// that matched nothing ticks no row; clearing with an empty filtered set clears every row.
         /// </summary>
         private void chkSelectAll_CheckedChanged(object sender, EventArgs e)
         {
@@ -624,7 +626,7 @@ namespace Workflow
                             }
                         }
                     }
-                    else
+                    else if (dtFilteredEnt == null || dtFilteredEnt.Columns.Count == 0)
                     {
 
                         for (int i = 0; i < oDsDeatils.Tables[0].Rows.Count; i++)
