@@ -309,14 +309,11 @@ namespace Workflow
                                             else if (drResourceExist != null && drResourceExist.Length > 0)
                                             {
                                                 // The candidate already holds this stage on this
-                                                // item, so it is dropped from the shared replacement
-                                                // list. Stepping i1 back keeps the next row from
-                                                // being skipped after the removal. The drop also
-                                                // holds for every later item and for the summary
-                                                // text, so that user gets no ADD row on any item
-                                                // after this one.
-                                                oDsReplace.Tables[0].Rows.Remove(oDsReplace.Tables[0].Rows[i1]);
-                                                i1--;
+                                                // item, so no ADD row is written for it here. It
+                                                // stays in the shared replacement list, so later
+                                                // items and the summary text still include that
+                                                // user.
+                                                continue;
                                             }
                                            
                                         }
