@@ -83,8 +83,8 @@ namespace Workflow
                         return;
 
                     // GetSelectedRows can return several rows, but the per-item loop only ever
-                    // uses the first one (Rows[0]). The rows after it matter only for the summary
-                    // text written at the end.
+                    // uses the first one (Rows[0]). The rows after it are not used, in the per-item
+                    // loop or in the summary text written at the end.
                     iSelectedRows = ((DevExpress.XtraGrid.Views.Grid.GridView)gcResources.FocusedView as DevExpress.XtraGrid.Views.Base.ColumnView).GetSelectedRows();
                     if (iSelectedRows == null || iSelectedRows.Length == 0)
                     {
@@ -444,15 +444,15 @@ namespace Workflow
                     }
 
                 }
-                // On success, one line is added per selected login. This can repeat the line
-                // already written above for the first login.
+                // On success, one line is added for the first selected login, the one sent to the
+                // server. This can repeat the line already written above for the first login.
                 if (eReturn == NucleusEnumerators.ReturnCode_Nucleus.Success)
                 {
                     if (dtpFilteredRows!=null && dtpFilteredRows.Rows.Count>0)
                     {
                         if (sOBJECTtype == "DOC")
                         {
-                            for (int j = 0; j < dtpFilteredRows.Rows.Count; j++)
+                            for (int j = 0; j < 1; j++)
                             {
                                 if (text.Length > 0)
                                 {
@@ -466,7 +466,7 @@ namespace Workflow
                         }
                         else if (sOBJECTtype == "TSK")
                         {
-                            for (int j = 0; j < dtpFilteredRows.Rows.Count; j++)
+                            for (int j = 0; j < 1; j++)
                             {
                                 if (text.Length > 0)
                                 {
