@@ -202,17 +202,19 @@ namespace Workflow
                                 dr2["ADD_UPDATE_DELETE_REOPEN"] = 2;// add update or deletened for reopen
                                 dsInputWF.Tables["INPUT_RESOURCES"].Rows.Add(dr2);
                             }
-                            // One INPUT_MAIN row is added for every selected reviewer who matches.
-                            // This means an object with two matching reviewers gets two main rows
-                            // with the same PROCESS_ID. STAGE_ID always comes from the selected
-                            // flow node, not from the reviewer's row.
-                            dr1 = dsInputWF.Tables["INPUT_MAIN"].NewRow();
-                            dr1["PROCESS_ID"] = ProcessId;
-                            dr1["RUN_ID"] = tCheckedRevisions.Rows[iRef]["RUN_ID"];
-                            dr1["STAGE_ID"] = iStageId;
-                            //Dont send the User data in comments 
-                            dr1["ROUTING_COMMENTS"] = MsgManager.GetMessage("M_17064");
-                            dsInputWF.Tables["INPUT_MAIN"].Rows.Add(dr1);
+                            // One INPUT_MAIN row is added per object, however many selected
+                            // reviewers match it. STAGE_ID always comes from the selected flow
+                            // node, not from the reviewer's row.
+                            if (dsInputWF.Tables["INPUT_MAIN"].Select("PROCESS_ID = " + ProcessId).Length == 0)
+                            {
+                                dr1 = dsInputWF.Tables["INPUT_MAIN"].NewRow();
+                                dr1["PROCESS_ID"] = ProcessId;
+                                dr1["RUN_ID"] = tCheckedRevisions.Rows[iRef]["RUN_ID"];
+                                dr1["STAGE_ID"] = iStageId;
+                                //Dont send the User data in comments 
+                                dr1["ROUTING_COMMENTS"] = MsgManager.GetMessage("M_17064");
+                                dsInputWF.Tables["INPUT_MAIN"].Rows.Add(dr1);
+                            }
                             dsInputWF.AcceptChanges();
                         }
                     }

@@ -113,9 +113,8 @@ namespace Workflow
 				}
 				dtfemvtemvt.AcceptChanges();
 
-				// The LOCK_SEQUENCE check only runs when exactly one resource is selected; with
-				// two or more selected it is skipped.
-				if (dtfemvtemvt != null && dtfemvtemvt.Rows.Count == 1)
+				// The LOCK_SEQUENCE check runs over every selected resource.
+				if (dtfemvtemvt != null && dtfemvtemvt.Rows.Count > 0)
 				{
 					DataRow[] foundRow = dtfemvtemvt.Select("LOCK_SEQUENCE = 1");
 					if (foundRow != null && foundRow.Length > 0)
@@ -208,12 +207,15 @@ namespace Workflow
 								
 							}
 							// Main routings
-							DataRow mainRow = oDSInput.Tables["INPUT_MAIN"].NewRow();
-							mainRow["PROCESS_ID"] = Pid;
-							mainRow["RUN_ID"] = dtDetails.Rows[j]["RUN_ID"];
-							mainRow["STAGE_ID"] = stageId;
-							mainRow["ROUTING_COMMENTS"] = WMsg.MsgManager.GetMessage("M_17064");
-							oDSInput.Tables["INPUT_MAIN"].Rows.Add(mainRow);
+							if (oDSInput.Tables["INPUT_MAIN"].Select("PROCESS_ID = " + Pid).Length == 0)
+							{
+								DataRow mainRow = oDSInput.Tables["INPUT_MAIN"].NewRow();
+								mainRow["PROCESS_ID"] = Pid;
+								mainRow["RUN_ID"] = dtDetails.Rows[j]["RUN_ID"];
+								mainRow["STAGE_ID"] = stageId;
+								mainRow["ROUTING_COMMENTS"] = WMsg.MsgManager.GetMessage("M_17064");
+								oDSInput.Tables["INPUT_MAIN"].Rows.Add(mainRow);
+							}
 
 							oDSInput.AcceptChanges();
 

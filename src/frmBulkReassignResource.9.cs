@@ -229,17 +229,19 @@ namespace Workflow
                                 dtempschema.Tables["INPUT_RESOURCES"].Rows.Add(drNewRow);
 
                             }
-                            // One INPUT_MAIN row is added for each selected resource that matched
-                            // this object. Two matched resources on one object give two INPUT_MAIN
-                            // rows with the same PROCESS_ID.
-                            drNewRow = dtempschema.Tables["INPUT_MAIN"].NewRow();
-                            drNewRow["PROCESS_ID"] = iprocessId;
-                            // RUN_ID is copied from the checked row, while the resource lookup
-                            // above used OBJECT_ID.
-                            drNewRow["RUN_ID"] = (dtChange.Rows[iChange]["RUN_ID"]);
-                            drNewRow["STAGE_ID"] = iStageID;
-                            drNewRow["ROUTING_COMMENTS"] = WMsg.MsgManager.GetMessage("M_17064");
-                            dtempschema.Tables["INPUT_MAIN"].Rows.Add(drNewRow);
+                            // One INPUT_MAIN row is added per object, however many selected
+                            // resources matched it.
+                            if (dtempschema.Tables["INPUT_MAIN"].Select("PROCESS_ID = " + iprocessId).Length == 0)
+                            {
+                                drNewRow = dtempschema.Tables["INPUT_MAIN"].NewRow();
+                                drNewRow["PROCESS_ID"] = iprocessId;
+                                // RUN_ID is copied from the checked row, while the resource lookup
+                                // above used OBJECT_ID.
+                                drNewRow["RUN_ID"] = (dtChange.Rows[iChange]["RUN_ID"]);
+                                drNewRow["STAGE_ID"] = iStageID;
+                                drNewRow["ROUTING_COMMENTS"] = WMsg.MsgManager.GetMessage("M_17064");
+                                dtempschema.Tables["INPUT_MAIN"].Rows.Add(drNewRow);
+                            }
                             dtempschema.AcceptChanges();
                         }
                     }
