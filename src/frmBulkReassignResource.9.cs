@@ -135,9 +135,9 @@ namespace Workflow
                 #endregion
                 dtresources.AcceptChanges();
 
-                // The lock check runs only when exactly one resource is selected. With several
-                // selected, locked rows pass through to the save step.
-                if (dtresources != null && dtresources.Rows.Count == 1)
+                // The lock check runs whenever any resource is selected. If any selected row is
+                // locked, nothing passes through to the save step.
+                if (dtresources != null && dtresources.Rows.Count > 0)
                 {
                     DataRow[] drSeq = dtresources.Select("LOCK_SEQUENCE = 1");
                     if (drSeq != null && drSeq.Length != 0)
