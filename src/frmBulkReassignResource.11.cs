@@ -577,11 +577,11 @@ namespace Workflow
                                         , ref dsDocLevelResources
                                         , ref msg);
 
-                // A non-1 result shows the message, but oDsResource is still replaced with
-                // whatever tables came back.
+                // A non-1 result shows the message and keeps oDsResource as it was.
                 if (ret != 1)
                 {
                     MessageBox.Show(msg, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    return;
                 }
 
                 // Each table is copied because a DataTable can belong to only one DataSet at a

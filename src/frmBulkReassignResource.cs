@@ -339,6 +339,7 @@ namespace Workflow
                     MessageBox.Show(sErrDesc
                                      , oTools.ApplicationName
                                      , MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    return;
                 }
                 // After a refresh, oDsResource holds only one table and no copied-user table. The
                 // Tables.Count > 1 check in the click handler then skips the copied list.
