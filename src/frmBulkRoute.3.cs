@@ -331,8 +331,8 @@ namespace Workflow
                                 }
                                 else
                                 {
-                                    oDsNextStageResources.Tables[0].PrimaryKey = new DataColumn[] { oDsNextStageResources.Tables[0].Columns["RUN_ID,STAGE_ID,LOGIN_NAME"] };
-                                    ds.Tables[0].PrimaryKey = new DataColumn[] { ds.Tables[0].Columns["RUN_ID,STAGE_ID,LOGIN_NAME"] }; 
+                                    oDsNextStageResources.Tables[0].PrimaryKey = new DataColumn[] { oDsNextStageResources.Tables[0].Columns["RUN_ID"], oDsNextStageResources.Tables[0].Columns["STAGE_ID"], oDsNextStageResources.Tables[0].Columns["LOGIN_NAME"], oDsNextStageResources.Tables[0].Columns["CC_USER"] };
+                                    ds.Tables[0].PrimaryKey = new DataColumn[] { ds.Tables[0].Columns["RUN_ID"], ds.Tables[0].Columns["STAGE_ID"], ds.Tables[0].Columns["LOGIN_NAME"], ds.Tables[0].Columns["CC_USER"] }; 
                                     oDsNextStageResources.Tables[0].Merge(ds.Tables[0],false);
                                 }
                             }
