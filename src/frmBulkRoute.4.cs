@@ -296,7 +296,7 @@ namespace Workflow
 						}
 							// Resources are loaded for the first cached next stage of each
 							// selected run.
-							if(oDsNextStages!=null && oDsNextStages.Tables[0].Rows.Count>0)
+							if(oDsNextStages!=null && oDsNextStages.Tables.Count>0 && oDsNextStages.Tables[0].Rows.Count>0)
 							{
 								int iRowCnt=System.Convert.ToInt32(oDsNextStages.Tables[0].Rows[0]["STAGE_ID"]);
 								GetNextStageResources(iRun_ID,iRowCnt,ref sMsg);
