@@ -878,7 +878,8 @@ namespace Workflow
 								}
 							}
 
-							if (iAlertOption != 1 || !(iAlertOption == 3))
+							// An object whose rejection prompt was answered No (0) is left out.
+							if (iAlertOption != 0 || drRow == null || drRow.Length == 0)
 							{
 								// PROCESS_ID counts up from 1 for each object that is kept. It
 								// joins the rows of INPUT_MAIN, INPUT_STAGES, INPUT_RESOURCES, the
