@@ -36,11 +36,13 @@ namespace Workflow
                     {
                         if (bConsiderWarnings == true)
                         {
-                            oDT_DISPLAY = oDsInput.Tables["PROCESS_DETAILS"].Select("PROCESS_STATUS=" + (int)NucleusEnumerators.PROCESS_STATUS.SuccessWithWarnings + " OR PROCESS_STATUS=" + (int)NucleusEnumerators.PROCESS_STATUS.Failed).CopyToDataTable();
+                            o_DR_Process = oDsInput.Tables["PROCESS_DETAILS"].Select("PROCESS_STATUS=" + (int)NucleusEnumerators.PROCESS_STATUS.SuccessWithWarnings + " OR PROCESS_STATUS=" + (int)NucleusEnumerators.PROCESS_STATUS.Failed);
+                            oDT_DISPLAY = o_DR_Process.Length > 0 ? o_DR_Process.CopyToDataTable() : oDsInput.Tables["PROCESS_DETAILS"].Clone();
                         }
                         else
                         {
-                            oDT_DISPLAY = oDsInput.Tables["PROCESS_DETAILS"].Select("PROCESS_STATUS=" + (int)NucleusEnumerators.PROCESS_STATUS.Failed).CopyToDataTable();
+                            o_DR_Process = oDsInput.Tables["PROCESS_DETAILS"].Select("PROCESS_STATUS=" + (int)NucleusEnumerators.PROCESS_STATUS.Failed);
+                            oDT_DISPLAY = o_DR_Process.Length > 0 ? o_DR_Process.CopyToDataTable() : oDsInput.Tables["PROCESS_DETAILS"].Clone();
                         }
                     }
                     else
@@ -72,6 +74,8 @@ namespace Workflow
                     // belongs to oDsInput, so a copy is added instead.
                     oDsHelp.Tables.Add(oDT_DISPLAY.Copy());
                     oDsHelp.AcceptChanges();
+
+                    o_ReturnData = NucleusEnumerators.ReturnCode_Nucleus.Success;
 
                     if (oDsHelp != null && oDsHelp.Tables.Count > 0 && oDsHelp.Tables[0].Rows.Count > 0)
                     {
@@ -184,7 +188,7 @@ namespace Workflow
             catch (Exception o_Exc)
             {
                 // Errors are shown to the user, not rethrown. The result is whatever was last
-                // assigned: Failed unless the Success assignment had been reached.
+                // assigned: Failed unless a Success assignment had been reached.
                 MessageBox.Show(o_Exc.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
             }
