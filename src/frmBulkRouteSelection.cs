@@ -581,7 +581,7 @@ namespace Workflow
                             case (int)Nucleus_GateWay.cNetworkConstants.ReturnCode.Error:
                                 if (MessageBox.Show(oTools.GetMessage(WMsg.MsgManager.GetMessage("M_7812"), 2400036, true), oTools.ApplicationName, MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.OK)
                                 {
-                                    if (!oDsOut.Tables[0].Columns.Contains("OBJECT_ID"))
+                                    if (oDsOut.Tables[0].Columns.Contains("OBJECT_ID") && !oDsOut.Tables[0].Columns.Contains("TASK_ID"))
                                     {
                                         oDsOut.Tables[0].Columns["OBJECT_ID"].ColumnName = "TASK_ID";
                                         oDsOut.AcceptChanges();
