@@ -305,7 +305,7 @@ namespace Workflow
                                     // SEQUENCE joins the filter only when it has a value, so rows
                                     // with an empty sequence match on stage, login and CC flag
                                     // alone.
-                                    sSql = "STAGE_ID=" + dr["STAGE_ID"] + " AND LOGIN_NAME= N'" + dr["LOGIN_NAME"] + "' AND CC_USER=" + dr["CC_USER"];
+                                    sSql = "STAGE_ID=" + dr["STAGE_ID"] + " AND LOGIN_NAME= '" + dr["LOGIN_NAME"] + "' AND CC_USER=" + dr["CC_USER"];
                                     if (dr["SEQUENCE"] != DBNull.Value && dr["SEQUENCE"].ToString().Length > 0)
                                         sSql += " AND SEQUENCE=" + dr["SEQUENCE"];
 
