@@ -686,6 +686,7 @@ namespace Workflow
 								{
 									dr["ERROR"] = sErrorDesc;
 								}
+								oDsflush.Tables[0].ImportRow(dr);
 							}
 
 							if (iRetVal == 1)
@@ -856,6 +857,7 @@ namespace Workflow
 
 							foreach (DataRow drrefresh in drTask)
 							{
+								if (oDsUpdate.Tables[0].Select("TASK_ID = " + drrefresh["TASK_ID"].ToString()).Length == 0) continue;
 								// The prompt appears once per flushed task unless RETRY_ALL or
 								// RELEASE_ALL is in effect, either loaded from the cache or picked
 								// in an earlier prompt.
