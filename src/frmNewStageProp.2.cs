@@ -192,6 +192,8 @@ namespace Workflow
             }
             catch (Exception ex)
             {
+                btnOK.Enabled = false;
+                btnApply.Enabled = false;
                 ShowMessage(ex.Message);
                 try
                 {
@@ -200,8 +202,8 @@ namespace Workflow
                 catch
                 {
                 }
-                // An exception returns before SetFields, so the stage values are never loaded and
-                // the lock-down block below does not run.
+                // An exception switches OK and Apply off and returns before SetFields, so the stage
+                // values are never loaded and the lock-down block below does not run.
                 return;
             }
 
@@ -339,7 +341,7 @@ namespace Workflow
 
 
             }
-            else if (Convert.ToInt32(oDr["APPROVAL_OF_STAGE"].ToString()) != 2)
+            else if (oDr != null && Convert.ToInt32(oDr["APPROVAL_OF_STAGE"].ToString()) != 2)
             {
                 this.xtlGroups.OptionsBehavior.Editable = false;
                 this.xtlResource.OptionsBehavior.Editable = false;
@@ -892,7 +894,7 @@ namespace Workflow
 
             try
             {
-                SSQL[0] = "*, SELECT * FROM WF_TEAM_LINK_DET WHERE  WF_TEAM_ID=" + iWfId + "AND SOURCE_STAGE_ID=" + iStageId;
+                SSQL[0] = "*, SELECT * FROM WF_TEAM_LINK_DET WHERE  WF_TEAM_ID=" + iWfTeamId + " AND SOURCE_STAGE_ID=" + iStageId;
                 if (oTools.GetData(oTools.Native, SSQL, ref oDs, ref sErr) < 0)
                     throw new ApplicationException(sErr);
             }
