@@ -630,11 +630,12 @@ namespace Workflow
                         }
                     }
 					iBoolean = SetDataSet(ref sErr);
-					// A failed SetDataSet only clears mbReturnValid. The row is still marked,
-					// origin and response details are still saved, and the form still hides.
+					// A failed SetDataSet clears mbReturnValid and keeps the form open without
+					// marking the row or saving details. SetDataSet shows its own duplicate-name message.
 					if(iBoolean != 1)
 					{
 						mbReturnValid = false;
+						return;
 					}
 					// The null check comes before the index, since oDr is dereferenced only when
 					// present.

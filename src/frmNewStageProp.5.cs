@@ -494,11 +494,12 @@ namespace Workflow
                     }
 
 
-                    // A failed SetDataSet only clears mbReturnValid. The steps below still run.
+                    // A failed SetDataSet clears mbReturnValid and skips the steps below.
                     iRet = SetDataSet(ref sMsg);
                     if (iRet != 1) 
                     {
                         mbReturnValid = false ;
+                        return;
                     }
 
                     if (oDr["ROW_STATUS"].ToString().Trim() != "A")
