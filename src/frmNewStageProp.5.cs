@@ -452,13 +452,12 @@ namespace Workflow
                 // false.
                 if (btnOK.Enabled)
                 {
-                    bApplyClicked = true ;
                     mbReturnValid = true;
 
                 if(txtStageName.Text.Trim()!="")
                  if(txtStageName.Text.Contains("|")|| txtStageName.Text.Contains("||"))
                 {
-                    MessageBox.Show(MsgManager.GetMessage("M_6660"), oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MessageBox.Show(MsgManager.GetMessage("M_6660"), oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk); return;
                 }
 
                 if (chkSendAlerts.Checked)
@@ -507,6 +506,7 @@ namespace Workflow
 
                     // These snapshots are taken after the row statuses above have been set, so
                     // they include this apply.
+                    bApplyClicked = true ;
                     oDsLCopy = oDsCopy.Copy();
 
 
@@ -531,8 +531,16 @@ namespace Workflow
                     mbReturnValid = false;
                 }
             }
-            catch
+            catch (Exception e)
             {
+                mbReturnValid = false;
+                try
+                {
+                    oTools.ErrorLog(e.ToString(), e.Message, "ApplyClicked", this.Name, "Workflow");
+                }
+                catch
+                {
+                }
             }
         }
         #endregion
