@@ -117,7 +117,7 @@ namespace Workflow
                 // pass 1.
                 AddRemoveSequence(0);
 
-                if (optExternal.Checked == true)
+                if (optStart.Checked == true)
                 {
                     chkCloseRoutingAuto.Enabled = true;
                 }
