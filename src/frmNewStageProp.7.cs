@@ -252,10 +252,6 @@ namespace Workflow
 								" AND WF_ORIGIN = N'"+ oTools.CompileSQL(FilterRows[iCnt]["WF_ORIGIN"].ToString())  +"' ) " +
 								"INSERT INTO WF_TEAM_STAGE_ORIGIN_DTLS (WF_TEAM_ID,STAGE_ID,WF_ORIGIN_TYPE,WF_ORIGIN) "+
 								" VALUES ("+this.iWfTeamId+","+this.iStageId+", N'"+ oTools.CompileSQL(FilterRows[iCnt]["WF_ORIGIN_TYPE"].ToString()) +"', N'"+ oTools.CompileSQL(FilterRows[iCnt]["WF_ORIGIN"].ToString()) +"')" ;
-
-							// Once queued, an added row counts as saved ('O'). A later removal
-							// will then issue a DELETE instead of just dropping the row.
-							FilterRows[iCnt]["ROW_STATUS"]="O";
 						}
 					}
 					FilterRows=this.oDsOrgin.Tables[0].Select("ROW_STATUS='D'");
@@ -267,9 +263,6 @@ namespace Workflow
 							Qry[index]="DELETE FROM WF_TEAM_STAGE_ORIGIN_DTLS WHERE WF_TEAM_ID ="+ this.iWfTeamId +
 								" AND STAGE_ID = "+ this.iStageId+" AND WF_ORIGIN_TYPE= N'"+ oTools.CompileSQL(FilterRows[iCnt]["WF_ORIGIN_TYPE"].ToString()) +"'" + 
 								" AND WF_ORIGIN = N'"+ oTools.CompileSQL(FilterRows[iCnt]["WF_ORIGIN"].ToString()) +"'" ;
-							// The deleted row is removed from the table here, before ExecuteSQL
-							// runs. If the batch fails, the row is no longer held locally.
-							this.oDsOrgin.Tables[0].Rows.Remove(FilterRows[iCnt]);
 						}
 					}					
 					iRetVal = this.oTools.ExecuteSQL(this.oTools.Native, Qry, ref sTable, ref sErr);  
@@ -281,6 +274,18 @@ namespace Workflow
 						{
 							throw new System.Exception(sErr);			
 						}
+					}
+					else
+					{
+						// Once the batch has run, an added row counts as saved ('O'). A later
+						// removal will then issue a DELETE instead of just dropping the row.
+						FilterRows=this.oDsOrgin.Tables[0].Select("ROW_STATUS='A'");
+						for(int iCnt=0;iCnt<FilterRows.Length;iCnt++)
+							FilterRows[iCnt]["ROW_STATUS"]="O";
+						// Deleted rows are removed from the table only after ExecuteSQL succeeds.
+						FilterRows=this.oDsOrgin.Tables[0].Select("ROW_STATUS='D'");
+						for(int iCnt=0;iCnt<FilterRows.Length;iCnt++)
+							this.oDsOrgin.Tables[0].Rows.Remove(FilterRows[iCnt]);
 					}
 				}
 			}
