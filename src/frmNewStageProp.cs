@@ -667,9 +667,9 @@ namespace Workflow
 					if (cboAllUsers.Items.Contains("SEQUENCED"))
 					{
 						cboAllUsers.Items.Remove("SEQUENCED");
-						// After the item is removed, a blank SelectedText makes the box show the
+						// After the item is removed, having no selected item makes the box show the
 						// "M_8440" caption instead of being left empty.
-						if ((cboAllUsers.SelectedText.Trim() == "") == true)
+						if ((cboAllUsers.SelectedIndex == -1) == true)
 						{
 							cboAllUsers.Text = WMsg.MsgManager.GetCaptions("M_8440");
 						}
