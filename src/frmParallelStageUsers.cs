@@ -918,7 +918,7 @@ namespace Workflow
                                         // expand to the order's resources only. Other groups go to
                                         // s_Name_IDs and expand to all their active members.
                                         if (odt_OrderGroupList.Rows.Contains(c_GName_IDs))
-                                            c_GroupDesc_IDs = c_GroupDesc_IDs + "'" + c_GName_IDs + "',";
+                                            c_GroupDesc_IDs = c_GroupDesc_IDs + "'" + c_GName_IDs.Replace("'", "''") + "',";
                                         else
                                             s_Name_IDs = s_Name_IDs + "'" + c_GName_IDs.Replace("'", "''") + "',";
                                     }
@@ -965,10 +965,10 @@ namespace Workflow
                                 sbQuery.Append(" INNER JOIN USER_GROUP_MSTR ON USERS_IN_GROUP.GROUP_CODE = USER_GROUP_MSTR.GROUP_CODE ");
                                 // Disabled users are left out of the expansion.
                                 sbQuery.Append(" WHERE  USER_MSTR.USERDISABLED =0 AND ORDER_RES_GROUP.ORDER_ID =" +
-                                    iOrderId + " AND USER_GROUP_MSTR.GROUP_DESC in (" + oTools.CompileSQL(c_GroupDesc_IDs) + ") )AS UN ");
+                                    iOrderId + " AND USER_GROUP_MSTR.GROUP_DESC in (" + c_GroupDesc_IDs + ") )AS UN ");
 
                                 if (s_UpdateLogin.Length > 0)
-                                    sbQuery.Append(" where UN.USER_NAME not in(" + oTools.CompileSQL(s_UpdateLogin) + ")");
+                                    sbQuery.Append(" where UN.USER_NAME not in(" + s_UpdateLogin + ")");
 
                                 if (sbQuery != null)
                                 {
@@ -1660,10 +1660,9 @@ namespace Workflow
                         // inside the loop.
                         for (int i = oDtToUser.Rows.Count - 1; i >= 0; i--)
                         {
-                            // Convert.ToInt16 throws OverflowException for a STAGE_ID outside
-                            // -32768 to 32767, and InvalidCastException for DBNull. Either ends in
+                            // Convert.ToInt32 throws InvalidCastException for DBNull, which ends in
                             // the catch with a -1 result.
-                            if (Convert.ToInt16(oDtToUser.Rows[i]["STAGE_ID"]) == iSelectedStageId)
+                            if (Convert.ToInt32(oDtToUser.Rows[i]["STAGE_ID"]) == iSelectedStageId)
                             {
                                 dRow = oDtToUser.Rows[i];
                                 if (oDsUsers.Tables[0].Select("CC=0 AND LOGIN_NAME='" + oTools.CompileSQL(dRow["LOGIN_NAME"].ToString()) + "'").Length == 0)
@@ -1746,7 +1745,7 @@ namespace Workflow
                     {
                         for (int i = oDtCcUser.Rows.Count - 1; i >= 0; i--)
                         {
-                            if (Convert.ToInt16(oDtCcUser.Rows[i]["STAGE_ID"]) == iSelectedStageId)
+                            if (Convert.ToInt32(oDtCcUser.Rows[i]["STAGE_ID"]) == iSelectedStageId)
                             {
                                 dRow = oDtCcUser.Rows[i];
                                 if (oDsUsers.Tables[0].Select("CC=1 AND LOGIN_NAME='" + oTools.CompileSQL(dRow["LOGIN_NAME"].ToString()) + "'").Length == 0)
@@ -2035,8 +2034,8 @@ namespace Workflow
 
         /// <summary>
         /// Unless OK or finish set bApply, the To and Cc tables are emptied and refilled from the
-        /// snapshots taken in Load. The restore runs only for a table that still has rows, and
-        /// oDsStageUsers is not restored.
+        /// snapshots taken in Load. The restore runs for a table that exists and has a snapshot,
+        /// and oDsStageUsers is not restored.
         /// </summary>
         private void frmParallelStageUsers_FormClosing(object sender, FormClosingEventArgs e)
         {
@@ -2044,13 +2043,13 @@ namespace Workflow
             {
                 if (!bApply)
                 {
-                    if (oDtToUser != null && oDtToUser.Rows.Count > 0)
+                    if (oDtToUser != null && oDtToUserTemp != null)
                     {
                         oDtToUser.Rows.Clear();
                         oDtToUser.Merge(oDtToUserTemp);
                     }
 
-                    if (oDtCcUser != null && oDtCcUser.Rows.Count > 0)
+                    if (oDtCcUser != null && oDtCcUserTemp != null)
                     {
                         oDtCcUser.Rows.Clear();
                         oDtCcUser.Merge(oDtCcUserTemp);
