@@ -754,14 +754,14 @@ namespace Workflow
                                 continue;
                             }
 
-                            // A login already present is marked U unless it is marked A. Other
-                            // logins get a new row whose ROW_STATUS comes from the picker.
+                            // A login already present is marked U unless it is marked A, CA or CD.
+                            // Other logins get a new row whose ROW_STATUS comes from the picker.
                             if (oDsReasignResource.Tables[0].Select("STAGE_ID =  " + iStageId.ToString() + " AND LOGIN_NAME = '" + drSelect["LOGIN_NAME"] + "'").Length > 0)//If exist then modify
                             {
 
                                 foreach (DataRow dr in oDsReasignResource.Tables[0].Select("STAGE_ID =  " + iStageId.ToString() + " AND LOGIN_NAME = '" + drSelect["LOGIN_NAME"] + "'"))
                                 {
-                                    if (!dr["ROW_STATUS"].ToString().Equals("A"))
+                                    if (!dr["ROW_STATUS"].ToString().Equals("A") && !dr["ROW_STATUS"].ToString().Equals("CA") && !dr["ROW_STATUS"].ToString().Equals("CD"))
                                         dr["ROW_STATUS"] = "U";
 
 
