@@ -292,6 +292,7 @@ namespace Workflow
                     xtlResource.KeyFieldName = "ROW_NUm";
                     xtlResource.DataSource = oDsUsersGroups.Tables[0].DefaultView;
                     xtlResource.Refresh();
+                    return;
 
                 }
                 else
@@ -466,9 +467,9 @@ namespace Workflow
                 }
 
                 // Collapses duplicate (LOGIN_NAME, STAGE_ID) rows, which appear when one user
-                // reaches a stage through several groups. Consecutive matches are skipped by
-                // comparing against the previous login and stage, so only the first row of each
-                // pair is kept.
+                // reaches a stage through several groups. Matches are skipped by comparing
+                // against the previous login and stage and against rows already kept, so only the
+                // first row of each group is kept.
                 for (int i = 0; i < oDsUsersGroups.Tables[0].Rows.Count; i++)
 				{
                     // A null LOGIN_NAME is turned into an empty string first, so the Select filter
@@ -483,7 +484,9 @@ namespace Workflow
                         "LOGIN_NAME='" + oTools.CompileSQL(oDsUsersGroups.Tables[0].Rows[i]["LOGIN_NAME"].ToString()) +
                         "'AND STAGE_ID=" + Convert.ToInt32(oDsUsersGroups.Tables[0].Rows[i]["STAGE_ID"].ToString()));
 
-                    if (SPrevious != drNew[0]["LOGIN_NAME"].ToString().Trim() || sStageID != drNew[0]["STAGE_ID"].ToString())
+                    if ((SPrevious != drNew[0]["LOGIN_NAME"].ToString().Trim() || sStageID != drNew[0]["STAGE_ID"].ToString()) &&
+                        dtTemp.Select("LOGIN_NAME='" + oTools.CompileSQL(drNew[0]["LOGIN_NAME"].ToString()) +
+                        "' AND STAGE_ID=" + Convert.ToInt32(drNew[0]["STAGE_ID"].ToString())).Length == 0)
                     {
                         SPrevious = drNew[0]["LOGIN_NAME"].ToString();
                         sStageID = drNew[0]["STAGE_ID"].ToString();
