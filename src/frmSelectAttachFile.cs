@@ -326,8 +326,10 @@ namespace Workflow
                                 else if (iI == 2 || iI <= 0)
                                 {
                                     System.Windows.Forms.MessageBox.Show(sErrorMsg, oTools.ApplicationName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                                    iDialogResult = (int)Shared.NucleusEnumerators.Utilities.OpenForCommenting.OpenNeither;
                                     this.Close();
                                     this.Dispose();
+                                    return;
                                 }
                             }
                         }
