@@ -259,11 +259,11 @@ namespace Workflow
                 if (sAlertDate == "NULL")
                     dr["ALERT_DATE"] = DBNull.Value;
                 else
-                    dr["ALERT_DATE"] = Convert.ToDateTime(sAlertDate).ToString("yyyy/MMM/dd HH:mm", CultureInfo.CreateSpecificCulture("en-US"));
+                    dr["ALERT_DATE"] = Convert.ToDateTime(sAlertDate, CultureInfo.CreateSpecificCulture("en-US")).ToString("yyyy/MMM/dd HH:mm", CultureInfo.CreateSpecificCulture("en-US"));
                 if (sDueDate == "NULL")
                     dr["DUE_DATE"] = DBNull.Value;
                 else
-                    dr["DUE_DATE"] = Convert.ToDateTime(sDueDate).ToString("yyyy/MMM/dd HH:mm", CultureInfo.CreateSpecificCulture("en-US"));
+                    dr["DUE_DATE"] = Convert.ToDateTime(sDueDate, CultureInfo.CreateSpecificCulture("en-US")).ToString("yyyy/MMM/dd HH:mm", CultureInfo.CreateSpecificCulture("en-US"));
                 dr["PROGRESS_AND_CLOSURE"] = iObjectClosureBlock;
                 // An empty body is replaced by a default caption, so ROUTING_COMMENTS always has
                 // text.
@@ -306,6 +306,8 @@ namespace Workflow
                     else if (!oDtToUser.Columns.Contains("CAN_FORWARD")
                         && oDtToUser.Columns.Contains("PLAN_DATE"))
                         dtTemp = new DataView(oDtToUser).ToTable(true, new string[] { "LOGIN_NAME", "PLAN_DATE" });
+                    else if (oDtToUser.Columns.Contains("CAN_FORWARD"))
+                        dtTemp = new DataView(oDtToUser).ToTable(true, new string[] { "LOGIN_NAME", "CAN_FORWARD" });
                     else
                         dtTemp = new DataView(oDtToUser).ToTable(true, new string[] { "LOGIN_NAME" });
                     }
