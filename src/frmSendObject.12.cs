@@ -77,6 +77,8 @@ namespace Workflow
                 /********** AUTO POPULATE SUBJECT **********/
                 sSubject = txtSubject.Text.ToString();
                 sMailMessage = oTools.ReplaceTags(lambEditor.DocumentText.ToString(), true, ref sErr);
+                if (veWFType == cWorkFlow.WorkflowType.SendGuided)
+                    iResponse = bbiResponseOK.Down ? 0 : (bbiResponseRejected.Down ? 1 : 2);
                 // Recipient and subject checks run for every case except approving at stage type
                 // 4. That case goes to the else branch, which runs the pre-approval check only
                 // when iSiteWEI is 1.
@@ -788,6 +790,7 @@ namespace Workflow
 
                     if (oDtDropDownNextsatges != null && oDtDropDownNextsatges.Rows.Count > 0)
                     {
+                        iSelectedStageCount = oDtDropDownNextsatges.Rows.Count;
                         System.Data.DataRow[] drNextStageSelected = oDtDropDownNextsatges.Select("CHK_STATE=1");
                         if (drNextStageSelected.Length > 0)
                         {
