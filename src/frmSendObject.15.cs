@@ -600,7 +600,7 @@ namespace Workflow
                                 MessageBox.Show(WMsg.MsgManager.GetMessage("M_1257") + sErr, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             }
 
-                            if (txtSubject.Text == null && txtSubject.Text.ToString().Trim() == string.Empty)
+                            if (txtSubject.Text == null || txtSubject.Text.ToString().Trim() == string.Empty)
                             {
                                 if (sCurrentStageName != null && sCurrentStageName.ToString().Trim() != string.Empty)
                                     txtSubject.Text = WMsg.MsgManager.GetCaptions("M_8248") + "\u0020\u0020" + sCurrentStageName.ToString().Trim() + " do " + sNextStageName.ToString().Trim();
