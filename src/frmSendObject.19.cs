@@ -389,9 +389,9 @@ namespace Workflow
 					else
 						drMessage["SOURCE_STAGE_ID"] = -1;
 					// TryParse yields 0 on a value that is not a number, so only a literal "-1"
-					// reaches the fallback. For example, "-1" gives 2 if a WF_RUN row exists for
-					// the object, and 1 otherwise.
-					Int32.TryParse(cboUnGuidedWFStage.SelectedValue.ToString(), out iWFDestinationStageId);
+					// or no selected value reaches the fallback. For example, "-1" gives 2 if a
+					// WF_RUN row exists for the object, and 1 otherwise.
+					Int32.TryParse(cboUnGuidedWFStage.SelectedValue != null ? cboUnGuidedWFStage.SelectedValue.ToString() : "-1", out iWFDestinationStageId);
 					if (iWFDestinationStageId != -1)
 						drMessage["DESTINATION_STAGE_ID"] = iWFDestinationStageId;
 					else
