@@ -260,16 +260,19 @@ namespace Workflow
                                     {
                                         if (oDsValidUserAndMailIDCc != null && oDsValidUserAndMailIDCc.Tables.Count > 0 && oDsValidUserAndMailIDCc.Tables[0].Rows.Count > 0)
                                         {
-                                            // Only a first row still marked "Unguided Workflow" is
+                                            // Every row still marked "Unguided Workflow" is
                                             // moved to the chosen stage; rows already placed on a
                                             // real stage keep their stage.
-                                            if (oDsValidUserAndMailIDCc.Tables[0].Rows[0]["STAGE_NAME"].ToString() == "Unguided Workflow")
+                                            foreach (DataRow oCcRow in oDsValidUserAndMailIDCc.Tables[0].Rows)
                                             {
-                                                oDsValidUserAndMailIDCc.Tables[0].Rows[0]["SENT_TO_STAGE_ID"] = currentStages[0]["STAGE_ID"];
-                                                oDsValidUserAndMailIDCc.Tables[0].Rows[0]["STAGE_ID"] = currentStages[0]["STAGE_ID"];
-                                                oDsValidUserAndMailIDCc.Tables[0].Rows[0]["STAGE_NAME"] = currentStages[0]["STAGE_NAME"].ToString();
-                                                oDsValidUserAndMailIDCc.Tables[0].Rows[0]["DISPLAY_STAGE_NAME"] = currentStages[0]["STAGE_NAME"].ToString();
-                                                oDsValidUserAndMailIDCc.Tables[0].AcceptChanges();
+                                                if (oCcRow["STAGE_NAME"].ToString() == "Unguided Workflow")
+                                                {
+                                                    oCcRow["SENT_TO_STAGE_ID"] = currentStages[0]["STAGE_ID"];
+                                                    oCcRow["STAGE_ID"] = currentStages[0]["STAGE_ID"];
+                                                    oCcRow["STAGE_NAME"] = currentStages[0]["STAGE_NAME"].ToString();
+                                                    oCcRow["DISPLAY_STAGE_NAME"] = currentStages[0]["STAGE_NAME"].ToString();
+                                                    oDsValidUserAndMailIDCc.Tables[0].AcceptChanges();
+                                                }
                                             }
                                         }
                                         bCcStageSelectingFirstTime = false;
