@@ -305,7 +305,7 @@ namespace Workflow
                         oDtToUser.AcceptChanges();
                     }
                 }
-                else
+                else if (oDtToUser != null)
                 {
                     DataRow[] rowArr = oDtToUser.Select("CC_USER=0 ");
                     if (rowArr.Length > 0)
