@@ -270,6 +270,8 @@ namespace Workflow
                 }
                 catch (Exception ex)
                 {
+                    xtlRelatedObjects.FocusedNodeChanged += xtlRelatedObjects_FocusedNodeChanged;
+                    xtlAttachedObjects.FocusedNodeChanged += xtlAttachedObjects_FocusedNodeChanged;
                     try
                     {
                         oTools.ErrorLog(ex.ToString(), ex.Message, "", this.Name, "Workflow");
@@ -459,7 +461,7 @@ namespace Workflow
                     if (iParntId > 0)
                         throw (new Exception("Please select a document to see the details."));
                 }
-                else
+                else if (xtlAttachedObjects.Nodes.Count == 0 || xtlAttachedObjects.Selection.Count == 0)
                 {
                     throw (new Exception("Please select a document to see the details."));
                 }
@@ -1227,6 +1229,8 @@ namespace Workflow
             }
             catch (Exception ex)
             {
+                xtlRelatedObjects.FocusedNodeChanged += xtlRelatedObjects_FocusedNodeChanged;
+                xtlAttachedObjects.FocusedNodeChanged += xtlAttachedObjects_FocusedNodeChanged;
                 try
                 {
                     oTools.ErrorLog(ex.ToString(), ex.Message, "xtlRelatedObjects_FocusedNodeChanged", this.Name, "Workflow");
