@@ -447,7 +447,7 @@ namespace Workflow
                         else if (dsWfData.Tables[0].Rows[0]["OBJECT_TYPE"].ToString() == "BOM")
                         {
                             // For a BOM, the usage id is used as the key and the object code is
-                            // 502.
+                            // 15.
                             param[0] = @"*,SELECT INT_REV_NO  AS REVISION_NO,BOM_USAGE_ID  FROM BOM_HDR WHERE BOM_ID = " + iObjectID + @"";
                             iRetVal = oTools.GetData(oTools.Native, param, ref dsObjData, ref sError);
                             if (iRetVal != 1) throw new Exception(sError);
@@ -462,7 +462,7 @@ namespace Workflow
                                     Int32.TryParse(dsObjData.Tables[0].Rows[0]["BOM_USAGE_ID"].ToString(), out GenoKey);
                                 }
                             }
-                            iObjectType = 502;
+                            iObjectType = 15;
                         }
                     }
                 }
