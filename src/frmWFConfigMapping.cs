@@ -201,7 +201,7 @@ namespace Workflow
 					}
 					//Master SQL
 					sSQLArr[0]="INSERT INTO WF_CONFIG_MAP_MSTR (CONFIG_MAP_ID,WF_TEAM_ID,WF_STAGE_ID,ITERATION,SP_ID,CAN_FORWARD, PERFORM_ACTION,PERFORM_TIME,LAST_EDITED_BY,LAST_EDITED_ON,ID)" +
-						"values("+iCntID+","+iWFTeamID +"," +System.Convert.ToInt32(cboStageName.SelectedValue .ToString()) +"," +System.Convert.ToInt32(numIteration.Text =="" ? "0":numIteration .Value .ToString()) +"," +System.Convert.ToInt32(cboSP.SelectedValue .ToString()) +"," +System.Convert.ToInt32(chkRouteForward.Checked ) +"," +iAct +","+numHrs.Value.ToString()+", N'"+oTools.CompileSQL(oTools.LoginName.ToString())+"', N'"+oCWorkFlow.GetDate()+"',(Select ISNULL(MAX(ID) + 1,1) from WF_CONFIG_MAP_MSTR) ) " ;
+						"values("+iCntID+","+iWFTeamID +"," +System.Convert.ToInt32(cboStageName.SelectedValue .ToString()) +"," +System.Convert.ToInt32(numIteration.Text =="" ? "0":numIteration .Value .ToString()) +"," +System.Convert.ToInt32(cboSP.SelectedValue .ToString()) +"," +System.Convert.ToInt32(chkRouteForward.Checked ) +"," +iAct +","+numHrs.Value.ToString(System.Globalization.CultureInfo.InvariantCulture)+", N'"+oTools.CompileSQL(oTools.LoginName.ToString())+"', N'"+oCWorkFlow.GetDate()+"',(Select ISNULL(MAX(ID) + 1,1) from WF_CONFIG_MAP_MSTR) ) " ;
               
 	   
 	
@@ -292,7 +292,7 @@ namespace Workflow
 				{
 					int iConfigMapID=System.Convert.ToInt32(sConfigId.Trim());
 					//Master Sql
-					sSQLArr[0]="UPDATE WF_CONFIG_MAP_MSTR SET  WF_TEAM_ID=" +iWFTeamID +" , WF_STAGE_ID=" +System.Convert.ToInt32(cboStageName.SelectedValue .ToString()) +" , ITERATION=" +System.Convert.ToInt32(numIteration.Text =="" ? "0":numIteration .Value .ToString()) +" , SP_ID=" +System.Convert.ToInt32(cboSP.SelectedValue .ToString()) +" , CAN_FORWARD=" +System.Convert.ToInt32(chkRouteForward.Checked ) +" , PERFORM_ACTION=" +iAct +" , PERFORM_TIME=" +numHrs.Value.ToString() +" , LAST_EDITED_BY= N'" +oTools.CompileSQL(oTools.LoginName.ToString())+"' , LAST_EDITED_ON= N'"+oCWorkFlow.GetDate()+"'  WHERE CONFIG_MAP_ID= " +iConfigMapID;
+					sSQLArr[0]="UPDATE WF_CONFIG_MAP_MSTR SET  WF_TEAM_ID=" +iWFTeamID +" , WF_STAGE_ID=" +System.Convert.ToInt32(cboStageName.SelectedValue .ToString()) +" , ITERATION=" +System.Convert.ToInt32(numIteration.Text =="" ? "0":numIteration .Value .ToString()) +" , SP_ID=" +System.Convert.ToInt32(cboSP.SelectedValue .ToString()) +" , CAN_FORWARD=" +System.Convert.ToInt32(chkRouteForward.Checked ) +" , PERFORM_ACTION=" +iAct +" , PERFORM_TIME=" +numHrs.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) +" , LAST_EDITED_BY= N'" +oTools.CompileSQL(oTools.LoginName.ToString())+"' , LAST_EDITED_ON= N'"+oCWorkFlow.GetDate()+"'  WHERE CONFIG_MAP_ID= " +iConfigMapID;
 					//delete all SQL
 					sSQLArr[1]="DELETE FROM  WF_CONFIG_MAP_PARAM_VAL WHERE CONFIG_MAP_ID= " +iConfigMapID ;
 
@@ -1699,8 +1699,8 @@ namespace Workflow
 						sProjectTypeID=sProjectTypeID.Substring (0,sProjectTypeID.Length -1);
 					}
 					oDr=oDsFixedVal.Tables[0].Select("PARAM_ID=" + iParmID);
-					oDr[0]["SELECTED_VALUE"]= sProjectTye.ToString(); 
-					oDr[0]["SELECTED_ID"]=sProjectTypeID.ToString();
+					oDr[0]["PARAM_VAL_DISP"]= sProjectTye.ToString(); 
+					oDr[0]["PARAM_VAL"]=sProjectTypeID.ToString();
 					FillSelectedInputCriteria(); 
 				}
 				else //if nothing is there in select then it should show all
@@ -1764,7 +1764,8 @@ namespace Workflow
 						if(oDrSeledIds != null && oDrSeledIds.Length != 0)
 							oDrSeledIds[0]["IS_SELECT_ALL"] = 0;
 					}
-					oDr[0]["PARAM_VAL"]= sProjectNo.ToString() ; 
+					oDr[0]["PARAM_VAL"]= sProjectID.ToString() ; 
+					oDr[0]["PARAM_VAL_DISP"]= sProjectNo.ToString() ; 
 					FillSelectedInputCriteria(); 
 				}
 				else //if nothing is there in select then it should show all
