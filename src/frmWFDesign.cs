@@ -2955,7 +2955,7 @@ ExitHandler:
                 }
             }
         // Both labels lead here. The grid setting is written on every close attempt, and a failure
-        // is raised as an exception.
+        // is logged.
         ExitHandler:
             end:
             if (chkGridStyle.Checked)
@@ -2974,16 +2974,30 @@ ExitHandler:
                        "' END" +
                        " ELSE BEGIN INSERT INTO USER_CACHE (LOGIN_NAME ,WF_GRID_STYLE)" +
                        " VALUES (N'" + oTools.CompileSQL(oTools.LoginName) + "'," + gridStyle + ") END";
-            iRetVal = oTools.ExecuteSQL(oTools.Native, sSQL1, ref sRetVal, ref sErrMsg);
-            if (iRetVal != 1)
+            try
             {
-                throw new Exception(sErrMsg);
+                iRetVal = oTools.ExecuteSQL(oTools.Native, sSQL1, ref sRetVal, ref sErrMsg);
+                if (iRetVal != 1)
+                {
+                    oTools.ErrorLog(sErrMsg, sErrMsg, "frmWFDesign_FormClosing", this.Name, "Workflow");
+                }
+            }
+            catch (Exception ex)
+            {
+                try
+                {
+                    oTools.ErrorLog(ex.ToString(), ex.Message, "frmWFDesign_FormClosing", this.Name, "Workflow");
+                }
+                catch
+                {
+
+                }
             }
         }
 
         /// <summary>
         /// Applies zoom as a fraction of 100. For example, 125 gives a scale of 1.25 on both axes.
-        /// Changing the zoom enables Save unless iNeedtoEnableSave is 0.
+        /// Changing the zoom of a released workflow enables Save unless iNeedtoEnableSave is 0.
         /// </summary>
         private void nudZoom_ValueChanged(object sender, EventArgs e)
         {
@@ -2996,7 +3010,8 @@ ExitHandler:
                 {
                     afWorkFlow.Zoom = zm;
                 }
-                if ( !(btnSave.Enabled) && this.iNeedtoEnableSave ==1)
+                if ( !(btnSave.Enabled) && this.iNeedtoEnableSave ==1
+                    && txtStatus.Text.ToString().ToUpper() == MsgManager.GetCaptions("M_555").ToUpper())
                 {
                     btnSave.Enabled = true;
                     btnDeleteItem.Enabled = false;
@@ -3598,13 +3613,15 @@ ExitHandler:
         private void AddNode(int iTmpltId)
         {
             System.Data.DataRow oDr;
+            Node oNode = null;
+            bool bNodeAdded = false;
             try
             {
                 DataRow drStageTemp = oDsStageTempl.Tables[0].Rows.Find(iTmpltId);
                 if (afWorkFlow.SelectedItem != null)
                     afWorkFlow.SelectedItem.Selected = false;
 
-                Node oNode = new Node(10.0f, 10.0f, 100.0f, 100.0f);
+                oNode = new Node(10.0f, 10.0f, 100.0f, 100.0f);
 
                     //		Prompt for valid node name
                 frmSetStageName oSetStageName = new frmSetStageName(ref oTools, drStageTemp["STAGE_NAME"].ToString().Trim());
@@ -3620,6 +3637,7 @@ ExitHandler:
                     // The node joins the canvas before the Url is set. The stage row is added
                     // below, rather than through the add-node handler.
                     this.afWorkFlow.Nodes.Add(oNode);
+                    bNodeAdded = true;
                 }
                 else if (oSetStageName.sStageName.Trim() == string.Empty)
                 {
@@ -3737,7 +3755,11 @@ ExitHandler:
             }
             catch
             {
-                
+                if (bNodeAdded)
+                {
+                    oNode.Remove();
+                }
+                throw;
             }
 
         }
@@ -3798,8 +3820,18 @@ ExitHandler:
                     goto ExitHandler;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ShowMessage(ex.Message);
+                try
+                {
+                    oTools.ErrorLog(ex.ToString(), ex.Message, "", this.Name, "Workflow");
+                }
+                catch
+                {
+
+                }
+                goto ExitHandler;
             }
 
             #endregion
