@@ -42,11 +42,6 @@ namespace Workflow
             int iCurrentStage = -2;
             DataRow[] oDrows = null;
 
-            // Clearing the subject and body first means that when no mapping matches, or an error
-            // is caught, the editor never shows the previous item type's mail.
-            txtMultipleSubject.Text = string.Empty;
-            leMultipleEditor.DocumentText = string.Empty;
-
             try
             {
                 if (oDsMultipleMailMappingDetails != null && oDsMultipleMailMappingDetails.Tables.Count > 0 && oDsMultipleMailMappingDetails.Tables[0].Rows.Count > 0)
@@ -70,6 +65,12 @@ namespace Workflow
                         }
                     }
                 }
+
+                // Clearing the subject and body after any pending save, and before loading, means
+                // that when no mapping matches, or an error is caught, the editor never shows the
+                // previous item type's mail.
+                txtMultipleSubject.Text = string.Empty;
+                leMultipleEditor.DocumentText = string.Empty;
 
                 if (cboMultipleObjects.SelectedIndex >= 0)
                 {
@@ -98,12 +99,11 @@ namespace Workflow
                                 int.TryParse(cboMultipleNextStage.SelectedValue.ToString(), out iNextStage);
                             if (oDsMultipleMailMappingDetails != null && oDsMultipleMailMappingDetails.Tables.Count > 0)
                             {
-                                // RESPONSE=0 is hard-coded here, so only the mapping with no
-                                // response choice is shown. leMultipleEditor_Validated, by
-                                // contrast, writes under the response picked in
-                                // cboMultipleResponse. Stage ids are joined straight into the
-                                // filter text; this works because both are ints.
-                                oDrows = oDsMultipleMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iNextStage + " and SOURCE_STAGE_ID=" + iCurrentStage + " AND RESPONSE=0");
+                                // The response is worked out as in leMultipleEditor_Validated,
+                                // so the mapping shown is the one written under the response
+                                // picked in cboMultipleResponse. Stage ids are joined straight
+                                // into the filter text; this works because both are ints.
+                                oDrows = oDsMultipleMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iNextStage + " and SOURCE_STAGE_ID=" + iCurrentStage + " AND RESPONSE=" + (cboMultipleResponse.Items.Count == 2 ? cboMultipleResponse.SelectedIndex + 1 : 0));
                             }
 
                             if (oDrows != null && oDrows.Length > 0)
@@ -209,7 +209,7 @@ namespace Workflow
                                 int.TryParse(cboMultipleNextStage.SelectedValue.ToString(), out iNextStage);
                             if (oDsMultipleMailMappingDetails != null && oDsMultipleMailMappingDetails.Tables.Count > 0)
                             {
-                                oDrows = oDsMultipleMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iNextStage + " and SOURCE_STAGE_ID=" + iCurrentStage + " AND RESPONSE=0");
+                                oDrows = oDsMultipleMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iNextStage + " and SOURCE_STAGE_ID=" + iCurrentStage + " AND RESPONSE=" + (cboMultipleResponse.Items.Count == 2 ? cboMultipleResponse.SelectedIndex + 1 : 0));
                             }
 
                             if (oDrows != null && oDrows.Length > 0)
@@ -474,8 +474,7 @@ namespace Workflow
                     {
                         iRetValue = -1;
                         // When the failure comes with a message, the user sees it and rsErr is
-                        // left unset. When there is no message, the method continues and returns
-                        // Success below.
+                        // left unset. When there is no message, rsErr is set and -1 is returned.
                         if (sErr.Length > 0)
                         {
                             MessageBox.Show(sErr, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -485,10 +484,12 @@ namespace Workflow
                         }
 
                         rsErr = sErr;
+                        oTools.Msg();
+                        System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
+                        return iRetValue;
                     }
                 }
-                // This overwrites the -1 set at 392, so a server failure with an empty message is
-                // still reported as Success.
+                // Reached only when the server save succeeded or there was nothing to send.
                 iRetValue = (int)NucleusEnumerators.ReturnCode_Nucleus.Success;
 
                 // Copies oDsMailMappingDetails, not the bulk dataset just saved, into
@@ -653,10 +654,13 @@ namespace Workflow
                     {
                         int iMaxWF_MAIL_MAPPING_ID = 0;
                         // A new mapping's temporary id is one more than the highest id in
-                        // MAIL_MAP_FIELDS; an empty table gives 1. The ids in Tables[0] are not
-                        // checked, so the new id can repeat one already used by a mapping that has
+                        // MAIL_MAP_FIELDS or Tables[0]; empty tables give 1. Both tables are
+                        // checked, so the new id does not repeat one used by a mapping that has
                         // no fields.
                         int.TryParse(oDsMultipleMailMappingDetails.Tables["MAIL_MAP_FIELDS"].Compute("MAX(WF_MAIL_MAPPING_ID)", "").ToString(), out iMaxWF_MAIL_MAPPING_ID);
+                        int iMaxMainMappingID = 0;
+                        int.TryParse(oDsMultipleMailMappingDetails.Tables[0].Compute("MAX(WF_MAIL_MAPPING_ID)", "").ToString(), out iMaxMainMappingID);
+                        iMaxWF_MAIL_MAPPING_ID = Math.Max(iMaxWF_MAIL_MAPPING_ID, iMaxMainMappingID);
                         DataRow rowNew = null;
                         rowNew = oDsMultipleMailMappingDetails.Tables[0].NewRow();
                         rowNew["WF_MAIL_MAPPING_ID"] = ++iMaxWF_MAIL_MAPPING_ID;

@@ -40,8 +40,6 @@ namespace Workflow
             // Unhooked so clearing and reloading the subject does not count as a user edit. The
             // finally block always hooks it back, even after an exception.
             txtSubject.TextChanged -= new System.EventHandler(this.txtSubject_TextChanged);
-            txtSubject.Text = string.Empty;
-            lambEditor.DocumentText = string.Empty;
 
             try
             {
@@ -66,6 +64,9 @@ namespace Workflow
                     }
                 }
 
+                txtSubject.Text = string.Empty;
+                lambEditor.DocumentText = string.Empty;
+
                 if (cboObject.SelectedIndex >= 0)
                 {
                     int iObjectID = 0;
@@ -86,10 +87,10 @@ namespace Workflow
                             if (cboTo.SelectedValue != null) int.TryParse(cboTo.SelectedValue.ToString(), out iTo);
                             if (oDsMailMappingDetails != null && oDsMailMappingDetails.Tables.Count > 0)
                             {
-                                // Only the RESPONSE=0 row is shown here, whatever cboResponse
-                                // holds. If a stage combo has no value, iTo and iFrom keep -2,
-                                // which matches no row, so the editor is cleared.
-                                drWorkFlowMailConfiguration = oDsMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iTo + " and SOURCE_STAGE_ID=" + iFrom + " AND RESPONSE=0");
+                                // The row of the response cboResponse holds is shown. If a stage
+                                // combo has no value, iTo and iFrom keep -2, which matches no row,
+                                // so the editor is cleared.
+                                drWorkFlowMailConfiguration = oDsMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iTo + " and SOURCE_STAGE_ID=" + iFrom + " AND RESPONSE=" + (cboResponse.Items.Count == 2 ? cboResponse.SelectedIndex + 1 : 0));
                             }
 
                             txtSubject.TextChanged -= new System.EventHandler(this.txtSubject_TextChanged);
@@ -149,7 +150,7 @@ namespace Workflow
                             if (cboTo.SelectedValue != null) int.TryParse(cboTo.SelectedValue.ToString(), out iTo);
                             if (oDsMailMappingDetails != null && oDsMailMappingDetails.Tables.Count > 0)
                             {
-                                drWorkFlowMailConfiguration = oDsMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iTo + " and SOURCE_STAGE_ID=" + iFrom + " AND RESPONSE=0");
+                                drWorkFlowMailConfiguration = oDsMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iTo + " and SOURCE_STAGE_ID=" + iFrom + " AND RESPONSE=" + (cboResponse.Items.Count == 2 ? cboResponse.SelectedIndex + 1 : 0));
                             }
 
                             txtSubject.TextChanged -= new System.EventHandler(this.txtSubject_TextChanged);
