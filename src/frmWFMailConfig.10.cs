@@ -331,7 +331,7 @@ namespace Workflow
                     MessageBox.Show(sRefLibText, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     oTools.Msg();
                     System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
-                    return iRetValue;
+                    return -1;
                 }
 
 

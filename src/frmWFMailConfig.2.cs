@@ -214,6 +214,7 @@ namespace Workflow
         {
             try
             {
+                txtSubject.TextChanged -= new EventHandler(txtSubject_TextChanged);
                 if (!tbpSingle.ContainsFocus)
                     return;
                 int iFrom = 0, iTo = 0, iTypeOfResp = 0;
@@ -644,6 +645,7 @@ namespace Workflow
                 if (!(new cUtilities(ref oTools).GetSchemaMailMapping(ref oDsSetting, ref rsErrmsg) == Shared.NucleusEnumerators.ReturnCode_Nucleus.Success))
                 {
                     System.Windows.Forms.MessageBox.Show(rsErrmsg, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    iRet = -1;
                     goto skipCloseMail;
                 }
                 DataRow dr = null;
@@ -693,7 +695,7 @@ namespace Workflow
                     {
                         // When an error text is returned, it is shown here and the jump skips
                         // taking the oDsMailLocal snapshot.
-                        iRet = -1; if (rsErrmsg.Length > 0) { MessageBox.Show(rsErrmsg, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information); goto skipCloseMail; } else rsErr = rsErrmsg;
+                        iRet = -1; if (rsErrmsg.Length > 0) { MessageBox.Show(rsErrmsg, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information); goto skipCloseMail; } else { rsErr = rsErrmsg; goto skipCloseMail; }
                     }
                 }
 
