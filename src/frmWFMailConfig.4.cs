@@ -143,11 +143,11 @@ namespace Workflow
                     squery[0] = "*,SELECT " + iWFteamID + " as WFT_ID ,-1 SOURCE_STAGE_ID, STAGE_NAME AS DEST_STAGE_NAME ,STAGE_ID AS	DESTINATION_STAGE_ID, 'OK' LINK_TEXT,'' SUBJECT,'' CONTENT,'' REMINDER_DATE,0 LINK_TYPE " +
           "  FROM WF_TEAM_STAGE_DET WHERE WF_TEAM_ID=" + iWFteamID + " AND STAGE_TYPE=1 UNION SELECT " + iWFteamID + " as WFT_ID , WTLD.SOURCE_STAGE_ID,WTSD.STAGE_NAME AS DEST_STAGE_NAME,WTLD.DESTINATION_STAGE_ID, CASE WTLD.LINK_TYPE WHEN 0 THEN 'OK' ELSE 'REJECTED' END LINK_TEXT ,SUBJECT , MESSAGE AS CONTENT,'' REMINDER_DATE,LINK_TYPE  FROM WF_TEAM_LINK_DET WTLD " +
           "INNER JOIN WF_TEAM_STAGE_DET WTSD ON WTLD.WF_TEAM_ID=WTSD.WF_TEAM_ID AND  WTLD.DESTINATION_STAGE_ID=WTSD.STAGE_ID " +
-          " LEFT JOIN WF_TEAM_MAIL_MAPPING_DTLS WTM ON WTM.DESTINATION_STAGE_ID=WTM.DESTINATION_STAGE_ID AND " +
+          " LEFT JOIN WF_TEAM_MAIL_MAPPING_DTLS WTM ON WTLD.DESTINATION_STAGE_ID=WTM.DESTINATION_STAGE_ID AND " +
           " WTLD.SOURCE_STAGE_ID=WTM.SOURCE_STAGE_ID AND WTLD.WF_TEAM_ID=WTM.WF_TEAM_ID AND RESPONSE=LINK_TYPE " +
           " WHERE WTLD.WF_TEAM_ID=" + iWFteamID + " UNION SELECT " + iWFteamID + " as WFT_ID ,WTLD.SOURCE_STAGE_ID,WTSD.STAGE_NAME AS DEST_STAGE_NAME,WTLD.DESTINATION_STAGE_ID, 'MORE INFO' LINK_TEXT ,SUBJECT , MESSAGE AS CONTENT,'' REMINDER_DATE ,LINK_TYPE FROM WF_TEAM_LINK_DET WTLD " +
           "INNER JOIN WF_TEAM_STAGE_DET WTSD ON WTLD.WF_TEAM_ID=WTSD.WF_TEAM_ID AND  WTLD.SOURCE_STAGE_ID=WTSD.STAGE_ID AND IS_COND=1  " +
-          " LEFT JOIN WF_TEAM_MAIL_MAPPING_DTLS WTM ON WTM.DESTINATION_STAGE_ID=WTM.DESTINATION_STAGE_ID AND " +
+          " LEFT JOIN WF_TEAM_MAIL_MAPPING_DTLS WTM ON WTLD.DESTINATION_STAGE_ID=WTM.DESTINATION_STAGE_ID AND " +
           " WTLD.SOURCE_STAGE_ID=WTM.SOURCE_STAGE_ID AND WTLD.WF_TEAM_ID=WTM.WF_TEAM_ID AND RESPONSE=2 " +
           " WHERE WTLD.LINK_TYPE=1 and WTLD.WF_TEAM_ID=" + iWFteamID;
                     iRetVal = oTools.GetData(oTools.Native, squery, ref oDsStageDtls, ref sMessage);
@@ -393,7 +393,7 @@ namespace Workflow
                                         cboResponse.Items.Add("MORE INFO");
                                     }
                                     // Index 0 is always selected, so the body shown is looked up
-                                    // with RESPONSE=0.
+                                    // with the response code of that first item.
                                     cboResponse.SelectedIndex = 0;
                                 }
                                 DataRow[] drMessage = null;
@@ -403,7 +403,7 @@ namespace Workflow
 
                                 if (oDsMailMappingDetails != null && oDsMailMappingDetails.Tables.Count > 0)
                                 {
-                                    drMessage = oDsMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iToStageId + " and SOURCE_STAGE_ID=" + iFromStageId + " AND RESPONSE=0");
+                                    drMessage = oDsMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iToStageId + " and SOURCE_STAGE_ID=" + iFromStageId + " AND RESPONSE=" + iresponse);
                                 }
 
                                 if (drMessage != null && drMessage.Length > 0)
@@ -457,7 +457,7 @@ namespace Workflow
 
                                     if (oDsMailMappingDetails != null && oDsMailMappingDetails.Tables.Count > 0)
                                     {
-                                        drMessage = oDsMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iToStageId + " and SOURCE_STAGE_ID=" + iFromStageId + " AND RESPONSE=0");
+                                        drMessage = oDsMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iToStageId + " and SOURCE_STAGE_ID=" + iFromStageId + " AND RESPONSE=" + iresponse);
                                     }
 
                                     if (drMessage != null && drMessage.Length > 0)

@@ -220,9 +220,9 @@ namespace Workflow
                     txtSubject.TextChanged -= new System.EventHandler(this.txtSubject_TextChanged);
                     if (oDsMailMappingDetails != null && oDsMailMappingDetails.Tables.Count > 0)
                     {
-                        // The mail is looked up for RESPONSE=0 only, whichever response ends up
-                        // selected.
-                        dr = oDsMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + ToIndex + " and SOURCE_STAGE_ID=" + FromIndex + " AND RESPONSE=0");
+                        // The mail is looked up with the response code of the first item
+                        // selected above.
+                        dr = oDsMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + ToIndex + " and SOURCE_STAGE_ID=" + FromIndex + " AND RESPONSE=" + nResult);
                     }
                     
                     if (dr != null && dr.Length > 0)
@@ -276,7 +276,7 @@ namespace Workflow
                         txtSubject.TextChanged -= new System.EventHandler(this.txtSubject_TextChanged);
                         if (oDsMailMappingDetails != null && oDsMailMappingDetails.Tables.Count > 0)
                         {
-                            dr = oDsMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + ToIndex + " and SOURCE_STAGE_ID=" + FromIndex + " AND RESPONSE=0");
+                            dr = oDsMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + ToIndex + " and SOURCE_STAGE_ID=" + FromIndex + " AND RESPONSE=" + nResult);
                         }
                         
                         if (dr != null && dr.Length > 0)

@@ -290,9 +290,9 @@ namespace Workflow
 
                         if(oDsMultipleMailMappingDetails!=null && oDsMultipleMailMappingDetails.Tables.Count>0)
                         {
-                            // Response is fixed to 0 here, matching SelectedIndex 0 set just
-                            // above. Picking the other response is handled elsewhere.
-                            drMail = oDsMultipleMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iDestStageID + " and SOURCE_STAGE_ID=" + iSrcStageID + " AND RESPONSE=0");
+                            // The response code is the link type, matching SelectedIndex 0 set
+                            // just above. Picking the other response is handled elsewhere.
+                            drMail = oDsMultipleMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iDestStageID + " and SOURCE_STAGE_ID=" + iSrcStageID + " AND RESPONSE=" + iLinkType);
                         }
 
                         if (drMail != null && drMail.Length > 0)
@@ -394,7 +394,7 @@ namespace Workflow
 
                             if (oDsMultipleMailMappingDetails != null && oDsMultipleMailMappingDetails.Tables.Count > 0)
                             {
-                                drMail = oDsMultipleMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iDestStageID + " and SOURCE_STAGE_ID=" + iSrcStageID + " AND RESPONSE=0");
+                                drMail = oDsMultipleMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iDestStageID + " and SOURCE_STAGE_ID=" + iSrcStageID + " AND RESPONSE=" + iLinkType);
                             }
 
                             if (drMail != null && drMail.Length > 0)
