@@ -16,6 +16,7 @@ namespace Workflow
     {
         private void cboFrom_SelectedIndexChanged(object sender, EventArgs e)
         {
+            txtSubject.TextChanged -= new System.EventHandler(this.txtSubject_TextChanged);
             try
             {
                 // The handler only reacts while focus is inside the tbpSingle page. Selection
