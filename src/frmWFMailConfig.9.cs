@@ -595,10 +595,14 @@ namespace Workflow
 					{							
 						int iMailMappingID = 0;
                         // The new ID is one more than the largest WF_MAIL_MAPPING_ID found in
-                        // MAIL_MAP_FIELDS: with a maximum of 7 the new mapping gets 8. When that
-                        // table has no rows, Compute returns DBNull, the parse leaves 0 and the
-                        // new ID is 1.
+                        // MAIL_MAP_FIELDS or the mappings table: with a maximum of 7 the new
+                        // mapping gets 8. When both tables have no rows, Compute returns DBNull,
+                        // the parse leaves 0 and the new ID is 1.
                         int.TryParse(oDsMultipleMailMappingDetails.Tables["MAIL_MAP_FIELDS"].Compute("MAX(WF_MAIL_MAPPING_ID)", "").ToString(), out iMailMappingID);
+                        int iMaxMappingID = 0;
+                        int.TryParse(oDsMultipleMailMappingDetails.Tables[0].Compute("MAX(WF_MAIL_MAPPING_ID)", "").ToString(), out iMaxMappingID);
+                        if (iMaxMappingID > iMailMappingID)
+                            iMailMappingID = iMaxMappingID;
 
 						DataRow drNew = null;
 						drNew = oDsMultipleMailMappingDetails.Tables[0].NewRow();
