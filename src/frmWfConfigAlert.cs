@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Data;
+using System.Globalization;
 using System.Windows.Forms;
 using System.Reflection;
 
@@ -217,9 +218,9 @@ namespace Workflow
                 // items must stay in that order.
                 dTime = dTmp1.AddHours(Convert.ToDouble(cboSnooze.SelectedIndex.ToString()));
 
-                // dTime goes into the SQL through its default ToString, so the text follows the
-                // current culture's date format.
-                sSQL1[0] = " UPDATE WF_CONFIG_ACTIVE_DETAILS SET ACTIVATE_DATE_TIME = N'" + dTime
+                // dTime goes into the SQL in the sortable ISO format, so the text does not depend
+                // on the current culture.
+                sSQL1[0] = " UPDATE WF_CONFIG_ACTIVE_DETAILS SET ACTIVATE_DATE_TIME = N'" + dTime.ToString("s", CultureInfo.InvariantCulture)
                                 + "' WHERE CONFIG_ACTIVATE_ID = " + iWfConfigActivateId + "";
 
                 iRetVal = oTools.ExecuteSQL(oTools.Native, sSQL1, ref sSQL, ref sErr);
@@ -482,6 +483,8 @@ namespace Workflow
                 CommonSearch oSearch = new CommonSearch(ref oTools);
                 if (oSearch.Get_WFTeam(ref oDs1, ref bSelectProject, ref sErr) < 0)
                     throw (new Exception(sErr));
+                sWFSelectedID = string.Empty;
+                sWFSelectedName = string.Empty;
 
                 drRows = oDs.Tables[0].Select("SP_PARAM_DET_ID=" + iParmID);
 
@@ -552,8 +555,8 @@ namespace Workflow
                     }
 
                     dr = oDs.Tables[0].Select("SP_PARAM_DET_ID=" + iParamRowID);
-                    dr[0]["PARAM_VAL_DISP"] = sWFSelectedID.ToString();
-                    dr[0]["PARAM_VAL"] = sWFSelectedName.ToString();
+                    dr[0]["PARAM_VAL_DISP"] = sWFSelectedName.ToString();
+                    dr[0]["PARAM_VAL"] = sWFSelectedID.ToString();
 
                     FillSelectedInputCriteria();
                 }
@@ -657,14 +660,14 @@ namespace Workflow
                 }
                 string sTempOrderID = string.Empty;
                 DataRow[] drRow = null;
-                // Transmittal types depend on the PARAM_ID 1 row. Its SELECTED_ID is passed to the
+                // Transmittal types depend on the PARAM_ID 1 row. Its PARAM_VAL is passed to the
                 // search.
                 drRow = oDs.Tables[0].Select("PARAM_ID=" + 1);
                 if (drRow.Length != 0)
                 {
                     // The literal "NULL" counts as no selection, the same as an empty string.
-                    if (!drRow[0]["SELECTED_ID"].Equals("NULL") && !drRow[0]["SELECTED_ID"].Equals(string.Empty))
-                        sTempOrderID = drRow[0]["SELECTED_ID"].ToString();
+                    if (!drRow[0]["PARAM_VAL"].Equals("NULL") && !drRow[0]["PARAM_VAL"].Equals(string.Empty))
+                        sTempOrderID = drRow[0]["PARAM_VAL"].ToString();
                 }
                 if (sTempOrderID.Equals("NULL") || sTempOrderID.Equals(string.Empty))
                 {
@@ -697,15 +700,15 @@ namespace Workflow
                         sTransTypeID = sTransTypeID.Substring(0, sTransTypeID.Length - 1);
                     }
                     dr = oDs.Tables[0].Select("PARAM_ID=" + iParmID);
-                    dr[0]["SELECTED_VALUE"] = sTransTye.ToString();
-                    dr[0]["SELECTED_ID"] = sTransTypeID.ToString();
+                    dr[0]["PARAM_VAL_DISP"] = sTransTye.ToString();
+                    dr[0]["PARAM_VAL"] = sTransTypeID.ToString();
                     FillSelectedInputCriteria();
                 }
                 else
                 {
                     dr = oDs.Tables[0].Select("PARAM_ID=" + iParmID);
-                    dr[0]["SELECTED_VALUE"] = sTransTye.ToString();
-                    dr[0]["SELECTED_ID"] = sTransTypeID.ToString();
+                    dr[0]["PARAM_VAL_DISP"] = sTransTye.ToString();
+                    dr[0]["PARAM_VAL"] = sTransTypeID.ToString();
                     FillSelectedInputCriteria();
                 }
             }
@@ -846,15 +849,15 @@ namespace Workflow
                     }
 
                     dr = oDs.Tables[0].Select("PARAM_ID=" + iParmID);
-                    dr[0]["SELECTED_VALUE"] = sDisName.ToString();
-                    dr[0]["SELECTED_ID"] = sDisCode.ToString();
+                    dr[0]["PARAM_VAL_DISP"] = sDisName.ToString();
+                    dr[0]["PARAM_VAL"] = sDisCode.ToString();
                     FillSelectedInputCriteria();
                 }
                 else
                 {
                     dr = oDs.Tables[0].Select("PARAM_ID=" + iParmID);
-                    dr[0]["SELECTED_VALUE"] = sDisName.ToString();
-                    dr[0]["SELECTED_ID"] = sDisCode.ToString();
+                    dr[0]["PARAM_VAL_DISP"] = sDisName.ToString();
+                    dr[0]["PARAM_VAL"] = sDisCode.ToString();
                     FillSelectedInputCriteria();
                 }
             }
@@ -908,12 +911,14 @@ namespace Workflow
 					}
 					else
 					{
+						sTaskID = string.Empty;
+						sTaskName = string.Empty;
 						foreach (DataRow dtRow in oDsTemp.Tables[0].Rows)
 						{
-							sTaskID = sLoginName + "'"
+							sTaskID = sTaskID + "'"
 								   + oTools.CompileSQL(dtRow["TASK_ID"].ToString()) + "',";
 							
-							sTaskName = sUserName + dtRow["TASK_NAME"].ToString() + ",";
+							sTaskName = sTaskName + dtRow["TASK_NAME"].ToString() + ",";
 
 							dtRow["PARAM_ID"] = iParmID;
 						}
@@ -1259,15 +1264,15 @@ namespace Workflow
                         sProjectTypeID = sProjectTypeID.Substring(0, sProjectTypeID.Length - 1);
                     }
                     dr = oDs.Tables[0].Select("PARAM_ID=" + iParmID);
-                    dr[0]["SELECTED_VALUE"] = sProjectTye.ToString();
-                    dr[0]["SELECTED_ID"] = sProjectTypeID.ToString();
+                    dr[0]["PARAM_VAL_DISP"] = sProjectTye.ToString();
+                    dr[0]["PARAM_VAL"] = sProjectTypeID.ToString();
                     FillSelectedInputCriteria();
                 }
                 else
                 {
                     dr = oDs.Tables[0].Select("PARAM_ID=" + iParmID);
-                    dr[0]["SELECTED_VALUE"] = sProjectTye.ToString();
-                    dr[0]["SELECTED_ID"] = sProjectTypeID.ToString();
+                    dr[0]["PARAM_VAL_DISP"] = sProjectTye.ToString();
+                    dr[0]["PARAM_VAL"] = sProjectTypeID.ToString();
                     FillSelectedInputCriteria();
 
                 }
@@ -1347,7 +1352,8 @@ namespace Workflow
 					{
 						if (dr1 != null && dr1.Length != 0) dr1[0]["IS_SELECT_ALL"] = 0;
 					}
-                    dr[0]["PARAM_VAL"] = sProjectNo.ToString();
+                    dr[0]["PARAM_VAL_DISP"] = sProjectNo.ToString();
+                    dr[0]["PARAM_VAL"] = sProjectID.ToString();
 
                     FillSelectedInputCriteria();
                 }
