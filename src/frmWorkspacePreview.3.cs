@@ -805,7 +805,7 @@ namespace Workflow
                             if (oDsAttachments != null && oDsAttachments.Tables.Count > 0 && oDsAttachments.Tables[0].Rows.Count > 0)
                             {
                                 DataSet oDsMerge_ = new DataSet();
-                                DataRow[] oDrTemp = oDsAttachments.Tables[0].Select("IDOC_ID = " + iAssociatedID);
+                                DataRow[] oDrTemp = oDsAttachments.Tables[0].Select("IDOC_ID = " + iAssociatedID + " AND INT_REV_NO=" + oDrSel["INT_REV_NO"]);
                                 if (oDrTemp != null && oDrTemp.Length > 0)
                                 {
                                     CreateReferenceDocumentDataset(ref oDsMerge_);
