@@ -698,7 +698,7 @@ namespace Workflow
 					}
 					//to check if the user is having privilege replace AttachmentDocument
 					bReturn = false;
-					bReturn = CSecurity.SM_CheckSecurity(Shared.NucleusEnumerators.Nucleus_Objects.DOC, iDocID, oTools.LoginName, WSecurity.CSecurity.SecurityAccess.ReplaceDocuments, ref sErr);
+					bReturn = CSecurity.SM_CheckSecurity(Shared.NucleusEnumerators.Nucleus_Objects.DOC, iDocId, oTools.LoginName, WSecurity.CSecurity.SecurityAccess.ReplaceDocuments, ref sErr);
 					if (!bReturn)
 					{
 						throw new Exception(sErr);
@@ -723,7 +723,7 @@ namespace Workflow
 					// granted unless the security call raises it.
 					eAccesDenied = NucleusEnumerators.SecurityAccess.OnlyView;
 					if (oNucSecurity == null) oNucSecurity = new cSecurity(ref oTools);
-					eSuccess = oNucSecurity.CheckSecurity<NucleusEnumerators.Document.Security>(iDocID, NucleusEnumerators.Nucleus_Objects.DOC, NucleusEnumerators.Document.Security.ReplaceDocuments, oTools.LoginName, ref eAccesDenied, ref sErr);
+					eSuccess = oNucSecurity.CheckSecurity<NucleusEnumerators.Document.Security>(iDocId, NucleusEnumerators.Nucleus_Objects.DOC, NucleusEnumerators.Document.Security.ReplaceDocuments, oTools.LoginName, ref eAccesDenied, ref sErr);
 					// Access is refused when the call fails, and also when it succeeds but leaves
 					// only view access.
 					if (eSuccess != NucleusEnumerators.ReturnCode_Nucleus.Success || eAccesDenied == NucleusEnumerators.SecurityAccess.OnlyView)
@@ -743,7 +743,7 @@ namespace Workflow
 						case (int)Shared.Enumerators.DocLinkTypes.Attachment: //Update
 
 							if (oNucSecurity == null) oNucSecurity = new cSecurity(ref oTools);
-							eSuccess = oNucSecurity.CheckSecurity<NucleusEnumerators.Document.Security>(iDocID, NucleusEnumerators.Nucleus_Objects.DOC, NucleusEnumerators.Document.Security.UpdateDocuments, oTools.LoginName, ref eAccesDenied, ref sErr);
+							eSuccess = oNucSecurity.CheckSecurity<NucleusEnumerators.Document.Security>(iDocId, NucleusEnumerators.Nucleus_Objects.DOC, NucleusEnumerators.Document.Security.UpdateDocuments, oTools.LoginName, ref eAccesDenied, ref sErr);
 							if (eSuccess != NucleusEnumerators.ReturnCode_Nucleus.Success || eAccesDenied == NucleusEnumerators.SecurityAccess.OnlyView)
 							{
 								throw new Exception(sErr.Length > 0 ? sErr : "Access denied.");
@@ -752,7 +752,7 @@ namespace Workflow
 
 						case (int)Shared.Enumerators.DocLinkTypes.GPRAContainor:
 							if (oNucSecurity == null) oNucSecurity = new cSecurity(ref oTools);
-							eSuccess = oNucSecurity.CheckSecurity<NucleusEnumerators.Document.Security>(iDocID, NucleusEnumerators.Nucleus_Objects.DOC, NucleusEnumerators.Document.Security.ViewDocuments, oTools.LoginName, ref eAccesDenied, ref sErr);
+							eSuccess = oNucSecurity.CheckSecurity<NucleusEnumerators.Document.Security>(iDocId, NucleusEnumerators.Nucleus_Objects.DOC, NucleusEnumerators.Document.Security.ViewDocuments, oTools.LoginName, ref eAccesDenied, ref sErr);
 							if (eSuccess != NucleusEnumerators.ReturnCode_Nucleus.Success || eAccesDenied == NucleusEnumerators.SecurityAccess.OnlyView)
 							{
 								throw new Exception(sErr.Length > 0 ? sErr : "Access denied.");
@@ -761,7 +761,7 @@ namespace Workflow
 
 						case (int)Shared.Enumerators.DocLinkTypes.GPRAReference:
 							if (oNucSecurity == null) oNucSecurity = new cSecurity(ref oTools);
-							eSuccess = oNucSecurity.CheckSecurity<NucleusEnumerators.Document.Security>(iDocID, NucleusEnumerators.Nucleus_Objects.DOC, NucleusEnumerators.Document.Security.Edit, oTools.LoginName, ref eAccesDenied, ref sErr);
+							eSuccess = oNucSecurity.CheckSecurity<NucleusEnumerators.Document.Security>(iDocId, NucleusEnumerators.Nucleus_Objects.DOC, NucleusEnumerators.Document.Security.Edit, oTools.LoginName, ref eAccesDenied, ref sErr);
 							if (eSuccess != NucleusEnumerators.ReturnCode_Nucleus.Success || eAccesDenied == NucleusEnumerators.SecurityAccess.OnlyView)
 							{
 								throw new Exception(sErr.Length > 0 ? sErr : "Access denied.");
@@ -779,7 +779,7 @@ namespace Workflow
 
 						case (int)Shared.Enumerators.DocLinkTypes.Reference:
 							if (oNucSecurity == null) oNucSecurity = new cSecurity(ref oTools);
-							eSuccess = oNucSecurity.CheckSecurity<NucleusEnumerators.Document.Security>(iDocID, NucleusEnumerators.Nucleus_Objects.DOC, NucleusEnumerators.Document.Security.Edit, oTools.LoginName, ref eAccesDenied, ref sErr);
+							eSuccess = oNucSecurity.CheckSecurity<NucleusEnumerators.Document.Security>(iDocId, NucleusEnumerators.Nucleus_Objects.DOC, NucleusEnumerators.Document.Security.Edit, oTools.LoginName, ref eAccesDenied, ref sErr);
 							if (eSuccess != NucleusEnumerators.ReturnCode_Nucleus.Success || eAccesDenied == NucleusEnumerators.SecurityAccess.OnlyView)
 							{
 								throw new Exception(sErr.Length > 0 ? sErr : "Access denied.");
