@@ -828,7 +828,7 @@ Attachments  &nbsp;&nbsp;&nbsp; : ";
                             }
                             break;
                         case 1:
-                            if (oDsWFRouting.Tables[0].Rows[0]["OPERATION_TYPE"].ToString() == "Forward") oCurrentRow = oDsRouting.Tables[0].Select("ROUTING_ID=" + iRoutingID + " AND ROUTE_SUB_TYPE=0AND SENT_TO= '" + (oTools.UserName ?? string.Empty).Replace("'", "''") + "' AND SENT_BY= '" + oDsWFRouting.Tables[0].Rows[0]["USER_NAME"].ToString().Replace("'", "''") + "'");
+                            if (oDsWFRouting.Tables[0].Rows[0]["OPERATION_TYPE"].ToString() == "Forwarded") oCurrentRow = oDsRouting.Tables[0].Select("ROUTING_ID=" + iRoutingID + " AND ROUTE_SUB_TYPE=0 AND SENT_TO= '" + (oTools.UserName ?? string.Empty).Replace("'", "''") + "' AND SENT_BY= '" + oDsWFRouting.Tables[0].Rows[0]["USER_NAME"].ToString().Replace("'", "''") + "'");
                             else oCurrentRow = oDsRouting.Tables[0].Select("ROUTING_ID=" + iRoutingID + " AND ROUTE_SUB_TYPE=2");
                             if (oCurrentRow != null && oCurrentRow.Length > 0)
                             {                                
