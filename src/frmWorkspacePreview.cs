@@ -491,10 +491,12 @@ namespace Workflow {
                     if (menuStrip2.Items.Count > 0) {
                         string sConfig = string.Empty;
                         int CloseIndex = 0;
-                        while (CloseIndex + 1 < menuStrip2.Items.Count) {
-                            sConfig = menuStrip2.Items[0].ToString();
-                            if (!(menuStrip2.Items[0].ToString().ToUpper() == "CONFIGURE MENU")) {
-                                menustrip1.Items.Add(menuStrip2.Items[0]);
+                        while (CloseIndex < menuStrip2.Items.Count) {
+                            sConfig = menuStrip2.Items[CloseIndex].ToString();
+                            if (!(menuStrip2.Items[CloseIndex].ToString().ToUpper() == "CONFIGURE MENU")) {
+                                menustrip1.Items.Add(menuStrip2.Items[CloseIndex]);
+                            } else {
+                                CloseIndex++;
                             }
                         }
                         // Whatever is left at index 0, normally "Configure Menu", is appended
