@@ -216,6 +216,37 @@ namespace Workflow.Tests
         }
 
         [Fact]
+        public void AssignWF_AUserRemovedFromTheManualListGetsNoStep()
+        {
+            using (frmHost oHost = StartHost())
+            using (FormDriver oDrv = new FormDriver())
+            {
+                MakeTeam(oHost.oTools, 3005);
+                MakeDocument(oHost.oTools, 3005);
+                frmAssignWF oForm = oHost.CreateAssignWF(3005, "DOC");
+                oForm.Show();
+                Field<TabControl>(oForm, "tcWF").SelectedTab = Field<TabPage>(oForm, "tpMWF");
+                Field<TextBox>(oForm, "txtMFMessage").Text = "Please check";
+                Field<ComboBox>(oForm, "cboApproveType").SelectedIndex = 2;
+                DataTable oDtUsers = Field<DataSet>(oForm, "oDsMFUsers").Tables[0];
+                oDtUsers.Rows.Add("AS3005_1", "User one", "O", null, "1");
+                oDtUsers.Rows.Add("AS3005_2", "User two", "O", null, "1");
+                // The second user taken off the list as Remove does; the sequence left on it no
+                // longer counts.
+                oDtUsers.Rows[1]["ROW_STATUS"] = "D";
+                Click(oForm, "btnAssign_Click");
+                Assert.Empty(oDrv.Messages);
+                Assert.True(oForm.bObjectRouted);
+                oForm.Close();
+                DataTable oDtRun = Rows(oHost.oTools, "SELECT RUN_ID FROM WF_RUN WHERE OBJECT_ID = 3005 AND OBJECT_TYPE = 'DOC'");
+                Assert.Single(oDtRun.Rows);
+                int iRunId = Convert.ToInt32(oDtRun.Rows[0]["RUN_ID"]);
+                Assert.Equal("1:AS3005_1", OpenSteps(oHost.oTools, iRunId));
+                Assert.Empty(Rows(oHost.oTools, "SELECT LOGIN_NAME FROM WF_RUN_STAGE_RES_LIST WHERE LOGIN_NAME = 'AS3005_2' AND RUN_ID = " + iRunId).Rows);
+            }
+        }
+
+        [Fact]
         public void AssignWF_RefusesAnEmptyChoiceAndASecondRunOnTheSameObject()
         {
             using (frmHost oHost = StartHost())
