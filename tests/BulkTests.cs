@@ -307,6 +307,57 @@ namespace Workflow.Tests
         }
 
         [Fact]
+        public void BulkReassignRemovesTheSelectedUsersButNoLockedOne()
+        {
+            using (frmHost oHost = StartHost())
+            {
+                Tools oTools = oHost.oTools;
+                MakeUser(oTools, "BULKU61");
+                MakeUser(oTools, "BULKU62");
+                MakeUser(oTools, "BULKU63");
+                MakeTeam(oTools, 4061, "ADMIN,BULKU61,BULKU62,BULKU63", "ADMIN");
+                MakeDoc(oTools, 4061);
+                MakeDoc(oTools, 4062);
+                SendTests.SaveDiagram(oTools, 4061);
+                StartRun(oTools, 4061, 4061);
+                StartRun(oTools, 4062, 4061);
+                DatabaseFixture.Exec(oTools, "UPDATE WF_RUN_STAGE_RES_LIST SET LOCK_SEQUENCE = 1 WHERE LOGIN_NAME = 'BULKU61' AND RUN_ID IN (SELECT RUN_ID FROM WF_RUN WHERE OBJECT_ID IN (4061, 4062) AND OBJECT_TYPE = 'DOC')");
+
+                string sErr = string.Empty;
+                frmBulkReassignResource oForm = oHost.CreateBulkReassignResource("4061,4062", "DOC", ref sErr);
+                Assert.True(oForm != null, sErr);
+                oForm.Show();
+                Lassalle.Flow.AddFlow afWorkFlow = Field<Lassalle.Flow.AddFlow>(oForm, "afWorkFlow");
+                afWorkFlow.Nodes.Cast<Lassalle.Flow.Node>().First(n => n.Url == "1").Selected = true;
+                Call(oForm, "afWorkFlow_Click");
+                DevExpress.XtraGrid.Views.Grid.GridView gvUsers = (DevExpress.XtraGrid.Views.Grid.GridView)Field<DevExpress.XtraGrid.GridControl>(oForm, "gcResources").FocusedView;
+                Action<string[]> Select = asLogins =>
+                {
+                    gvUsers.ClearSelection();
+                    foreach (string sLogin in asLogins)
+                        gvUsers.SelectRow(Enumerable.Range(0, gvUsers.RowCount).First(i => gvUsers.GetDataRow(i)["LOGIN_NAME"].ToString() == sLogin));
+                };
+
+                // A locked user among the selected ones: nothing is removed.
+                FormDriver oDrv;
+                Select(new[] { "BULKU61", "BULKU62" });
+                using (oDrv = new FormDriver())
+                    Call(oForm, "btnRemoveToResources_Click");
+                Assert.Contains(oDrv.Messages, m => m.Contains(WMsg.MsgManager.GetMessage("M_17506")));
+                Assert.Equal("ADMIN,BULKU61,BULKU62,BULKU63", OpenUsers(oTools, 4061));
+
+                // Two unlocked users on the same documents: both go, with no failure reported.
+                Select(new[] { "BULKU62", "BULKU63" });
+                using (oDrv = new FormDriver())
+                    Call(oForm, "btnRemoveToResources_Click");
+                Assert.DoesNotContain(oDrv.Messages, m => m.Contains(WMsg.MsgManager.GetMessage("M_17509")));
+                Assert.Equal("ADMIN,BULKU61", OpenUsers(oTools, 4061));
+                Assert.Equal("ADMIN,BULKU61", OpenUsers(oTools, 4062));
+                oForm.Close();
+            }
+        }
+
+        [Fact]
         public void BulkReassignForManualWorkflowReplacesTheUserInEachRun()
         {
             using (frmHost oHost = StartHost())
