@@ -358,6 +358,52 @@ namespace Workflow.Tests
         }
 
         [Fact]
+        public void BulkReassignReplacesAReviewerByEachChosenUserOnEveryItem()
+        {
+            using (frmHost oHost = StartHost())
+            {
+                Tools oTools = oHost.oTools;
+                foreach (string sLogin in new[] { "BULKU71", "BULKU72", "BULKU73" })
+                    MakeUser(oTools, sLogin);
+                MakeTeam(oTools, 4071, "ADMIN,BULKU71", "ADMIN");
+                MakeDoc(oTools, 4071);
+                MakeDoc(oTools, 4072);
+                SendTests.SaveDiagram(oTools, 4071);
+                int iRunId = StartRun(oTools, 4071, 4071);
+                StartRun(oTools, 4072, 4071);
+                // BULKU72 already holds stage 1 on the first document only.
+                DatabaseFixture.Exec(oTools,
+                    "INSERT INTO WF_RUN_STAGE_RES_LIST (RUN_ID, STAGE_ID, LOGIN_NAME, LOCK_SEQUENCE) VALUES (" + iRunId + ", 1, 'BULKU72', 0)",
+                    "DELETE FROM ORDER_RESOURCES WHERE LOGIN_NAME IN ('BULKU72', 'BULKU73')",
+                    "INSERT INTO ORDER_RESOURCES (LOGIN_NAME, ORDER_ID) VALUES ('BULKU72', 0)",
+                    "INSERT INTO ORDER_RESOURCES (LOGIN_NAME, ORDER_ID) VALUES ('BULKU73', 0)");
+
+                string sErr = string.Empty;
+                frmBulkReassignResource oForm = oHost.CreateBulkReassignResource("4071,4072", "DOC", ref sErr);
+                Assert.True(oForm != null, sErr);
+                oForm.Show();
+                Lassalle.Flow.AddFlow afWorkFlow = Field<Lassalle.Flow.AddFlow>(oForm, "afWorkFlow");
+                afWorkFlow.Nodes.Cast<Lassalle.Flow.Node>().First(n => n.Url == "1").Selected = true;
+                Call(oForm, "afWorkFlow_Click");
+                DevExpress.XtraGrid.Views.Grid.GridView gvUsers = (DevExpress.XtraGrid.Views.Grid.GridView)Field<DevExpress.XtraGrid.GridControl>(oForm, "gcResources").FocusedView;
+                int iRow = Enumerable.Range(0, gvUsers.RowCount).First(i => gvUsers.GetDataRow(i)["LOGIN_NAME"].ToString() == "BULKU71");
+                gvUsers.FocusedRowHandle = iRow;
+                gvUsers.ClearSelection();
+                gvUsers.SelectRow(iRow);
+                FormDriver oDrv;
+                using (oDrv = new FormDriver().On<Search.frmSearchList>(f =>
+                {
+                    foreach (DataRow oDr in Field<DataTable>(f, "oDtList").Select("LOGIN_NAME IN ('BULKU72', 'BULKU73')"))
+                        oDr["IS_SELECTED"] = true;
+                    Call(f, "btnOk_Click");
+                }))
+                    Call(oForm, "btnReplaceToResources_Click");
+                Assert.True(OpenUsers(oTools, 4072) == "ADMIN,BULKU72,BULKU73", OpenUsers(oTools, 4072) + " " + string.Join("|", oDrv.Messages));
+                oForm.Close();
+            }
+        }
+
+        [Fact]
         public void BulkReassignForManualWorkflowReplacesTheUserInEachRun()
         {
             using (frmHost oHost = StartHost())
