@@ -341,6 +341,27 @@ namespace Workflow.Tests
         }
 
         [Fact]
+        public void ByPass_MovesARunWhoseStageUsersHaveNoSequence()
+        {
+            using (frmHost oHost = StartHost())
+            using (FormDriver oDrv = new FormDriver())
+            {
+                MakeTeam(oHost.oTools, 3024);
+                MakeDocument(oHost.oTools, 3024);
+                int iRunId = StartRun(oHost.oTools, 3024, "DOC", 3024);
+                DatabaseFixture.Exec(oHost.oTools, "UPDATE WF_RUN_STAGE_RES_LIST SET SEQUENCE = NULL WHERE RUN_ID = " + iRunId);
+                frmByPass oForm = oHost.CreateByPass(3024, "DOC");
+                oForm.iTargetStage = 2;  // the node of stage 3
+                oForm.Show();
+                Click(oForm, "btnByPass_Click");
+                Assert.Empty(oDrv.Messages);
+                Assert.True(oForm.bByPassed);
+                oForm.Close();
+                Assert.Equal("3:AS3024_4", OpenSteps(oHost.oTools, iRunId));
+            }
+        }
+
+        [Fact]
         public void ByPass_SeveralObjectsMoveTogetherAndTheRecallEntryTakesOneBack()
         {
             using (frmHost oHost = StartHost())
