@@ -315,6 +315,27 @@ namespace Workflow.Tests
             }
         }
 
+        [Fact]
+        public void RunAssignUsers_ListsAUserOfAStageAndOfItsGroupOnce()
+        {
+            using (frmHost oHost = StartHost())
+            using (FormDriver oDrv = new FormDriver())
+            {
+                MakeTeam(oHost.oTools, 3011);
+                MakeDocument(oHost.oTools, 3011);
+                // AS3011_1 is on stage 1 by name (sequence 1) and through a group.
+                DatabaseFixture.Exec(oHost.oTools, "DELETE FROM TEMP_WF_START_RES WHERE OBJECT_ID = 3011",
+                    "DELETE FROM USERS_IN_GROUP WHERE GROUP_CODE = 3011",
+                    "DELETE FROM WF_TEAM_STAGE_RES_GROUP WHERE WF_TEAM_ID = 3011",
+                    "INSERT INTO USERS_IN_GROUP (GROUP_CODE, LOGIN_NAME) VALUES (3011, 'AS3011_1')",
+                    "INSERT INTO WF_TEAM_STAGE_RES_GROUP (GROUP_CODE, STAGE_ID, WF_TEAM_ID) VALUES (3011, 1, 3011)");
+                frmRunAssignUsers oForm = oHost.CreateRunAssignUsers(3011, "DOC", 3011);
+                oForm.Show();
+                Assert.Equal(4, oForm.oDsUsersGroups.Tables[0].Rows.Count);
+                oForm.Close();
+            }
+        }
+
         #endregion
 
         #region frmByPass
