@@ -352,6 +352,60 @@ namespace Workflow.Tests
         }
 
         [Fact]
+        public void StagePropertiesStayOpenOnATakenStageName()
+        {
+            using (frmHost oHost = StartHost())
+            using (frmWFDesign oForm = oHost.CreateWFDesign())
+            {
+                AnswerYes(() => { oForm.Show(); Call(oForm, "btnNew_ButtonClick", oForm, EventArgs.Empty); });
+                AddFlow afWorkFlow = (AddFlow)Field(oForm, "afWorkFlow");
+                AnswerYes(() =>
+                {
+                    Node oReview = DrawStage(oForm, "Review", 250f);
+                    DrawLink(oForm, afWorkFlow.Nodes[0], oReview);
+                    DrawLink(oForm, oReview, DrawStage(oForm, "Approve", 400f));
+                });
+                ((TextBox)Field(oForm, "txtWFname")).Text = "DSG 1003 " + DateTime.Now.Ticks;
+                AnswerYes(() => Call(oForm, "btnSave_ButtonClick", oForm, EventArgs.Empty));
+                AnswerYes(() => Call(oForm, "btnEdit_Click", oForm, EventArgs.Empty));
+                foreach (Node oNode in afWorkFlow.Nodes)
+                    oNode.Selected = oNode.Text == "Review";
+                bool bOpen = false;
+                using (FormDriver oDrv = new FormDriver().On<frmNewStageProp>(f =>
+                    {
+                        ((TextBox)Field(f, "txtStageName")).Text = "Approve";
+                        ((Button)Field(f, "btnOK")).PerformClick();
+                        bOpen = f.Visible;
+                    }))
+                {
+                    Call(oForm, "btnProp_Click", oForm, EventArgs.Empty);
+                    Assert.Contains(oDrv.Messages, t => t.Contains("is used in another stage"));
+                }
+                Assert.True(bOpen, "OK with a taken stage name closed the stage properties");
+                AnswerYes(() => oForm.Close());
+            }
+        }
+
+        [Fact]
+        public void ZoomOfAWorkflowNotOpenedForEditingLeavesSaveOff()
+        {
+            using (frmHost oHost = StartHost())
+            using (frmWFDesign oForm = oHost.CreateWFDesign())
+            {
+                AnswerYes(() => { oForm.Show(); Call(oForm, "btnNew_ButtonClick", oForm, EventArgs.Empty); });
+                AddFlow afWorkFlow = (AddFlow)Field(oForm, "afWorkFlow");
+                AnswerYes(() => DrawLink(oForm, afWorkFlow.Nodes[0], DrawStage(oForm, "Review", 250f)));
+                ((TextBox)Field(oForm, "txtWFname")).Text = "DSG 1004 " + DateTime.Now.Ticks;
+                AnswerYes(() => Call(oForm, "btnSave_ButtonClick", oForm, EventArgs.Empty));
+                ToolStripSplitButton btnSave = (ToolStripSplitButton)Field(oForm, "btnSave");
+                Assert.False(btnSave.Enabled);
+                ((NumericUpDown)Field(oForm, "nudZoom")).Value = 120;
+                Assert.False(btnSave.Enabled, "a zoom turned Save on for a workflow not opened for editing");
+                AnswerYes(() => oForm.Close());
+            }
+        }
+
+        [Fact]
         public void ConfigMappingSavesTheMappingOfATeamStage()
         {
             using (frmHost oHost = StartHost())
