@@ -472,6 +472,50 @@ namespace Workflow.Tests
         }
 
         [Fact]
+        public void ConfigMappingSavesFractionalHoursUnderACommaLocale()
+        {
+            using (frmHost oHost = StartHost())
+            {
+                MakeTeam(oHost.oTools, 1311);
+                MakeConfigSp(oHost.oTools, 1311);
+                string sErr = string.Empty;
+                using (frmWFConfigMapping oForm = oHost.CreateWFConfigMapping(0, ref sErr))
+                {
+                    AnswerYes(() => oForm.Show());
+                    using (new FormDriver().On<frmSearchWFT>(f =>
+                    {
+                        ((TextBox)Field(f, "txtTeamName")).Text = "DSG TEAM 1311";
+                        ((Button)Field(f, "btnSearch")).PerformClick();
+                        ((DataGridView)Field(f, "dgvTeams")).Rows[0].Selected = true;
+                        ((Button)Field(f, "btnOK")).PerformClick();
+                    }))
+                        Call(oForm, "btnSearchTeamName_Click", oForm, EventArgs.Empty);
+                    ((ComboBox)Field(oForm, "cboStageName")).SelectedValue = 2;
+                    ((ComboBox)Field(oForm, "cboSP")).SelectedValue = 1311;
+                    DevExpress.XtraTreeList.TreeList xtlInput = (DevExpress.XtraTreeList.TreeList)Field(oForm, "xtlInputCriteria");
+                    xtlInput.FocusedNode = xtlInput.Nodes[0];
+                    Call(oForm, "btnSelectFixed_Click", oForm, EventArgs.Empty);
+                    xtlInput.Selection.Clear();
+                    xtlInput.FocusedNode = xtlInput.Nodes[1];
+                    Call(oForm, "btnSelectVariable_Click", oForm, EventArgs.Empty);
+                    ((DataSet)Field(oForm, "oDsFixedVal")).Tables[0].Rows[0]["PARAM_VAL_DISP"] = "P1311";
+                    ((NumericUpDown)Field(oForm, "numHrs")).Value = 1.5m;
+                    System.Globalization.CultureInfo oCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+                    System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                    try
+                    {
+                        AnswerYes(() => Call(oForm, "btnOK_Click", oForm, EventArgs.Empty));
+                    }
+                    finally
+                    {
+                        System.Threading.Thread.CurrentThread.CurrentCulture = oCulture;
+                    }
+                }
+                Assert.Single(Rows(oHost.oTools, "SELECT CONFIG_MAP_ID FROM WF_CONFIG_MAP_MSTR WHERE WF_TEAM_ID = 1311").Rows);
+            }
+        }
+
+        [Fact]
         public void ConfigAlertBuildsTheRequestOfThePendingStage()
         {
             using (frmHost oHost = StartHost())
