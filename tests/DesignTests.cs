@@ -541,6 +541,33 @@ namespace Workflow.Tests
         }
 
         [Fact]
+        public void ConfigAlertSendsThePickedTeamIds()
+        {
+            using (frmHost oHost = StartHost())
+            {
+                MakeTeam(oHost.oTools, 1411);
+                MakePendingConfig(oHost.oTools, 1411, 1411, 1);
+                DatabaseFixture.Exec(oHost.oTools, "UPDATE WF_CONFIG_SP_PARAM_DET SET PARAM_ID = 11, SELECTION_TYPE = N'1' WHERE SP_PARAM_DET_ID = 14112");
+                DataSet oDsResult = null;
+                string sErr = string.Empty;
+                using (frmWfConfigAlert oForm = oHost.CreateWfConfigAlert(1411, "DOC", ref oDsResult, ref sErr))
+                {
+                    Assert.True(oForm != null, sErr);
+                    AnswerYes(() => oForm.Show());
+                    // The team is picked twice; the second pick replaces the first.
+                    using (new FormDriver().On<frmSearchWFT>(f => { ((TextBox)Field(f, "txtTeamName")).Text = "DSG TEAM 1411"; Call(f, "btnSearch_Click", f, EventArgs.Empty); Call(f, "btnOK_Click", f, EventArgs.Empty); }))
+                    {
+                        Call(oForm, "SelectWorkflow", 11, 14112);
+                        Call(oForm, "SelectWorkflow", 11, 14112);
+                    }
+                    Assert.Equal("DSG TEAM 1411", ((DataSet)Field(oForm, "oDs")).Tables[0].Rows[1]["PARAM_VAL_DISP"]);
+                    Assert.Empty(AnswerYes(() => Call(oForm, "btnOk_Click", oForm, EventArgs.Empty)));
+                }
+                Assert.Equal("*,DSG_SP_1411'P1',''1411''", oDsResult.Tables[0].Rows[0]["QUERY"]);
+            }
+        }
+
+        [Fact]
         public void MailConfigShowsTheStagesAndUsersOfTheTeam()
         {
             using (frmHost oHost = StartHost())
