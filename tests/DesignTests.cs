@@ -568,6 +568,30 @@ namespace Workflow.Tests
         }
 
         [Fact]
+        public void ConfigAlertSnoozeUnderADayFirstCulture()
+        {
+            using (frmHost oHost = StartHost())
+            {
+                MakeTeam(oHost.oTools, 1421);
+                MakePendingConfig(oHost.oTools, 1421, 1421, 1);
+                DataSet oDsResult = null;
+                string sErr = string.Empty;
+                System.Globalization.CultureInfo oCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+                using (frmWfConfigAlert oForm = oHost.CreateWfConfigAlert(1421, "DOC", ref oDsResult, ref sErr))
+                {
+                    Assert.True(oForm != null, sErr);
+                    AnswerYes(() => oForm.Show());
+                    ((ComboBox)Field(oForm, "cboSnooze")).SelectedIndex = 2;
+                    System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-GB");
+                    try { Call(oForm, "btnSnooze_Click", oForm, EventArgs.Empty); }
+                    finally { System.Threading.Thread.CurrentThread.CurrentCulture = oCulture; }
+                }
+                DataRow oDr = Rows(oHost.oTools, "SELECT ACTIVATE_DATE_TIME, getdate() AS NOW FROM WF_CONFIG_ACTIVE_DETAILS WHERE CONFIG_ACTIVATE_ID = 1421").Rows[0];
+                Assert.Equal(120, Math.Round(((DateTime)oDr["ACTIVATE_DATE_TIME"] - (DateTime)oDr["NOW"]).TotalMinutes));
+            }
+        }
+
+        [Fact]
         public void MailConfigShowsTheStagesAndUsersOfTheTeam()
         {
             using (frmHost oHost = StartHost())
