@@ -253,6 +253,37 @@ namespace Workflow.Tests
         }
 
         [Fact]
+        public void AForwardWithADueDateGoesThroughUnderANonEnglishCulture()
+        {
+            Tools oAdmin = oDb.Login();
+            MakeTeamAndDoc(oAdmin, 2005);
+            int iRunId = Start(oAdmin, 2005);
+            System.Globalization.CultureInfo oCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ar-SA");
+                using (frmHost oHost = StartHost())
+                {
+                    int iRet = 0;
+                    List<string> oMessages = Drive<frmSendObject>(f =>
+                    {
+                        Field<DevExpress.XtraBars.BarEditItem>(f, "biDueDate").EditValue = new DateTime(2030, 3, 5, 9, 30, 0);
+                        Field<Control>(f, "txtToUser").Text = "SND_A_2005";
+                        Press(f, "Please have a look");
+                    }, () => iRet = oHost.RunJob("SendOption", 2005, "DOC"));
+                    Assert.True(iRet == 1 && oMessages.Count == 0, string.Join(" | ", oMessages));
+                }
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = oCulture;
+            }
+            DataTable oDt = Table(oAdmin, "SELECT DUE_DATE FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = " + iRunId + " AND STATUS = 0 AND SENT_TO = 'SND_A_2005' AND ROUTE_SUB_TYPE = 0");
+            Assert.Equal(1, oDt.Rows.Count);
+            Assert.Equal(new DateTime(2030, 3, 5, 9, 30, 0), Convert.ToDateTime(oDt.Rows[0]["DUE_DATE"]));
+        }
+
+        [Fact]
         public void WorkspacePreviewShowsTheItemItsSendOpensTheSendFormItsCompleteAndCloseActOnTheStep()
         {
             Tools oAdmin = oDb.Login();
