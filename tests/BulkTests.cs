@@ -433,6 +433,39 @@ namespace Workflow.Tests
         }
 
         [Fact]
+        public void BulkReassignForManualWorkflowAddsNoUserRemovedInTheDialog()
+        {
+            using (frmHost oHost = StartHost())
+            {
+                Tools oTools = oHost.oTools;
+                MakeUser(oTools, "BULKU45");
+                MakeUser(oTools, "BULKU46");
+                MakeUser(oTools, "BULKU47");
+                MakeTeam(oTools, 4045, "BULKU45,BULKU46", "ADMIN");
+                MakeDoc(oTools, 4045);
+                MakeDoc(oTools, 4046);
+                StartRun(oTools, 4045, 4045);
+                int iRunId = StartRun(oTools, 4046, 4045);
+                Unsequenced(oTools, 4045);
+                Unsequenced(oTools, 4046);
+                // BULKU46 is on the stage of document 4045 only.
+                DatabaseFixture.Exec(oTools,
+                    "DELETE FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = " + iRunId + " AND SENT_TO = 'BULKU46'",
+                    "DELETE FROM WF_RUN_STAGE_RES_LIST WHERE RUN_ID = " + iRunId + " AND LOGIN_NAME = 'BULKU46'");
+
+                string sErr = string.Empty;
+                int iRet;
+                FormDriver oDrv;
+                using (oDrv = new FormDriver().On<frmUserList>(f => PickUser(f, "BULKU47", "BULKU46")))
+                    iRet = oHost.BulkReassign("4045,4046", "DOC", ref sErr);
+
+                Assert.True(iRet == 1, iRet + " " + sErr + " " + string.Join("|", oDrv.Messages));
+                Assert.Equal("BULKU45,BULKU47", OpenUsers(oTools, 4045));
+                Assert.Equal("BULKU45,BULKU47", OpenUsers(oTools, 4046));
+            }
+        }
+
+        [Fact]
         public void PickersReturnTheRowsPickedInTheShapeTheirCallersRead()
         {
             using (frmHost oHost = StartHost())
