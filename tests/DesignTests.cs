@@ -691,6 +691,24 @@ namespace Workflow.Tests
         }
 
         [Fact]
+        public void NotificationsAskBeforeLeavingOutANameAfterARepeatedOne()
+        {
+            using (frmHost oHost = StartHost())
+            {
+                MakeDocument(oHost.oTools, 1702);
+                DatabaseFixture.Exec(oHost.oTools, "INSERT INTO USER_MSTR (LOGIN_ID, LOGIN_NAME, USER_NAME, USERDISABLED) VALUES (1702, 'DSG_N1702', 'Notified 1702', 0)");
+                FormDriver oDrv;
+                using (oDrv = new FormDriver().On<FrmNotifications>(f =>
+                {
+                    ((Control)Field(f, "txtToUser")).Text = "Notified 1702; Notified 1702; Nobody 1702; ";
+                    Call(f, "btnOK_Click", f, EventArgs.Empty);
+                }))
+                    oHost.RunJob("FrmNotifications", 1702, "DOC");
+                Assert.Contains(WMsg.MsgManager.GetMessage("M_17463"), oDrv.Messages);
+            }
+        }
+
+        [Fact]
         public void SendNotificationMultipleAsksTheRecipientsOfTheDocument()
         {
             using (frmHost oHost = StartHost())
