@@ -601,14 +601,14 @@ namespace Workflow
                                 {
                                     verticalStep++;
                                     dR2 = oDrTemp[j1];
-                                    iRoutingID = 0;
-                                    iRoutingSubID = 0;
+                                    iFromRoutingID = 0;
+                                    iFromRoutingSubID = 0;
                                     if (oDtNodeLevel.Columns.Contains("FROM_ROUTING_ID"))
-                                        int.TryParse(dR2["FROM_ROUTING_ID"].ToString(), out iRoutingID);
+                                        int.TryParse(dR2["FROM_ROUTING_ID"].ToString(), out iFromRoutingID);
                                     if (oDtNodeLevel.Columns.Contains("FROM_ROUTING_SUB_ID"))
-                                        int.TryParse(dR2["FROM_ROUTING_SUB_ID"].ToString(), out iRoutingSubID);
-                                    int.TryParse(dR2["ROUTING_ID"].ToString(), out iFromRoutingID);
-                                    int.TryParse(dR2["ROUTING_SUB_ID"].ToString(), out iFromRoutingSubID);
+                                        int.TryParse(dR2["FROM_ROUTING_SUB_ID"].ToString(), out iFromRoutingSubID);
+                                    int.TryParse(dR2["ROUTING_ID"].ToString(), out iRoutingID);
+                                    int.TryParse(dR2["ROUTING_SUB_ID"].ToString(), out iRoutingSubID);
                                     // If no drawn node has a matching Tag and Url, nodePrevious
                                     // keeps whatever it held before. The new link then starts from
                                     // that earlier node, which is the sender node for the first
@@ -621,7 +621,7 @@ namespace Workflow
                                             // match. Tag holds the routing id as an int and Url
                                             // holds the sub id as a string, so both sides are
                                             // compared as text.
-                                            if (node.Tag.ToString().Equals(iRoutingID.ToString()) && node.Url.ToString().Equals(iRoutingSubID.ToString()))
+                                            if (node.Tag.ToString().Equals(iFromRoutingID.ToString()) && node.Url.ToString().Equals(iFromRoutingSubID.ToString()))
                                             {
                                                 nodePrevious = node;
                                                 break;
@@ -694,8 +694,8 @@ namespace Workflow
                                     // The row is marked traversed only at its own NODE_LEVEL, so
                                     // it is left out of the pending selects for the levels that
                                     // follow.
-                                    DataRow[] dRTraversed = oDsLogDetails.Tables[0].Select("ROUTING_ID=" + iFromRoutingID + "" +
-                                        " and ROUTING_SUB_ID=" + iFromRoutingSubID + "" +
+                                    DataRow[] dRTraversed = oDsLogDetails.Tables[0].Select("ROUTING_ID=" + iRoutingID + "" +
+                                        " and ROUTING_SUB_ID=" + iRoutingSubID + "" +
                                         " and NODE_LEVEL=" + iNodeLevel + "");
                                     if (dRTraversed.Length != 0)
                                         dRTraversed[0]["IS_TRAVERSE"] = (int)cWorkFlow.WFNodeTravserseStatus.Traversed;
@@ -735,8 +735,8 @@ namespace Workflow
                                     // Tag and Url record this row's own ROUTING_ID and
                                     // ROUTING_SUB_ID. Children look up their parent by their own
                                     // FROM ids.
-                                    nodeCurrent.Tag = iFromRoutingID;
-                                    nodeCurrent.Url = iFromRoutingSubID.ToString();
+                                    nodeCurrent.Tag = iRoutingID;
+                                    nodeCurrent.Url = iRoutingSubID.ToString();
                                     Lassalle.Flow.Shadow obj2CurrentShadow = new Lassalle.Flow.Shadow(ShadowStyle.BottomRight,
                                         System.Drawing.Color.Gray, new System.Drawing.Size(5, 5));
                                     afWorkFlow.Nodes.Add(nodeCurrent);
