@@ -67,6 +67,13 @@ namespace Workflow
                 txtSubject.Text = string.Empty;
                 lambEditor.DocumentText = string.Empty;
 
+                // The response code the mail is stored under, as the Validated handlers work it out.
+                int iResponse = 0;
+                if (cboResponse.Items.Count == 2)
+                {
+                    iResponse = cboResponse.SelectedIndex + 1;
+                }
+
                 if (cboObject.SelectedIndex >= 0)
                 {
                     int iObjectID = 0;
@@ -90,7 +97,7 @@ namespace Workflow
                                 // The row of the response cboResponse holds is shown. If a stage
                                 // combo has no value, iTo and iFrom keep -2, which matches no row,
                                 // so the editor is cleared.
-                                drWorkFlowMailConfiguration = oDsMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iTo + " and SOURCE_STAGE_ID=" + iFrom + " AND RESPONSE=" + (cboResponse.Items.Count == 2 ? cboResponse.SelectedIndex + 1 : 0));
+                                drWorkFlowMailConfiguration = oDsMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iTo + " and SOURCE_STAGE_ID=" + iFrom + " AND RESPONSE=" + iResponse);
                             }
 
                             txtSubject.TextChanged -= new System.EventHandler(this.txtSubject_TextChanged);
@@ -150,7 +157,7 @@ namespace Workflow
                             if (cboTo.SelectedValue != null) int.TryParse(cboTo.SelectedValue.ToString(), out iTo);
                             if (oDsMailMappingDetails != null && oDsMailMappingDetails.Tables.Count > 0)
                             {
-                                drWorkFlowMailConfiguration = oDsMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iTo + " and SOURCE_STAGE_ID=" + iFrom + " AND RESPONSE=" + (cboResponse.Items.Count == 2 ? cboResponse.SelectedIndex + 1 : 0));
+                                drWorkFlowMailConfiguration = oDsMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iTo + " and SOURCE_STAGE_ID=" + iFrom + " AND RESPONSE=" + iResponse);
                             }
 
                             txtSubject.TextChanged -= new System.EventHandler(this.txtSubject_TextChanged);

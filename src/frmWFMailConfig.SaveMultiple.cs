@@ -72,6 +72,13 @@ namespace Workflow
                 txtMultipleSubject.Text = string.Empty;
                 leMultipleEditor.DocumentText = string.Empty;
 
+                // The response code the mail is stored under, as the Validated handlers work it out.
+                int iResponse = 0;
+                if (cboMultipleResponse.Items.Count == 2)
+                {
+                    iResponse = cboMultipleResponse.SelectedIndex + 1;
+                }
+
                 if (cboMultipleObjects.SelectedIndex >= 0)
                 {
                     int iSelectedTag = 0;
@@ -103,7 +110,7 @@ namespace Workflow
                                 // so the mapping shown is the one written under the response
                                 // picked in cboMultipleResponse. Stage ids are joined straight
                                 // into the filter text; this works because both are ints.
-                                oDrows = oDsMultipleMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iNextStage + " and SOURCE_STAGE_ID=" + iCurrentStage + " AND RESPONSE=" + (cboMultipleResponse.Items.Count == 2 ? cboMultipleResponse.SelectedIndex + 1 : 0));
+                                oDrows = oDsMultipleMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iNextStage + " and SOURCE_STAGE_ID=" + iCurrentStage + " AND RESPONSE=" + iResponse);
                             }
 
                             if (oDrows != null && oDrows.Length > 0)
@@ -209,7 +216,7 @@ namespace Workflow
                                 int.TryParse(cboMultipleNextStage.SelectedValue.ToString(), out iNextStage);
                             if (oDsMultipleMailMappingDetails != null && oDsMultipleMailMappingDetails.Tables.Count > 0)
                             {
-                                oDrows = oDsMultipleMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iNextStage + " and SOURCE_STAGE_ID=" + iCurrentStage + " AND RESPONSE=" + (cboMultipleResponse.Items.Count == 2 ? cboMultipleResponse.SelectedIndex + 1 : 0));
+                                oDrows = oDsMultipleMailMappingDetails.Tables[0].Select(" DESTINATION_STAGE_ID=" + iNextStage + " and SOURCE_STAGE_ID=" + iCurrentStage + " AND RESPONSE=" + iResponse);
                             }
 
                             if (oDrows != null && oDrows.Length > 0)
