@@ -352,8 +352,8 @@ namespace Workflow
                     if (sErr.Length>0)
                     {
                         MessageBox.Show(sErr, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                        return;
                     }
+                    return;
                 }
 
                 if (iType == 1)
