@@ -110,11 +110,22 @@ namespace Workflow
                             }
                         }
                         break;
-                    // Manufacturer parts get no security check before the reassignment steps
-                    // below.
+                    // Manufacturer parts are checked for the part right to reassign resources.
                     case Enumerators.ObjectType.MOM: //FOR MOM 
                         sObjectType = "MOM";
                         eType = NucleusEnumerators.Nucleus_Objects.ManufacturerPart;
+                        eSecreturnCode = oSecurity.CheckSecurity<NucleusEnumerators.Part.Security>(viObjectID,
+                            NucleusEnumerators.Nucleus_Objects.ManufacturerPart,
+                            NucleusEnumerators.Part.Security.Reassign_Resources, oTools.LoginName, ref eAccessRights, ref sSecErr);
+                        if (eSecreturnCode == NucleusEnumerators.ReturnCode_Nucleus.Fail)
+                        {
+                            if (sSecErr.Length > 0)
+                            {
+                                rsErr = sSecErr;
+                                iRetVal = -1;
+                                goto L0;
+                            }
+                        }
                         break;
                     case Enumerators.ObjectType.PRT: //FOR PART
                         sObjectType = "PRT";
