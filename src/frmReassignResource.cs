@@ -1253,10 +1253,10 @@ namespace Workflow
                 }
                 foreach (DataRow dr3 in oDsReasignResource.Tables[0].Rows)
                 {
-                    // Rows marked U or O send nothing, and every other status becomes one entry. A
-                    // rows go as adds (0) and D rows as deletes (2). CA and CD rows also pass
-                    // through here as adds, using their current CC_USER.
-                    if (dr3["ROW_STATUS"].ToString() != "U" && dr3["ROW_STATUS"].ToString() != "O")
+                    // Rows marked O send nothing, and every other status becomes one entry. A
+                    // rows go as adds (0), U rows as updates (1) and D rows as deletes (2). CA and
+                    // CD rows also pass through here as adds, using their current CC_USER.
+                    if (dr3["ROW_STATUS"].ToString() != "O")
                     {
                         DataRow dr1 = dst.Tables["INPUT_RESOURCES"].NewRow();
                         dr1["PROCESS_ID"] = dr3["STAGE_ID"].ToString();
@@ -1267,7 +1267,7 @@ namespace Workflow
                         dr1["RESOURCE_TYPE"] = (dr3["CC_USER"].ToString() == "1" ? 1 : 2);
                         dr1["SEQUENCE"] = dr3["SEQUENCE"];
                         dr1["PLAN_DATE"] = dr3["PLAN_DATE"];
-                        dr1["ADD_UPDATE_DELETE_REOPEN"] = (dr3["ROW_STATUS"].ToString() == "D" ? 2 : 0);
+                        dr1["ADD_UPDATE_DELETE_REOPEN"] = (dr3["ROW_STATUS"].ToString() == "D" ? 2 : dr3["ROW_STATUS"].ToString() == "U" ? 1 : 0);
                         dst.Tables["INPUT_RESOURCES"].Rows.Add(dr1);
                     }
                     // A CA or CD row adds a second entry that deletes the other resource type, so

@@ -479,13 +479,18 @@ namespace Workflow.Tests
                 oDrNew["LOGIN_NAME"] = "AS3030_3";
                 oDrNew["ROW_STATUS"] = "A";
                 oDtEdit.Rows.Add(oDrNew);
+                // The user kept gets a new sequence, as its cell's edit marks it U.
+                DataRow oDrKept = oDtEdit.Select("STAGE_ID = 1 AND LOGIN_NAME = 'AS3030_1'")[0];
+                oDrKept["SEQUENCE"] = 3;
+                oDrKept["ROW_STATUS"] = "U";
                 Click(oForm, "btnReassign_Click");
                 Application.DoEvents();
                 Assert.Equal(new[] { MsgManager.GetMessage("M_3161") }, oDrv.Messages.ToArray());
                 Assert.Equal("1:AS3030_1,AS3030_3", OpenSteps(oHost.oTools, iRunId));
-                DataTable oDtList = Rows(oHost.oTools, "SELECT LOGIN_NAME FROM WF_RUN_STAGE_RES_LIST WHERE STAGE_ID = 1 AND RUN_ID = " + iRunId + " ORDER BY LOGIN_NAME");
+                DataTable oDtList = Rows(oHost.oTools, "SELECT LOGIN_NAME, SEQUENCE FROM WF_RUN_STAGE_RES_LIST WHERE STAGE_ID = 1 AND RUN_ID = " + iRunId + " ORDER BY LOGIN_NAME");
                 Assert.Equal(2, oDtList.Rows.Count);
                 Assert.Equal("AS3030_3", oDtList.Rows[1][0].ToString());
+                Assert.Equal("3", oDtList.Rows[0][1].ToString());
             }
         }
 

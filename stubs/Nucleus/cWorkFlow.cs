@@ -46,6 +46,7 @@ namespace Nucleus_GateWay
 
         // INPUT_RESOURCES.RESOURCE_TYPE and ADD_UPDATE_DELETE_REOPEN
         private const int RESOURCE_CC = 1;
+        private const int RESOURCE_UPDATE = 1;
         private const int RESOURCE_DELETE = 2;
 
         /// <summary>
@@ -1012,8 +1013,8 @@ namespace Nucleus_GateWay
         }
 
         /// <summary>
-        /// Adds and removes users (RESOURCE_TYPE 2) and CC users (1) of a stage of the run
-        /// (ADD_UPDATE_DELETE_REOPEN 2 removes, anything else adds). On an active stage the users
+        /// Adds, updates and removes users (RESOURCE_TYPE 2) and CC users (1) of a stage of the run
+        /// (ADD_UPDATE_DELETE_REOPEN 2 removes, 1 updates a user already there, anything else adds). On an active stage the users
         /// also get or lose their open step; a stage keeps at least one user.
         /// </summary>
         private int ManageResources(RunState oRun, DataRow oDrMain, DataRow[] oDrResources, List<KeyValuePair<string, object[]>> oSql, ref string rsErr)
@@ -1075,13 +1076,24 @@ namespace Nucleus_GateWay
                         }
                         continue;
                     }
-                    if (oSet.Contains(sLogin))
-                        continue;
-                    oSet.Add(sLogin);
-                    oAdded.Add(sLogin);
                     object oSeq = oDr.Table.Columns.Contains("SEQUENCE") ? oDr["SEQUENCE"] : DBNull.Value;
                     object oSeqValue = cNucleusData.ToStr(oSeq).Length == 0 ? (object)DBNull.Value : cNucleusData.ToInt(oSeq);
                     object oPlan = oDr.Table.Columns.Contains("PLAN_DATE") ? oDr["PLAN_DATE"] : DBNull.Value;
+                    if (oSet.Contains(sLogin))
+                    {
+                        // An update of a user of the stage gives it, and its open step, the sequence
+                        // and plan date sent.
+                        if (!bCc && cNucleusData.ToInt(oDr["ADD_UPDATE_DELETE_REOPEN"]) == RESOURCE_UPDATE)
+                        {
+                            oSql.Add(cNucleusData.Sql("UPDATE WF_RUN_STAGE_RES_LIST SET SEQUENCE = $1, PLAN_DATE = $2 WHERE RUN_ID = $3 AND STAGE_ID = $4 AND LOGIN_NAME = $5",
+                                oSeqValue, cNucleusData.DateOrNull(oPlan), oRun.iRunId, iStageId, sUser));
+                            oSql.Add(cNucleusData.Sql("UPDATE WF_RUN_ROUTING_HISTORY SET SEQUENCE = $1, PLAN_DATE = $2 WHERE RUN_ID = $3 AND ROUTING_ID = $4 AND STATUS = 0" +
+                                " AND ROUTE_SUB_TYPE = $5 AND SENT_TO = $6", oSeqValue, cNucleusData.DateOrNull(oPlan), oRun.iRunId, iRoutingId, ROUTE_TASK, sUser));
+                        }
+                        continue;
+                    }
+                    oSet.Add(sLogin);
+                    oAdded.Add(sLogin);
                     if (bCc)
                         oSql.Add(cNucleusData.Sql("INSERT INTO WF_RUN_STAGE_CC_RES_LIST (RUN_ID, STAGE_ID, LOGIN_NAME) VALUES ($1, $2, $3)", oRun.iRunId, iStageId, sUser));
                     else
