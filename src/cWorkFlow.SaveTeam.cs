@@ -22,8 +22,8 @@ namespace Workflow
  
 		public int SaveTeam(int iFrom, int iWfId, ref int riWfTeamId, string sWfTeamName, int iBypassStart, int iResourceMandAllStage, int iLmtVsbltyAssgndOrigin, ref DataSet roDsStages, ref DataSet roDsLinks, ref DataSet roDsUsers, ref DataSet roDsEscal , ref DataSet roDsChkLst, ref DataSet roDsCustMailUsers, ref DataSet roDsCustMailGroup, ref DataSet roDsMail, ref DataSet roDsGroups, DataSet oDsSelectdModules, ref DataSet roDsExclMailGroup, ref DataSet roDsCCUsers, ref DataSet roDsCCGroups, ref DataSet roDsMailIntimate, ref string rsErr)
 		{
-			// Returns 1 on success and -1 on any failure; every failure path sets rsErr and jumps
-			// to LogicalEnd, so callers should test for 1 rather than for a positive value.
+			// Returns 1 on success and -1 on any failure; every failure path sets rsErr and ends
+			// at LogicalEnd, so callers should test for 1 rather than for a positive value.
 			int       iRetVal  = 1;
 			int       iNewId   = 0;
 			int       iCounter = 0;
@@ -104,7 +104,7 @@ namespace Workflow
 								// Any non-positive escalation period is raised to 0.01 before
 								// saving, because SM expects 0.01 for automatic escalation. For
 								// example, an ESC_DAYS of "0" or "-2" is stored as "0.01". A blank
-								// or non-numeric value throws here and ends the save through the
+								// or non-numeric value throws here and fails the save through the
 								// catch below.
 								if (Convert.ToDecimal(row["ESC_DAYS"].ToString().Trim()) <= 0)
 									row["ESC_DAYS"] = "0.01";
@@ -115,6 +115,7 @@ namespace Workflow
 				}
 				catch(Exception ex)
 				{ 
+					iRetVal = -1;
 					rsErr = ex.Message;
 					try{oTools.ErrorLog(ex.ToString(), ex.Message, "", "cWorkFlows", "Workflow");}catch{}
 					goto LogicalEnd;
@@ -330,12 +331,12 @@ namespace Workflow
 								oDsSecStageAccess.Tables[0].Columns.Remove("USER_ACCESS_SPECTER") ;
 							}
 							
-							if(oDsSecStageAccess.Tables[0].Columns.Contains("USER_ACCESS_COMMENT"))
+							if(oDsSecStageAccess.Tables[0].Columns.Contains("USER_ACCESS_COMMENT_MARKUP"))
 							{
 								oDsSecStageAccess.Tables[0].Columns.Remove("USER_ACCESS_COMMENT_MARKUP") ;
 							}
 
-							if(oDsSecStageAccess.Tables[0].Columns.Contains("USER_ACCESS_COMMENT_MARKUP"))
+							if(oDsSecStageAccess.Tables[0].Columns.Contains("USER_ACCESS_ATTACHMENT"))
 							{
 								oDsSecStageAccess.Tables[0].Columns.Remove("USER_ACCESS_ATTACHMENT") ;
 							}
@@ -456,6 +457,7 @@ namespace Workflow
 					iLen        = 4;
                     sExclude = new String[] { "-999" };
 
+                    iRetVal = Shared.SqlTools.MakeSql(roDsMail.Tables[0], sTableName, ref sQuery, ref iCounter, sNames1, sTypes1, sVals1, sExclude, ref rsErr);
                     if (iRetVal != 1)
 						goto LogicalEnd;
 						
@@ -606,10 +608,10 @@ namespace Workflow
 
 									if(moRows[i]["ROW_STATUS"].ToString() == "A")
 									{
-										// An added stage has no team id yet in its row, so
-										// sVals[0] is used instead; it holds the new team id on an
-										// insert.
-										oDrNew["WF_ID"]  = sVals[0]; 
+										// An added stage has no team id yet in its row, so the
+										// team's id is used instead: the new id on an insert, set
+										// into riWfTeamId above, or the team updated.
+										oDrNew["WF_ID"]  = riWfTeamId; 
 									}
 									else
 									{
@@ -676,8 +678,10 @@ namespace Workflow
 		
 								enReturn = oSecurity.ManageSecurity((int)Nucleus_GateWay.CSecurity.Input_Type.ADD_WF_STAGE_ROLE, ref oDsSecManInput,ref rsErr);
 
+								// The statements have run: a failure here fails the save, and
+								// the caller's sets are still brought up to date below.
 								if(enReturn != NucleusEnumerators.ReturnCode_Nucleus.SUCCESS)
-									goto LogicalEnd;
+									iRetVal = -1;
 							}
 						}
 					}
@@ -699,6 +703,9 @@ namespace Workflow
 					SetRowStatus(ref roDsMail,         ref riWfTeamId, iNewId, sNames[0]) ;
 					SetRowStatus(ref roDsGroups,       ref riWfTeamId, iNewId, sNames[0]) ;
 					SetRowStatus(ref roDsCustMailGroup, ref riWfTeamId, iNewId, sNames[0]);
+					SetRowStatus(ref roDsExclMailGroup, ref riWfTeamId, iNewId, sNames[0]);
+					SetRowStatus(ref roDsCCUsers,      ref riWfTeamId, iNewId, sNames[0]);
+					SetRowStatus(ref roDsCCGroups,     ref riWfTeamId, iNewId, sNames[0]);
 				}
 				catch(Exception ex)
 				{
