@@ -402,7 +402,7 @@ namespace Workflow
                         Nucleus_GateWay.cSecurity aoNucleusSecurity = new Nucleus_GateWay.cSecurity(ref oTools);
                         DataSet nucleusSecurity = null;
                         DataRow nucleusSecurityRow = null;
-                        NucleusEnumerators.ReturnCode_Nucleus lnReturn = NucleusEnumerators.ReturnCode_Nucleus.Failure;
+                        NucleusEnumerators.ReturnCode_Nucleus lnReturn = NucleusEnumerators.ReturnCode_Nucleus.Success;
                         int lnProcessId = 0;
                         string securityName = String.Empty;
 
@@ -508,6 +508,11 @@ namespace Workflow
                         //Delete old file
                         if (riWfId > 0)
                             iReturn = docTool.Remove_File(iOldFileId, ref rsErr);
+
+                        // A failed write of the stage access rights fails the save; the rows and
+                        // the id below are still brought up to date, as the statements have run.
+                        if (lnReturn != NucleusEnumerators.ReturnCode_Nucleus.SUCCESS)
+                            iReturn = -1;
 
                         // This must run before riWfId is overwritten, so SetRowStatus still
                         // receives the id as it was on entry: 0 for a new workflow and the
