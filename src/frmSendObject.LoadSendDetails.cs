@@ -739,10 +739,9 @@ namespace Workflow
                         {
                             foreach (DataRow oDr in oDsResent.Tables[0].Rows)
                             {
-                                // Rows.Add() already attaches the row to oDtToUser, and ImportRow
-                                // below then adds a copy of it. Any change to this loop has to
-                                // take that into account.
-                                oDrUser = oDtToUser.Rows.Add();
+                                // The row is filled detached and added once, at the end of the
+                                // loop.
+                                oDrUser = oDtToUser.NewRow();
                                 oDrUser["LOGIN_NAME"] = oDr["LOGIN_NAME"].ToString();
                                 oDrUser["USER_NAME"] = oDr["USER_NAME"].ToString();
                                 // A recipient missing from the active-user set is marked disabled.
@@ -774,7 +773,7 @@ namespace Workflow
                                 // filter used elsewhere keeps it.
                                 oDrUser["ROW_STATUS"] = "O";
 
-                                oDtToUser.ImportRow(oDrUser);
+                                oDtToUser.Rows.Add(oDrUser);
                             }
                             oDtToUser.AcceptChanges();
                             FillToUser(oDtToUser);
