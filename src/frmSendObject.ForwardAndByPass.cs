@@ -551,10 +551,27 @@ namespace Workflow
                 }
 
 
+                #region : Others :
+                /////added for date
+                if (biAlertDate.EditValue != null)
+                    sAlertDate = biAlertDate.EditValue.ToString();
+
+                sSubject = txtSubject.Text.ToString();
+                if (sSubject.Trim().Length < 1)
+                    {
+                    // With no subject typed, one is built from the stage names; a name of one
+                    // character or less counts as missing.
+                    if (sCurrentStageName.Trim().Length > 1 && sNextStageName.Trim().Length > 1)
+                        sSubject = WMsg.MsgManager.GetCaptions("M_8248") + " " + sCurrentStageName + " do " + sNextStageName;
+                    else if (sCurrentStageName.Trim().Length < 1 && sNextStageName.Trim().Length > 1)
+                        sSubject = WMsg.MsgManager.GetCaptions("M_8249") + " " + sNextStageName;
+                    }
+
+                sBody = oTools.ReplaceTags(lambEditor.DocumentText.Trim(), true, ref sErr);
+                #endregion
+
                 #region : Subject Interpretation :
 
-                // sSubject and sBody are still empty at this point and are only read from the form
-                // later, so these merge steps run only if that order changes.
                 if (sSubject.Length > 0)
                     {
                     if (MailInterpret(sSubject, iObjectId, sObjectType, iRoutingId, iRoutingSubId, ref sMailMergeSub, ref rsErr) != 1)
@@ -637,25 +654,6 @@ namespace Workflow
                         }
                     }
 
-                #endregion
-
-                #region : Others :
-                /////added for date
-                if (biAlertDate.EditValue != null)
-                    sAlertDate = biAlertDate.EditValue.ToString();
-
-                sSubject = txtSubject.Text.ToString();
-                if (sSubject.Trim().Length < 1)
-                    {
-                    // With no subject typed, one is built from the stage names; a name of one
-                    // character or less counts as missing.
-                    if (sCurrentStageName.Trim().Length > 1 && sNextStageName.Trim().Length > 1)
-                        sSubject = WMsg.MsgManager.GetCaptions("M_8248") + " " + sCurrentStageName + " do " + sNextStageName;
-                    else if (sCurrentStageName.Trim().Length < 1 && sNextStageName.Trim().Length > 1)
-                        sSubject = WMsg.MsgManager.GetCaptions("M_8249") + " " + sNextStageName;
-                    }
-
-                sBody = oTools.ReplaceTags(lambEditor.DocumentText.Trim(), true, ref sErr);
                 #endregion
 
                 Cursor.Current = Cursors.WaitCursor;

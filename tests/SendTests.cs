@@ -459,7 +459,7 @@ namespace Workflow.Tests
                 List<string> oMessages = Drive<frmSendObject>(f =>
                 {
                     Field<Button>(f, "btnBypas").PerformClick();
-                    Press(f, "Straight to release");
+                    Press(f, "Straight to release by <<LOGIN_NAME>>");
                 }, () => oHost.ShowWorkFlow(2015, "DOC", cWorkFlow.DefaultWorkflowTab.Send),
                 d => d.On<frmWorklfowPreview>(p =>
                 {
@@ -473,6 +473,8 @@ namespace Workflow.Tests
             Assert.Single(oDt.Rows);
             Assert.Equal("3", oDt.Rows[0]["SENT_TO_STAGE_ID"].ToString());
             Assert.Equal("ADMIN", oDt.Rows[0]["SENT_TO"].ToString());
+            // The subject's merge tags are filled before the step is written.
+            Assert.Equal("Straight to release by ADMIN", Table(oAdmin, "SELECT REQUEST FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID = " + iRunId + " AND STATUS = 0").Rows[0][0].ToString());
         }
 
         [Fact]
