@@ -1702,8 +1702,8 @@ namespace Workflow
                             iRet = oTools.oIShowObj.PreviewAssoDocument(iObjId, ControlSettings.ViewerSettings.AutoVue, ref sFilePath, ref sError);
                     }
 
-                    if (iRet > 0 && ofrmPreviewAutoVue != null)
-                        ofrmPreviewAutoVue.DisplayFile(sFilePath);
+                    if (iRet > 0 && ofrmPreviewJvue != null)
+                        ofrmPreviewJvue.DisplayFile(sFilePath);
                 }
 
                 // On failure the viewer form is removed so that the browser is Controls[0] again
