@@ -14,11 +14,12 @@ namespace Workflow
                 f1.iWfTeamId = iWfTeamId;
                 f1.iStageId = iStageId;
                 f1.sWfName = sWfName;
-                // Hand over the stored data only when its first table has rows, so an empty result
-                // never replaces what the dialog sets up itself.
+                // Hand over a copy of the stored data only when its first table has rows, so an
+                // empty result never replaces what the dialog sets up itself, and Cancel leaves
+                // the stored data as it was.
                 if (oDsUserAccessibilty != null && oDsUserAccessibilty.Tables.Count > 0 && oDsUserAccessibilty.Tables[0].Rows.Count > 0)
                 {
-                    f1.oDsData = oDsUserAccessibilty;
+                    f1.oDsData = oDsUserAccessibilty.Copy();
                 }
                 f1.ShowDialog();
                 // Closing without saving keeps the earlier data.
