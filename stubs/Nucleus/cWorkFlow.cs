@@ -1014,8 +1014,9 @@ namespace Nucleus_GateWay
 
         /// <summary>
         /// Adds, updates and removes users (RESOURCE_TYPE 2) and CC users (1) of a stage of the run
-        /// (ADD_UPDATE_DELETE_REOPEN 2 removes, 1 updates a user already there, anything else adds). On an active stage the users
-        /// also get or lose their open step; a stage keeps at least one user.
+        /// (ADD_UPDATE_DELETE_REOPEN 2 removes, 1 updates a user already there, anything else
+        /// adds). On an active stage the users also get, change or lose their open step; a stage
+        /// keeps at least one user.
         /// </summary>
         private int ManageResources(RunState oRun, DataRow oDrMain, DataRow[] oDrResources, List<KeyValuePair<string, object[]>> oSql, ref string rsErr)
         {
@@ -1087,8 +1088,9 @@ namespace Nucleus_GateWay
                         {
                             oSql.Add(cNucleusData.Sql("UPDATE WF_RUN_STAGE_RES_LIST SET SEQUENCE = $1, PLAN_DATE = $2 WHERE RUN_ID = $3 AND STAGE_ID = $4 AND LOGIN_NAME = $5",
                                 oSeqValue, cNucleusData.DateOrNull(oPlan), oRun.iRunId, iStageId, sUser));
-                            oSql.Add(cNucleusData.Sql("UPDATE WF_RUN_ROUTING_HISTORY SET SEQUENCE = $1, PLAN_DATE = $2 WHERE RUN_ID = $3 AND ROUTING_ID = $4 AND STATUS = 0" +
-                                " AND ROUTE_SUB_TYPE = $5 AND SENT_TO = $6", oSeqValue, cNucleusData.DateOrNull(oPlan), oRun.iRunId, iRoutingId, ROUTE_TASK, sUser));
+                            if (iRoutingId > 0)
+                                oSql.Add(cNucleusData.Sql("UPDATE WF_RUN_ROUTING_HISTORY SET SEQUENCE = $1, PLAN_DATE = $2 WHERE RUN_ID = $3 AND ROUTING_ID = $4 AND STATUS = 0" +
+                                    " AND ROUTE_SUB_TYPE = $5 AND SENT_TO = $6", oSeqValue, cNucleusData.DateOrNull(oPlan), oRun.iRunId, iRoutingId, ROUTE_TASK, sUser));
                         }
                         continue;
                     }
